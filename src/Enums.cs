@@ -57,6 +57,7 @@ public enum InputPhase
     InputFocusOff,
     FocusOn,
     FocusOff,
+    InputRunning, Press, Pressed, Pressing, InputPhaseDrag
 }
 
 public enum InputType
@@ -173,14 +174,6 @@ public enum InvSlotType
 	Cutoff
 }
 
-public enum BannerStatus
-{
-    NotLoaded,
-    Loading,
-    LoadedOK,
-    LoadFailed
-}
-
 
 public enum EZDragDropEvent
 {
@@ -208,13 +201,6 @@ public enum AudioClipFlags
     AbsolutePath = 0x20,
     Preload = 0x40,
     Subtitle = 0x100,
-}
-
-[System.Serializable]
-public enum RandomAnimationPlayMode
-{
-	Sequence,
-	Random
 }
 
 public enum MovieQuality

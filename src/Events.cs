@@ -40,7 +40,6 @@ public delegate void MovementWasEnded();
 public delegate void EZInputDelegate(ref POINTER_INFO ptr);
 public delegate void EZDragDropDelegate(EZDragDropParams parms);
 
-public delegate void OnAnimationEnded(string name);
 public delegate void OnEvent(int id);
 
 public delegate void ButtonClicked(ButtonClass button);

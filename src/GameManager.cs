@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Runtime.Serialization.Formatters.Binary;
-using Chimera;
 using System.Xml.Serialization;
 
 /// <summary>

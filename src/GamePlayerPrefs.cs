@@ -237,7 +237,7 @@ public static class GamePlayerPrefs
     }
 
 
-    public static void SetLevelData(int id, int score, int bonus, int time)
+    public static void SetLevelData(int id, int score, int bonus = 0, int time = 0)
     {
         if (level.Count > id)
         {
@@ -253,7 +253,7 @@ public static class GamePlayerPrefs
     }
 
 
-    public static bool SetLevelScoreCount(int id, int stars, int shoes)
+    public static bool SetLevelScoreCount(int id, int stars, int shoes = 0)
     {
         bool res = false;
         if (level[id].stars < stars)

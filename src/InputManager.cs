@@ -70,11 +70,11 @@ public class InputManager : MonoBehaviour {
 
 		public void SwitchControl()
 		{
-				// Cycles through the schemes by enum value and wraps to 0 after Wii, so Wii must
+				// Cycles through the schemes by enum value and wraps to 0 after Pad, so Pad must
 				// stay the last of the four values and the values must run 0 to 3 in step with the
 				// control array.
 				int type = (int)controlType;
-				if(type==(int)ControlType.Wii)
+				if(type==(int)ControlType.Pad)
 						type =0;
 				else 
 						type ++;

@@ -322,7 +322,7 @@ public class MovementManager : MonoBehaviour
 			}
 			scoreCount -= path.pathNode[nodeId].ballValue;
 			ballCount--;
-			GameUI.Instance.topBar.SetBallCounter(scoreCount, _substract: true, 1);
+			GameUI.Instance.topBar.SetBallCounter(scoreCount, playAnimation: true, 1);
 			// Falling below the requirement closes an open exit again.
 			if (scoreCount < path.ballReq && sceneManager.exitOpen)
 			{
@@ -482,7 +482,7 @@ public class MovementManager : MonoBehaviour
 		{
 			ChangeBallToShoe();
 		}
-		GameUI.Instance.topBar.SetBallCounter(scoreCount, _substract: true, path.pathNode[nodeId].ballValue);
+		GameUI.Instance.topBar.SetBallCounter(scoreCount, playAnimation: true, path.pathNode[nodeId].ballValue);
 		// Clamp01 makes any positive ball value count as one toward growth.
 		ballCountAdd += (int)Mathf.Clamp01(path.pathNode[nodeId].ballValue);
 		switch (GamePlayerPrefs.Difficulty)
@@ -589,7 +589,7 @@ public class MovementManager : MonoBehaviour
 		if (path.pathNode[nodeId].Hourglass)
 		{
 			GameUI.Instance.inventory.AddItem(InvSlotType.Hourglass);
-			GamePlayerPrefs.AddItem(InvSlotType.Hourglass, 1, _storeToReplay: true);
+			GamePlayerPrefs.AddItem(InvSlotType.Hourglass, 1, updateBalance: true);
 			PickHourglass(nodeId);
 			SoundSystem.Instance.PlayAudioClip(SoundSystem.SoundPlayFlags.Sfx, "2d");
 			if (DebugType.Robal)

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Utils.GameSounds;
 
 /// <summary>
 /// Per-segment animation driver: walk and ice-walk blending, randomly chosen idle loops mirrored

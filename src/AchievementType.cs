@@ -1,0 +1,21 @@
+/// <summary>
+/// The PlatformConstants.ACHIEVEMENT_COUNT achievements; each value's number fills
+/// PlatformConstants.ACHIEVEMENT_TEMPLATE, so ACHIEVEMENT_3 has the id "ACHIEVEMENT_3".
+/// </summary>
+public enum AchievementType
+{
+	ACHIEVEMENT_0,
+	ACHIEVEMENT_1,
+	ACHIEVEMENT_2,
+	ACHIEVEMENT_3,
+	ACHIEVEMENT_4,
+	ACHIEVEMENT_5,
+	ACHIEVEMENT_6,
+	ACHIEVEMENT_7,
+	ACHIEVEMENT_8,
+	ACHIEVEMENT_9,
+	ACHIEVEMENT_10,
+	ACHIEVEMENT_11,
+	ACHIEVEMENT_12,
+	ACHIEVEMENT_13
+}

@@ -1,0 +1,32 @@
+// Stand-in for Unity Standard Assets' ImageEffectBase: holds the effect's shader and the material made from it; renders nothing.
+using UnityEngine;
+
+public class ImageEffectBase : MonoBehaviour
+{
+	public Shader shader;
+
+	private Material m_Material;
+
+	protected virtual void Start()
+	{
+		// Without a shader the effect is unsupported and switches itself off.
+		if (shader == null)
+			enabled = false;
+	}
+
+	protected Material material
+	{
+		get
+		{
+			if (m_Material == null)
+				m_Material = new Material(shader);
+			return m_Material;
+		}
+	}
+
+	protected virtual void OnDisable()
+	{
+		if (m_Material != null)
+			DestroyImmediate(m_Material);
+	}
+}
