@@ -52,9 +52,18 @@ public static class Host
 		}
 	}
 
+	/// <summary>Runs frames for the given seconds, paced to the wall clock: some of the game's waits read DateTime.Now.</summary>
 	public static void Wait(float seconds)
 	{
-		Frames(Mathf.CeilToInt(seconds / EngineLoop.FrameTime));
+		System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+		int count = Mathf.CeilToInt(seconds / EngineLoop.FrameTime);
+		for (int i = 1; i <= count && !EngineLoop.Quit; i++)
+		{
+			Frames(1);
+			int ahead = (int)(i * EngineLoop.FrameTime * 1000f - clock.ElapsedMilliseconds);
+			if (ahead > 0)
+				System.Threading.Thread.Sleep(ahead);
+		}
 	}
 
 	static void ReportScreen()

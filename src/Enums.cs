@@ -57,7 +57,11 @@ public enum InputPhase
     InputFocusOff,
     FocusOn,
     FocusOff,
-    InputRunning, Press, Pressed, Pressing, InputPhaseDrag
+    InputRunning,
+    Press,
+    Pressed,
+    Pressing,
+    InputPhaseDrag,
 }
 
 public enum InputType

@@ -1,8 +1,6 @@
 using UnityEngine;
 using Xunit;
 
-// The engine stand-in is static, so tests that drive it share one collection and do not run in parallel.
-[Collection("Engine")]
 public class ButtonClassTests
 {
 	int clicks;

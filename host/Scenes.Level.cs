@@ -1,0 +1,10 @@
+using System;
+using UnityEngine;
+
+public static partial class Scenes
+{
+	public static void Level(int n)
+	{
+	}
+
+}
