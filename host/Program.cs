@@ -69,7 +69,7 @@ public static class Host
 	static void ReportScreen()
 	{
 		Menu menu = UnityEngine.Object.FindObjectOfType(typeof(Menu)) as Menu;
-		string screen = menu == null ? null : menu.CurrentScreen.ToString();
+		string screen = menu == null || menu.CurrentScreen == Menu.MenuScreens.None ? null : menu.CurrentScreen.ToString();
 		if (screen != null && screen != lastScreen)
 			Console.WriteLine("[screen] " + screen);
 		lastScreen = screen;

@@ -3,8 +3,42 @@ using UnityEngine;
 
 public static partial class Scenes
 {
+	/// <summary>Seconds each movie plays before its end event (inspector timing, not in the code).</summary>
+	public const float MOVIE_LENGTH = 8f;
+
+	/// <summary>
+	/// A movie scene: MovieScene with its camera (MainCamera, also the one TraceCollider traces while input
+	/// is on), FADE_CAMERA and the fade, a full-screen tap area, the frame it scales, the key input and the
+	/// sound system; the movie itself is an animation playing on its own whose end event reaches onEvent.
+	/// Movie_4 (after the last level) goes back to the menu; the others go on to the level in sceneDetails.
+	/// </summary>
 	public static void Movie(int n)
 	{
-	}
+		Camera cam = Make<Camera>("MovieCamera");
+		cam.tag = "MainCamera";
+		cam.transform.position = new Vector3(0f, 0f, -10f);
+		cam.orthographicSize = 15f;
+		Camera fadeCam = Make<Camera>("FADE_CAMERA");
+		fadeCam.enabled = false;
+		Make<TraceCollider>("TraceCollider");
 
+		SoundSystem sound = Make<SoundSystem>("SoundSystem");
+		sound.preloadedClips = new string[0];
+		sound.ambientSounds = new SoundPlayer[0];
+		sound.dynamicSounds = new SoundPlayer[0];
+
+		MovieScene movie = Make<MovieScene>("MovieScene");
+		Transform root = movie.transform;
+		movie.keyManager = Make<InputKeyManager>("InputKeyManager", root);
+		movie.fade = MenuKit.NewFade("Fade", root, true);
+		// Clickable: MovieTap (skips).
+		movie.backCollider = MenuKit.NewArea("MovieTap", root, 0f, 0f, 5f, 60f, 30f);
+		movie.gameCameraData = new CameraData[] { new CameraData { camera = cam } };
+		movie.ramkaObj = Make("Ramka", root);
+		movie.returnToMenu = n == 4;
+
+		GameObject film = Make("Movie_" + n, root);
+		movie.onEvent = film.AddComponent<OnAnimationEvent>();
+		MenuKit.Anim(film, MenuKit.Clip("movie_" + n, MOVIE_LENGTH, "OnEventInt")).playAutomatically = true;
+	}
 }

@@ -185,6 +185,14 @@ public class SceneManager : MonoBehaviour
 			return;
 		}
 		
+		// A direction key is handed to the current control as a tap on the on-screen pad would be:
+		// it stays the wanted direction until the worm can take it (or the control drops it).
+		Direction key = KeyDirection();
+		if (key != Direction.None) {
+			inputManager.currentControl.InputDirection = key;
+			robal.ResetDirectionBuffor();
+		}
+		
 		Direction direction = InputDirection();
 		if (direction == Direction.None) {
 			return;
@@ -320,6 +328,22 @@ public class SceneManager : MonoBehaviour
 		return inputManager.InputDirection();
 	}
 	
+	/// <summary>
+	/// The Left/Right/Up/Down buttons pressed this frame, else an arrow key held (InputKeyManager
+	/// answers None while its input is off).
+	/// </summary>
+	private Direction KeyDirection()
+	{
+		InputKeyManager keyManager = GameUIBase.Instance.keyManager;
+		for (Direction d = Direction.Left; d <= Direction.Down; d++) {
+			if (keyManager.GetDirectionButtonDown(d)) {
+				return d;
+			}
+		}
+		Direction arrow = keyManager.GetArrowHorizontalInput();
+		return arrow != Direction.None ? arrow : keyManager.GetArrowVerticalInput();
+	}
+	
 	// ==================================================================================================================
 	// Items on path nodes
 	// ==================================================================================================================
@@ -447,6 +471,8 @@ public class SceneManager : MonoBehaviour
 		GameUIBase.Instance.GameState = GameState.Waiting;
 		GameUIBase.Instance.topBar.RiseUp();
 		
+		// CountResult scores against the level's perfect time, which Initialize reads.
+		resultPop.Initialize();
 		resultPop.CountResult(GameUIBase.Instance.topBar.GetTime, moveManager.ScoreCount);
 	}
 	

@@ -23,11 +23,11 @@ public class TutorialMenu : MonoBehaviour {
 		for (int i=0; i<tutorialObj.Count; i++)
 		{
 			tutorialObj[i].SetActive(false);
-			tutorialObj[i].GetComponent<OnAnimationEvent>().SendEvent += new OnEvent(TutorialEnded);
+			tutorialObj[i].GetComponent<OnAnimationEvent>().SendEvent = new OnEvent(TutorialEnded);
 		}
-		zoomIOS.GetComponent<OnAnimationEvent>().SendEvent += new OnEvent(TutorialEnded);
-		zoomPC.GetComponent<OnAnimationEvent>().SendEvent += new OnEvent(TutorialEnded);
-		pcTutorial.GetComponent<OnAnimationEvent>().SendEvent += new OnEvent(TutorialEnded);
+		zoomIOS.GetComponent<OnAnimationEvent>().SendEvent = new OnEvent(TutorialEnded);
+		zoomPC.GetComponent<OnAnimationEvent>().SendEvent = new OnEvent(TutorialEnded);
+		pcTutorial.GetComponent<OnAnimationEvent>().SendEvent = new OnEvent(TutorialEnded);
 		
 		tutorialIdx = 0;
 

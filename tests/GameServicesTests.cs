@@ -45,6 +45,6 @@ public class GameServicesTests
 		Assert.Equal("menu", music.ClipName);
 		Assert.True(music.audioSource.isPlaying);
 		Assert.Same(SoundSystem.Instance.transform, music.transform.parent);
-		Assert.Null(SceneManager.Instance);
+		Assert.True(SceneManager.Instance == null);
 	}
 }

@@ -723,8 +723,8 @@ namespace UnityEngine
 				catch (Exception e)
 				{
 					Debug.LogException(e);
-					more = false;
 					stack.Clear();
+					break;
 				}
 				if (!more)
 				{
