@@ -367,7 +367,7 @@ public static partial class Scenes
 			pausePop.popup = Make("Popup", go.transform);
 			pausePop.pauseMenu = Make("PauseMenu", pausePop.popup.transform);
 			pausePop.button = new List<ButtonClass>();
-			string[] names = { "Resume", "Restart", "Levels", "Options", "Menu" };
+			string[] names = { "Resume", "Restart", "Levels", "Options", "MainMenu" };
 			for (int i = 0; i < names.Length; i++)
 				pausePop.button.Add(Button("Pause" + names[i], pausePop.pauseMenu.transform, new Vector3(0f, 8f - 4f * i, 0f)));
 
@@ -402,7 +402,8 @@ public static partial class Scenes
 			slider.rightLimit = Make("Right", go.transform).transform;
 			slider.rightLimit.localPosition = new Vector3(6f, 0f, 0f);
 			slider.handle = Make("Handle", go.transform).transform;
-			slider.handleCollider = Collider(slider.handle.gameObject, new Vector3(2f, 2f, 1f));
+			// The bar takes the touch, as in the main menu: UI_Slider puts the handle 2 in front of the collider.
+			slider.handleCollider = Collider(go, new Vector3(14f, 2f, 1f));
 			return slider;
 		}
 

@@ -93,6 +93,7 @@ public class LevelZoomOut : MonoBehaviour {
 		lastTime = timeNow;
 		timeNow = Time.realtimeSinceStartup;
 		
+		CheckForKeyInput();
 		if(GameUI.Instance.GameState == GameState.Pause || GameUI.Instance.GameState == GameState.ItemSelect){
 			return;
 		}

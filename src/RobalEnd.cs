@@ -106,7 +106,7 @@ public class RobalEnd : RobalBase
     /// A segment in Waiting state rejoins one node late: it snaps to the node behind and plays an
     /// entry move type (+2 forward, +4 in replay) instead of the plain move.
     /// </summary>
-    public void StartMovement(bool justDie = false, bool inverseAnimation = false)
+    public virtual void StartMovement(bool justDie = false, bool inverseAnimation = false)
     {
 
         // waitOneNode holds only for the movement that starts from Waiting; it is cleared first so
@@ -288,7 +288,7 @@ public class RobalEnd : RobalBase
     /// In forward play the portal on the current move is the exit the segment comes out of; in
     /// replay the same portal is entered.
     /// </summary>
-    private void CheckPortal()
+    protected virtual void CheckPortal()
     {
         if (!replayOn)
         {
@@ -369,7 +369,7 @@ public class RobalEnd : RobalBase
         }
     }
 
-    public void SelfDestroy()
+    public virtual void SelfDestroy()
     {
         RobalMain.RobalNode.RemoveAt(segmentId);
         Object.Destroy(this.gameObject);

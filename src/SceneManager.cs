@@ -227,6 +227,9 @@ public class SceneManager : MonoBehaviour
 		
 		levelLoader.LoadLevel();
 		
+		// The shared movement clock is static: a level left while the worm walked would start it walking.
+		AnimationEvaluate.IsMoving(false, 1);
+		
 		moveManager.Initialize();
 		// MovementManager.BackUpMove reads the worm, and Robal.Initialize backs up the first moves.
 		moveManager.SetRobal(robal);

@@ -5,21 +5,28 @@ using Xunit;
 /// A worm level played from the host with typed keys: Level_1's map (src/Resources/LevelAssets and
 /// PathAssets, Chapter_1/level_1), where node ids are y * 60 + x on the 2 x 3 cells of each tile.
 /// The route: start (3,0) right to the corner (10,0), down to (10,2), left past the wall to (2,2),
-/// down to (2,4), right to the exit (9,4); (7,0) and (7,2) are joined by a shortcut.
+/// down to (2,4), right to the exit (9,4); (7,0) and (7,2) are joined by a shortcut. The hourglass lies
+/// at (5,0), the hammer at (9,0), a wall between (5,2) and (6,2), a ring (3,2)-(4,2)-(4,3)-(3,3).
 /// </summary>
 public class LevelTests
 {
-	const int START = 6, CORNER_10_0 = 20, CORNER_10_2 = 380, CROSS_7_2 = 374, EXIT = 738;
+	const int START = 6, HOURGLASS = 10, CORNER_10_0 = 20, CORNER_10_2 = 380, CROSS_7_2 = 374, CROSS_4_2 = 368, RING_3_2 = 366, CORNER_2_2 = 364, CORNER_2_4 = 724, EXIT = 738;
 
 	static Robal Worm
 	{
 		get { return SceneManager.Instance.RobalMain; }
 	}
 
-	/// <summary>Level_1 on a first-run save; its tutorial shows once the worm has bounced in and a key skips it.</summary>
-	static void StartLevel1()
+	/// <summary>
+	/// Level_1 on a first-run save (20 hourglasses, 10 cut-offs, 2 hammers, ...); its tutorial shows once the
+	/// worm has bounced in and a key skips it.
+	/// </summary>
+	static void StartLevel1(GameDifficulty difficulty = GameDifficulty.Normal)
 	{
 		TestWorld.FreshSaves();
+		GamePlayerPrefs.CheckVersion();
+		GamePlayerPrefs.Difficulty = difficulty;
+		GamePlayerPrefs.CommitGameData();
 		Scenes.Register();
 		EngineLoop.LoadScene("Level_1");
 		Host.Frames(240);
@@ -123,5 +130,227 @@ public class LevelTests
 			Assert.Equal(START, Worm.CurrNodeId);
 		if (scene == "MainMenu")
 			Assert.Equal(Menu.MenuScreens.LevelMenu, ((Menu)Object.FindObjectOfType(typeof(Menu))).CurrentScreen);
+	}
+
+	static GameUI UI
+	{
+		get { return GameUI.Instance; }
+	}
+
+	/// <summary>Opens the item pop, uses the item and waits out the 3-2-1 that follows (wall clock).</summary>
+	static void UseItem(string slot)
+	{
+		Play("ItemMenu");
+		Host.Click(slot);
+		Host.Wait(3f);
+	}
+
+	[Fact]
+	public void AnHourglassPickedUpRewindsACrashIntoTheWallWhenTapped()
+	{
+		StartLevel1();
+		// The shortcut down from (7,0) passes the hourglass but not the hammer: the hourglass is saved too.
+		Play("Right", "Down", 150);
+		Assert.Equal(new[] { 21, 21 }, new[] { GamePlayerPrefs.GetItemCount(InvSlotType.Hourglass), UI.inventory.ItemCount(InvSlotType.Hourglass) });
+		Assert.Equal(new[] { HOURGLASS }, GamePlayerPrefs.level[0].timerTaken);
+		Assert.False(UI.inventory.CheckItem(InvSlotType.Hammer));
+
+		Play("Left", 30);
+		Assert.Equal(GameState.Crash, UI.GameState);
+		Assert.True(UI.timeBack.Visible);
+		Host.Click("TimeBackHourglass");
+		Host.Frames(240);
+
+		// Fewer than two crossroads passed (ice doesn't count): back to the start, one hourglass spent
+		// and the one picked up put back on the map.
+		AssertStanding(START, Direction.Right);
+		Assert.Equal(GameState.Playing, UI.GameState);
+		Assert.Equal(new[] { 19, 19 }, new[] { GamePlayerPrefs.GetItemCount(InvSlotType.Hourglass), UI.inventory.ItemCount(InvSlotType.Hourglass) });
+		Assert.Empty(GamePlayerPrefs.level[0].timerTaken);
+		Assert.True(GameObject.Find("Hourglass_5").GetComponent<BallClass>().CanEat);
+		Assert.Equal(1, SceneManager.Instance.TimerUseCount);
+	}
+
+	[Fact]
+	public void ACrashIntoItsOwnBodyRestartsTheLevelWhenTheHourglassIsNotTapped()
+	{
+		// On Hard the worm is longer than the ring round by the time it gets there (through the wall with the hammer).
+		StartLevel1(GameDifficulty.Hard);
+		Play("Right", 120, "Down", 60, "Left", 30, "Down", 90, "Left", 30, "Up", 60);
+		AssertStanding(RING_3_2, Direction.Up);
+		Play("Right", 30);
+		Assert.Equal(GameState.Crash, UI.GameState);
+		Assert.True(UI.timeBack.Visible);
+
+		Host.Frames(600);
+		AssertStanding(START, Direction.Right);
+		Assert.Equal(GameState.Waiting, UI.GameState);
+		Assert.True(SceneManager.Instance.WasRestarted);
+		// The run's pickups are undone: the hourglass back on the map and out of the saves, no hammer, the wall up.
+		Assert.Equal(20, GamePlayerPrefs.GetItemCount(InvSlotType.Hourglass));
+		Assert.Empty(GamePlayerPrefs.level[0].timerTaken);
+		Assert.False(UI.inventory.CheckItem(InvSlotType.Hammer));
+		Assert.True(GameObject.Find("Murki_66").renderer.enabled);
+	}
+
+	[Fact]
+	public void ItemsFromThePopBreakTheWallCutTheWormAndRewindIt()
+	{
+		StartLevel1();
+		Play("Right", "Down", 150);
+		// The pop offers what the level can use: the worm is too short for a cut-off.
+		Play("ItemMenu");
+		Assert.Equal(new[] { true, true, false, true, true }, UI.itemUsePop.item.ConvertAll(i => i.IsEnabled));
+		Play("ItemMenu");
+		Host.Wait(3f);
+
+		UseItem("ItemHammer");
+		Play("Left", 200);
+		AssertStanding(CORNER_2_2, Direction.Left);
+		Assert.False(GameObject.Find("Murki_66").renderer.enabled);
+		Assert.Equal(1, GamePlayerPrefs.GetItemCount(InvSlotType.Hammer));
+
+		// A cut-off of 4 leaves startLength - 1 segments, cut as the worm walks on.
+		Assert.Equal(6, Worm.RobalNode.Count);
+		UseItem("ItemCutoff");
+		Play("Down", 60);
+		AssertStanding(CORNER_2_4, Direction.Down);
+		Assert.Equal(4, Worm.RobalNode.Count);
+		Assert.Equal(9, GamePlayerPrefs.GetItemCount(InvSlotType.Cutoff));
+
+		// The hourglass rewinds two crossroads, to (4,2), and gives the cut segments back.
+		Play("ItemMenu");
+		Host.Click("ItemHourglass");
+		Host.Frames(120);
+		AssertStanding(CROSS_4_2, Direction.Left);
+		Assert.Equal(5, Worm.RobalNode.Count);
+		Assert.Equal(new[] { 20, 20 }, new[] { GamePlayerPrefs.GetItemCount(InvSlotType.Hourglass), UI.inventory.ItemCount(InvSlotType.Hourglass) });
+	}
+
+	[Fact]
+	public void TheZoomOutKeyStopsTheGameOnTheWholeLevelAndZoomsBack()
+	{
+		StartLevel1();
+		Play("Right");
+		int node = Worm.CurrNodeId;
+		Camera camera = UI.gameCamera.cam;
+		Play("ZoomOut", 30);
+		Assert.Equal(72f, camera.orthographicSize);
+		Assert.Equal(0f, Time.timeScale);
+
+		// Back 2 s after the key is let go, the time stopped till then; then the worm walks on.
+		Host.Frames(90);
+		Assert.Equal(node, Worm.CurrNodeId);
+		Host.Frames(30);
+		Assert.False(UI.gameCamera.isZoomedOut);
+		Assert.InRange(camera.orthographicSize, 32f, 36f);
+		Assert.Equal(1f, Time.timeScale);
+		Host.Frames(30);
+		Assert.NotEqual(node, Worm.CurrNodeId);
+	}
+
+	[Fact]
+	public void PauseOptionsSaveVolumeAndControlAndResumeCountsThreeTwoOne()
+	{
+		StartLevel1();
+		Play("Right", "Escape");
+		int node = Worm.CurrNodeId;
+		Assert.True(UI.pausePop.IsVisible);
+		Assert.Equal(GameState.Pause, UI.GameState);
+
+		// Music from the middle to three quarters; the control from Pad round to Swipe.
+		Host.Click("PauseOptions");
+		Host.Wait(0.5f);
+		Transform handle = GameObject.Find("MusicSlider").GetComponent<UI_Slider>().handle;
+		Vector3 from = handle.position;
+		Input.mousePosition = UI.thisCamera.WorldToScreenPoint(from);
+		Host.Frames(1);
+		Input.SetMouseButton(0, true);
+		for (int i = 1; i <= 10; i++)
+		{
+			Input.mousePosition = UI.thisCamera.WorldToScreenPoint(from + new Vector3(0.3f * i, 0f, 0f));
+			Host.Frames(1);
+		}
+		Input.SetMouseButton(0, false);
+		Host.Click("ControlRight");
+		Host.Click("OptionsSave");
+		Host.Wait(0.5f);
+		Assert.True(UI.pausePop.pauseMenu.activeSelf);
+		Assert.Equal(0.75f, GamePlayerPrefs.MusicVolume, 3);
+		Assert.Equal(0, GamePlayerPrefs.ControlType);
+		Assert.Same(UI.inputManager.control[0], UI.inputManager.currentControl);
+
+		// The 3-2-1 runs on the wall clock with the game still stopped.
+		Host.Click("PauseResume");
+		Host.Wait(1.5f);
+		Assert.Equal(GameState.Pause, UI.GameState);
+		Assert.Equal(node, Worm.CurrNodeId);
+		Host.Wait(1.5f);
+		Assert.Equal(GameState.Playing, UI.GameState);
+		Assert.False(UI.pausePop.IsVisible);
+		Host.Frames(30);
+		Assert.NotEqual(node, Worm.CurrNodeId);
+	}
+
+	[Theory]
+	[InlineData("PauseRestart", "Level_1")]
+	[InlineData("PauseMainMenu", "MainMenu")]
+	public void PauseRestartsTheLevelOrLeavesForTheMainMenu(string button, string scene)
+	{
+		StartLevel1();
+		Play("Right", "Escape");
+		Host.Click(button);
+		Host.Wait(0.5f);
+		Host.Frames(360);
+		Assert.Equal(scene, Application.loadedLevelName);
+		if (scene == "Level_1")
+		{
+			AssertStanding(START, Direction.Right);
+			Assert.Equal(GameState.Waiting, UI.GameState);
+			Assert.True(SceneManager.Instance.WasRestarted);
+		}
+		else
+		{
+			Assert.Equal(Menu.MenuScreens.MainMenu, ((Menu)Object.FindObjectOfType(typeof(Menu))).CurrentScreen);
+		}
+	}
+
+	[Fact]
+	public void PauseLevelsLeadsToTheListWhereTheLevelLeftMidStepStartsAgainStanding()
+	{
+		StartLevel1();
+		Play("Right", "Escape");
+		Assert.Equal(RobalMovingState.Walking, SceneManager.Instance.RobalState);
+		Host.Click("PauseLevels");
+		Host.Wait(0.5f);
+		Host.Frames(360);
+		Assert.Equal(Menu.MenuScreens.LevelMenu, ((Menu)Object.FindObjectOfType(typeof(Menu))).CurrentScreen);
+
+		// Level 1 again from the list, after its chapter's movie (skipped with a key).
+		Play("Select", "Select", 90, "Return", 240);
+		Assert.Equal("Level_1", Application.loadedLevelName);
+		AssertStanding(START, Direction.Right);
+	}
+
+	[Fact]
+	public void Level2ShowsTheTutorialsOfTheUnfinishedLevelsInTurnTillSkipped()
+	{
+		TestWorld.FreshSaves();
+		Scenes.Register();
+		EngineLoop.LoadScene("Level_2");
+		Host.Frames(200);
+
+		// Level 1's two (the first for the Pad control) and level 2's own, one at a time, each after the last one's clip.
+		Tutorial tutorial = Object.FindObjectOfType<Tutorial>();
+		Assert.Equal(new[] { "Tutorial_1_3(Clone)", "Tutorial_3(Clone)", "Tutorial_2(Clone)" }, tutorial.tutorialObj.ConvertAll(t => t.name));
+		Assert.Equal(new[] { true, false, false }, tutorial.tutorialObj.ConvertAll(t => t.activeSelf));
+		Assert.Equal(GameState.Init, UI.GameState);
+		Host.Frames(270);
+		Assert.Equal(new[] { false, true, false }, tutorial.tutorialObj.ConvertAll(t => t.activeSelf));
+
+		Host.Click("TutorialBack");
+		Assert.False(tutorial.parentObj.activeSelf);
+		Assert.Equal(GameState.Waiting, UI.GameState);
+		Assert.True(UI.InputEnabled);
 	}
 }
