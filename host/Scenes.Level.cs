@@ -22,10 +22,7 @@ public static partial class Scenes
 
 		public static void Build(int n)
 		{
-			SoundSystem sound = Make<SoundSystem>("SoundSystem");
-			sound.ambientSounds = new SoundPlayer[0];
-			sound.dynamicSounds = new SoundPlayer[0];
-			sound.preloadedClips = new string[0];
+			AddSoundSystem(Make("SoundSystem"));
 			TraceCollider trace = Make<TraceCollider>("TraceCollider");
 			InputKeyManager keyManager = Make<InputKeyManager>("InputKeyManager");
 			AnimationEvaluate evaluate = Make<AnimationEvaluate>("AnimationEvaluate");

@@ -32,10 +32,7 @@ public static partial class Scenes
 		fadeCam.enabled = false;
 		Make<TraceCollider>("TraceCollider");
 
-		SoundSystem sound = Make<SoundSystem>("SoundSystem");
-		sound.preloadedClips = new string[0];
-		sound.ambientSounds = new SoundPlayer[0];
-		sound.dynamicSounds = new SoundPlayer[0];
+		AddSoundSystem(Make("SoundSystem"));
 
 		Menu menu = Make<Menu>("Menu");
 		Transform root = menu.transform;

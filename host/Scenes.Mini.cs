@@ -35,9 +35,7 @@ public static partial class Scenes
 		GameObject root = Make("MiniGUI");
 		Camera guiCam = root.AddComponent<Camera>();
 		guiCam.orthographicSize = 15f;
-		SoundSystem sound = root.AddComponent<SoundSystem>();
-		sound.ambientSounds = new SoundPlayer[0];
-		sound.preloadedClips = new string[0];
+		AddSoundSystem(root);
 		root.AddComponent<TraceCollider>();
 		root.AddComponent<Animation>();
 		MiniSceneManager msm = root.AddComponent<MiniSceneManager>();
@@ -413,10 +411,7 @@ public static partial class Scenes
 	/// </summary>
 	public static void LevelTester()
 	{
-		SoundSystem sound = Make<SoundSystem>("SoundSystem");
-		sound.ambientSounds = new SoundPlayer[0];
-		sound.dynamicSounds = new SoundPlayer[0];
-		sound.preloadedClips = new string[0];
+		AddSoundSystem(Make("SoundSystem"));
 		Make<LevelTester>("LevelTester").chapter_limit = new int[] { 32, 32, 32 };
 	}
 }

@@ -22,10 +22,7 @@ public static partial class Scenes
 		fadeCam.enabled = false;
 		Make<TraceCollider>("TraceCollider");
 
-		SoundSystem sound = Make<SoundSystem>("SoundSystem");
-		sound.preloadedClips = new string[0];
-		sound.ambientSounds = new SoundPlayer[0];
-		sound.dynamicSounds = new SoundPlayer[0];
+		AddSoundSystem(Make("SoundSystem"));
 
 		MovieScene movie = Make<MovieScene>("MovieScene");
 		Transform root = movie.transform;

@@ -48,4 +48,13 @@ public static partial class Scenes
 	{
 		return Make(name, parent).AddComponent<T>();
 	}
+
+	/// <summary>The scene's SoundSystem (GameManager's start looks it up), with no clips of the scene's own.</summary>
+	public static void AddSoundSystem(GameObject go)
+	{
+		SoundSystem sound = go.AddComponent<SoundSystem>();
+		sound.preloadedClips = new string[0];
+		sound.ambientSounds = new SoundPlayer[0];
+		sound.dynamicSounds = new SoundPlayer[0];
+	}
 }
