@@ -271,12 +271,6 @@ namespace UnityEngine
 				s.Stop();
 		}
 
-		public void Rewind()
-		{
-			foreach (AnimationState s in States)
-				s.time = 0f;
-		}
-
 		public void Rewind(string name)
 		{
 			AnimationState s = this[name];

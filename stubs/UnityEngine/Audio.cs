@@ -14,7 +14,6 @@ namespace UnityEngine
 		public float pitch { get; set; } = 1f;
 		public float time { get; set; }
 		public bool loop { get; set; }
-		public bool mute { get; set; }
 		public bool playOnAwake { get; set; } = true;
 		// False while paused, as in Unity.
 		public bool isPlaying { get; private set; }

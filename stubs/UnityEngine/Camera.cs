@@ -7,9 +7,6 @@ namespace UnityEngine
 		public float orthographicSize { get; set; } = 5f;
 		public float fieldOfView { get; set; } = 60f;
 		public float nearClipPlane { get; set; } = 0.3f;
-		public float farClipPlane { get; set; } = 1000f;
-		public float depth { get; set; }
-		public int cullingMask { get; set; } = -1;
 
 		/// <summary>Width over height of the screen (Screen.width / Screen.height).</summary>
 		public float aspect

@@ -38,8 +38,6 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; }
-		public float progress { get { return isDone ? 1f : 0f; } }
-		public bool allowSceneActivation = true;
 	}
 
 	public static class Application
@@ -47,18 +45,13 @@ namespace UnityEngine
 		public static bool isPlaying { get { return true; } }
 		public static RuntimePlatform platform = RuntimePlatform.WindowsPlayer;
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
-		public static string persistentDataPath = Path.Combine(Path.GetTempPath(), "GameStandIn");
+		public static string persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "GameStandIn");
 		public static string loadedLevelName { get; internal set; } = "";
 		public static int loadedLevel { get; internal set; } = -1;
 
 		public static void LoadLevel(string name)
 		{
 			EngineLoop.QueueLoad(EngineLoop.SceneByName(name));
-		}
-
-		public static void LoadLevel(int index)
-		{
-			EngineLoop.QueueLoad(EngineLoop.SceneByIndex(index));
 		}
 
 		public static AsyncOperation LoadLevelAsync(string name)
@@ -229,11 +222,6 @@ namespace UnityEngine
 		internal static void CancelInvokes(MonoBehaviour target)
 		{
 			invokes.RemoveAll(i => ReferenceEquals(i.target, target));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour target, string method)
-		{
-			return invokes.Any(i => ReferenceEquals(i.target, target) && i.method == method);
 		}
 
 		/// <summary>Runs frames for the given simulated seconds (or until Quit).</summary>

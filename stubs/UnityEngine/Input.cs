@@ -85,7 +85,6 @@ namespace UnityEngine
 
 		public static bool GetKey(KeyCode key) { return s_Keys.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return s_KeysDown.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return s_KeysUp.Contains(key); }
 		public static bool GetButton(string buttonName) { return s_Buttons.Contains(buttonName); }
 		public static bool GetButtonDown(string buttonName) { return s_ButtonsDown.Contains(buttonName); }
 		public static bool GetButtonUp(string buttonName) { return s_ButtonsUp.Contains(buttonName); }
@@ -96,16 +95,6 @@ namespace UnityEngine
 		public static float GetAxis(string axisName)
 		{
 			return s_Axes.TryGetValue(axisName, out float v) ? v : 0f;
-		}
-
-		public static float GetAxisRaw(string axisName)
-		{
-			return GetAxis(axisName);
-		}
-
-		public static bool anyKey
-		{
-			get { return s_Keys.Count > 0 || s_Buttons.Count > 0 || s_Mouse.Count > 0; }
 		}
 
 		public static bool anyKeyDown

@@ -203,10 +203,7 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
-		public T[] GetComponents<T>() where T : Component { return gameObject.GetComponents<T>(); }
 		public T[] GetComponentsInChildren<T>() where T : Component { return gameObject.GetComponentsInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return gameObject.GetComponentsInChildren<T>(includeInactive); }
 
 		public void SendMessage(string methodName) { gameObject.SendMessage(methodName, null); }
 		public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
@@ -215,8 +212,6 @@ namespace UnityEngine
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 
 		// Hooks of the built-in components, called by the frame loop.
 		protected internal virtual void EngineUpdate() { }
@@ -299,11 +294,6 @@ namespace UnityEngine
 			}
 		}
 
-		internal bool HasMessage(string message)
-		{
-			return MessageCache.Find(GetType(), message, 0) != null;
-		}
-
 		public Coroutine StartCoroutine(string methodName)
 		{
 			return StartCoroutine(methodName, null);
@@ -333,7 +323,7 @@ namespace UnityEngine
 				Debug.LogWarning("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
 				return null;
 			}
-			Coroutine co = new Coroutine(this, methodName, routine);
+			Coroutine co = new Coroutine(methodName, routine);
 			m_Coroutines.Add(co);
 			co.MoveNext();
 			return co;
@@ -358,16 +348,6 @@ namespace UnityEngine
 		{
 			EngineLoop.AddInvoke(this, methodName, time);
 		}
-
-		public void CancelInvoke()
-		{
-			EngineLoop.CancelInvokes(this);
-		}
-
-		public bool IsInvoking(string methodName)
-		{
-			return EngineLoop.IsInvoking(this, methodName);
-		}
 	}
 
 	public partial class GameObject : Object
@@ -383,10 +363,6 @@ namespace UnityEngine
 		public int layer { get; set; }
 		public bool isStatic { get; set; }
 		public string tag { get { return m_Tag; } set { m_Tag = value; } }
-
-		public GameObject() : this("New Game Object")
-		{
-		}
 
 		public GameObject(string name) : this(name, false)
 		{
@@ -563,12 +539,6 @@ namespace UnityEngine
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-
-		public void SendMessage(string methodName)
-		{
-			SendMessage(methodName, null);
-		}
 
 		public void SendMessage(string methodName, object value)
 		{
@@ -629,11 +599,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			return s_Scene.Where(go => !go.m_Destroyed && go.tag == tag && go.activeInHierarchy).ToArray();
-		}
-
 		internal static Object[] CollectComponents(Type type, bool includeInactive)
 		{
 			List<Object> found = new List<Object>();
@@ -676,7 +641,6 @@ namespace UnityEngine
 
 	public class Coroutine
 	{
-		internal readonly MonoBehaviour owner;
 		internal readonly string methodName;
 		readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal bool done;
@@ -685,9 +649,8 @@ namespace UnityEngine
 		internal Coroutine waitCoroutine;
 		internal int resumeFrame;
 
-		internal Coroutine(MonoBehaviour owner, string methodName, IEnumerator routine)
+		internal Coroutine(string methodName, IEnumerator routine)
 		{
-			this.owner = owner;
 			this.methodName = methodName;
 			stack.Push(routine);
 		}

@@ -16,38 +16,18 @@ namespace UnityEngine
 	{
 		public Collider collider { get; internal set; }
 		public Vector3 point { get; set; }
-		public Vector3 normal { get; set; }
 		public float distance { get; set; }
-		public Transform transform
-		{
-			get { return collider != null ? collider.transform : null; }
-		}
-		public Rigidbody rigidbody
-		{
-			get { return collider != null ? collider.attachedRigidbody : null; }
-		}
 	}
 
 	public struct ContactPoint
 	{
 		public Vector3 point { get; internal set; }
-		public Vector3 normal { get; internal set; }
-		public Collider thisCollider { get; internal set; }
-		public Collider otherCollider { get; internal set; }
 	}
 
 	/// <summary>What OnCollisionEnter receives; every member describes the other object.</summary>
 	public class Collision
 	{
 		public Collider collider { get; internal set; }
-		public Rigidbody rigidbody
-		{
-			get { return collider.attachedRigidbody; }
-		}
-		public Transform transform
-		{
-			get { return collider.transform; }
-		}
 		public GameObject gameObject
 		{
 			get { return collider.gameObject; }
@@ -100,23 +80,21 @@ namespace UnityEngine
 		{
 			hitInfo = new RaycastHit();
 			float distance;
-			Vector3 normal;
-			if (!RayTest(ray, out distance, out normal) || distance > maxDistance)
+			if (!RayTest(ray, out distance) || distance > maxDistance)
 			{
 				return false;
 			}
 			hitInfo.collider = this;
 			hitInfo.distance = distance;
 			hitInfo.point = ray.origin + ray.direction * distance;
-			hitInfo.normal = normal;
 			return true;
 		}
 
-		internal virtual bool RayTest(Ray ray, out float distance, out Vector3 normal)
+		internal virtual bool RayTest(Ray ray, out float distance)
 		{
 			Vector3 min, max;
 			GetAabb(out min, out max);
-			return Physics.RayAabb(ray.origin, ray.direction, min, max, out distance, out normal);
+			return Physics.RayAabb(ray.origin, ray.direction, min, max, out distance);
 		}
 	}
 
@@ -173,10 +151,9 @@ namespace UnityEngine
 			max = c + e;
 		}
 
-		internal override bool RayTest(Ray ray, out float distance, out Vector3 normal)
+		internal override bool RayTest(Ray ray, out float distance)
 		{
 			distance = 0f;
-			normal = Vector3.zero;
 			Vector3 c = WorldCenter;
 			float r = WorldRadius;
 			Vector3 m = ray.origin - c;
@@ -188,7 +165,6 @@ namespace UnityEngine
 				return false;
 			}
 			distance = -b - Mathf.Sqrt(disc);
-			normal = (ray.origin + ray.direction * distance - c).normalized;
 			return true;
 		}
 	}
@@ -199,10 +175,8 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity { get; set; }
-		public Vector3 angularVelocity { get; set; }
 		public float mass { get; set; } = 1f;
 		public float drag { get; set; }
-		public float angularDrag { get; set; } = 0.05f;
 		public bool useGravity { get; set; } = true;
 		public bool isKinematic { get; set; }
 
@@ -212,7 +186,6 @@ namespace UnityEngine
 		public Vector3 position
 		{
 			get { return transform.position; }
-			set { transform.position = value; }
 		}
 
 		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
@@ -264,7 +237,6 @@ namespace UnityEngine
 	{
 		public const int IgnoreRaycastLayer = 4;
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-		public const int AllLayers = -1;
 
 		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
@@ -284,11 +256,6 @@ namespace UnityEngine
 				}
 			}
 			return found;
-		}
-
-		public static RaycastHit[] RaycastAll(Ray ray, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-		{
-			return Cast(ray, distance, layerMask).ToArray();
 		}
 
 		static List<RaycastHit> Cast(Ray ray, float distance, int layerMask)
@@ -387,11 +354,10 @@ namespace UnityEngine
 					else if (entered)
 					{
 						Vector3 point = (Vector3.Max(mins[i], mins[j]) + Vector3.Min(maxs[i], maxs[j])) * 0.5f;
-						Vector3 normal = (mins[i] + maxs[i] - mins[j] - maxs[j]).normalized;
 						Vector3 va = bodies[i].velocity;
 						Vector3 vb = bodies[j] != null ? bodies[j].velocity : Vector3.zero;
-						Collision toA = MakeCollision(a, b, point, normal, vb - va);
-						Collision toB = MakeCollision(b, a, point, -normal, va - vb);
+						Collision toA = MakeCollision(b, point, vb - va);
+						Collision toB = MakeCollision(a, point, va - vb);
 						messages.Add(() => Send(a, "OnCollisionEnter", toA));
 						messages.Add(() => Send(b, "OnCollisionEnter", toB));
 					}
@@ -428,13 +394,10 @@ namespace UnityEngine
 			}
 		}
 
-		static Collision MakeCollision(Collider self, Collider other, Vector3 point, Vector3 normal, Vector3 relativeVelocity)
+		static Collision MakeCollision(Collider other, Vector3 point, Vector3 relativeVelocity)
 		{
 			ContactPoint contact = new ContactPoint();
 			contact.point = point;
-			contact.normal = normal;
-			contact.thisCollider = self;
-			contact.otherCollider = other;
 			Collision collision = new Collision();
 			collision.collider = other;
 			collision.relativeVelocity = relativeVelocity;
@@ -524,10 +487,9 @@ namespace UnityEngine
 		}
 
 		/// <summary>Ray against a box (slab test). Rays from inside the box miss.</summary>
-		internal static bool RayAabb(Vector3 origin, Vector3 direction, Vector3 min, Vector3 max, out float distance, out Vector3 normal)
+		internal static bool RayAabb(Vector3 origin, Vector3 direction, Vector3 min, Vector3 max, out float distance)
 		{
 			distance = 0f;
-			normal = Vector3.zero;
 			float t0 = float.NegativeInfinity;
 			float t1 = float.PositiveInfinity;
 			int entryAxis = -1;
@@ -548,9 +510,6 @@ namespace UnityEngine
 				return false;
 			}
 			distance = t0;
-			Vector3 n = Vector3.zero;
-			n[entryAxis] = direction[entryAxis] > 0f ? -1f : 1f;
-			normal = n;
 			return true;
 		}
 

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's PlayerPrefs (Unity 4 API): a key → int/float/string store kept in a JSON file, written on every change (the game never calls Save).
+// Stand-in for UnityEngine's PlayerPrefs (Unity 4 API): a key → int/string store kept in a JSON file, written on every change (the game never calls Save).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,20 +11,11 @@ namespace UnityEngine
 		class Store
 		{
 			public Dictionary<string, int> Ints { get; set; } = new Dictionary<string, int>();
-			public Dictionary<string, float> Floats { get; set; } = new Dictionary<string, float>();
 			public Dictionary<string, string> Strings { get; set; } = new Dictionary<string, string>();
 		}
 
-		static string s_FilePath = DefaultPath();
+		static string s_FilePath = Path.Combine(Application.persistentDataPath, "playerprefs.json");
 		static Store s_Store;
-
-		static string DefaultPath()
-		{
-			string root = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-			if (string.IsNullOrEmpty(root))
-				root = Path.GetTempPath();
-			return Path.Combine(root, "GameStandIn", "playerprefs.json");
-		}
 
 		// The host or a test may point the store elsewhere; it is read again from the new file on next use.
 		public static string FilePath
@@ -57,7 +48,6 @@ namespace UnityEngine
 		{
 			Store d = Data;
 			d.Ints.Remove(key);
-			d.Floats.Remove(key);
 			d.Strings.Remove(key);
 			return d;
 		}
@@ -65,12 +55,6 @@ namespace UnityEngine
 		public static void SetInt(string key, int value)
 		{
 			Remove(key).Ints[key] = value;
-			Save();
-		}
-
-		public static void SetFloat(string key, float value)
-		{
-			Remove(key).Floats[key] = value;
 			Save();
 		}
 
@@ -85,11 +69,6 @@ namespace UnityEngine
 			return Data.Ints.TryGetValue(key, out int v) ? v : defaultValue;
 		}
 
-		public static float GetFloat(string key, float defaultValue = 0f)
-		{
-			return Data.Floats.TryGetValue(key, out float v) ? v : defaultValue;
-		}
-
 		public static string GetString(string key, string defaultValue = "")
 		{
 			return Data.Strings.TryGetValue(key, out string v) ? v : defaultValue;
@@ -98,19 +77,7 @@ namespace UnityEngine
 		public static bool HasKey(string key)
 		{
 			Store d = Data;
-			return d.Ints.ContainsKey(key) || d.Floats.ContainsKey(key) || d.Strings.ContainsKey(key);
-		}
-
-		public static void DeleteKey(string key)
-		{
-			Remove(key);
-			Save();
-		}
-
-		public static void DeleteAll()
-		{
-			s_Store = new Store();
-			Save();
+			return d.Ints.ContainsKey(key) || d.Strings.ContainsKey(key);
 		}
 	}
 }

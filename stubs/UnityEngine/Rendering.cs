@@ -42,7 +42,6 @@ namespace UnityEngine
 					Instance(i);
 				return (Material[])m_Materials.Clone();
 			}
-			set { sharedMaterials = value; }
 		}
 
 		Material Instance(int i)
@@ -131,46 +130,18 @@ namespace UnityEngine
 		public Vector2 mainTextureScale
 		{
 			get { return m_Props.TryGetValue("_MainTex_Scale", out object v) ? (Vector2)v : new Vector2(1f, 1f); }
-			set { m_Props["_MainTex_Scale"] = value; }
 		}
 
 		public void SetFloat(string propertyName, float value) { m_Props[propertyName] = value; }
 		public void SetFloat(int nameID, float value) { m_Props[Shader.IDToName(nameID)] = value; }
 		public void SetVector(string propertyName, Vector4 value) { m_Props[propertyName] = value; }
 		public void SetColor(string propertyName, Color value) { m_Props[propertyName] = value; }
-
-		public float GetFloat(string propertyName)
-		{
-			return m_Props.TryGetValue(propertyName, out object v) && v is float f ? f : 0f;
-		}
-
-		public Vector4 GetVector(string propertyName)
-		{
-			return m_Props.TryGetValue(propertyName, out object v) && v is Vector4 f ? f : new Vector4(0f, 0f, 0f, 0f);
-		}
-
-		public Color GetColor(string propertyName)
-		{
-			return m_Props.TryGetValue(propertyName, out object v) && v is Color f ? f : new Color(0f, 0f, 0f, 0f);
-		}
 	}
 
 	public class Shader : Object
 	{
-		static readonly Dictionary<string, Shader> s_Shaders = new Dictionary<string, Shader>();
 		static readonly Dictionary<string, int> s_Ids = new Dictionary<string, int>();
 		static readonly List<string> s_Names = new List<string>();
-
-		public static Shader Find(string name)
-		{
-			if (!s_Shaders.TryGetValue(name, out Shader s))
-			{
-				s = new Shader();
-				s.name = name;
-				s_Shaders[name] = s;
-			}
-			return s;
-		}
 
 		public static int PropertyToID(string name)
 		{
@@ -288,7 +259,6 @@ namespace UnityEngine
 	public class Light : Behaviour
 	{
 		public float intensity { get; set; } = 1f;
-		public Color color { get; set; } = Color.white;
 	}
 
 	public static class RenderSettings
@@ -308,10 +278,8 @@ namespace UnityEngine
 		public bool enableEmission { get; set; } = true;
 		public uint randomSeed { get; set; }
 		public float startLifetime { get; set; } = 5f;
-		public bool isPlaying { get; private set; }
 
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
+		public void Play() { }
 		public void Clear() { }
 		public void Emit(int count) { }
 		public void Simulate(float t) { }

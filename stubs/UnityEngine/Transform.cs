@@ -123,22 +123,5 @@ namespace UnityEngine
 			return new Vector3(Div(v.x, localScale.x), Div(v.y, localScale.y), Div(v.z, localScale.z));
 		}
 
-		public Vector3 TransformDirection(Vector3 d)
-		{
-			return rotation * d;
-		}
-
-		public Vector3 InverseTransformDirection(Vector3 d)
-		{
-			return Quaternion.Inverse(rotation) * d;
-		}
-
-		public bool IsChildOf(Transform p)
-		{
-			for (Transform t = this; t != null; t = t.m_Parent)
-				if (t == p)
-					return true;
-			return false;
-		}
 	}
 }

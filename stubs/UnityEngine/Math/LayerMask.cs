@@ -8,7 +8,7 @@ namespace UnityEngine
 
 		int m_Mask;
 
-		public int value { get { return m_Mask; } set { m_Mask = value; } }
+		public int value { get { return m_Mask; } }
 
 		public static implicit operator int(LayerMask mask)
 		{
@@ -32,15 +32,6 @@ namespace UnityEngine
 				}
 			}
 			return -1;
-		}
-
-		public static string LayerToName(int layer)
-		{
-			if (layer >= 0 && layer < s_Names.Length && s_Names[layer] != null)
-			{
-				return s_Names[layer];
-			}
-			return "";
 		}
 	}
 }

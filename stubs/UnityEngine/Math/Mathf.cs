@@ -7,7 +7,6 @@ namespace UnityEngine
 	{
 		public const float PI = 3.14159274f;
 		public const float Infinity = float.PositiveInfinity;
-		public const float NegativeInfinity = float.NegativeInfinity;
 		public const float Deg2Rad = 0.0174532924f;
 		public const float Rad2Deg = 57.29578f;
 		public static readonly float Epsilon = float.Epsilon;
@@ -15,18 +14,11 @@ namespace UnityEngine
 		public static float Sin(float f) { return (float)Math.Sin((double)f); }
 		public static float Cos(float f) { return (float)Math.Cos((double)f); }
 		public static float Tan(float f) { return (float)Math.Tan((double)f); }
-		public static float Asin(float f) { return (float)Math.Asin((double)f); }
 		public static float Acos(float f) { return (float)Math.Acos((double)f); }
-		public static float Atan(float f) { return (float)Math.Atan((double)f); }
 		public static float Atan2(float y, float x) { return (float)Math.Atan2((double)y, (double)x); }
 		public static float Sqrt(float f) { return (float)Math.Sqrt((double)f); }
-		public static float Pow(float f, float p) { return (float)Math.Pow((double)f, (double)p); }
-		public static float Exp(float power) { return (float)Math.Exp((double)power); }
-		public static float Log(float f) { return (float)Math.Log((double)f); }
-		public static float Log(float f, float p) { return (float)Math.Log((double)f, (double)p); }
 		public static float Floor(float f) { return (float)Math.Floor((double)f); }
 		public static float Ceil(float f) { return (float)Math.Ceiling((double)f); }
-		public static float Round(float f) { return (float)Math.Round((double)f); }
 		public static int FloorToInt(float f) { return (int)Math.Floor((double)f); }
 		public static int CeilToInt(float f) { return (int)Math.Ceiling((double)f); }
 
@@ -34,81 +26,9 @@ namespace UnityEngine
 		public static int RoundToInt(float f) { return (int)Math.Round((double)f); }
 
 		public static float Abs(float f) { return Math.Abs(f); }
-		public static int Abs(int value) { return Math.Abs(value); }
-		public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
 
 		public static float Min(float a, float b) { return a < b ? a : b; }
-		public static int Min(int a, int b) { return a < b ? a : b; }
 		public static float Max(float a, float b) { return a > b ? a : b; }
-		public static int Max(int a, int b) { return a > b ? a : b; }
-
-		public static float Min(params float[] values)
-		{
-			if (values.Length == 0)
-			{
-				return 0f;
-			}
-			float m = values[0];
-			for (int i = 1; i < values.Length; i++)
-			{
-				if (values[i] < m)
-				{
-					m = values[i];
-				}
-			}
-			return m;
-		}
-
-		public static int Min(params int[] values)
-		{
-			if (values.Length == 0)
-			{
-				return 0;
-			}
-			int m = values[0];
-			for (int i = 1; i < values.Length; i++)
-			{
-				if (values[i] < m)
-				{
-					m = values[i];
-				}
-			}
-			return m;
-		}
-
-		public static float Max(params float[] values)
-		{
-			if (values.Length == 0)
-			{
-				return 0f;
-			}
-			float m = values[0];
-			for (int i = 1; i < values.Length; i++)
-			{
-				if (values[i] > m)
-				{
-					m = values[i];
-				}
-			}
-			return m;
-		}
-
-		public static int Max(params int[] values)
-		{
-			if (values.Length == 0)
-			{
-				return 0;
-			}
-			int m = values[0];
-			for (int i = 1; i < values.Length; i++)
-			{
-				if (values[i] > m)
-				{
-					m = values[i];
-				}
-			}
-			return m;
-		}
 
 		public static float Clamp(float value, float min, float max)
 		{
@@ -164,35 +84,6 @@ namespace UnityEngine
 			return a + delta * Clamp01(t);
 		}
 
-		public static float InverseLerp(float from, float to, float value)
-		{
-			if (from < to)
-			{
-				if (value < from)
-				{
-					return 0f;
-				}
-				if (value > to)
-				{
-					return 1f;
-				}
-				return (value - from) / (to - from);
-			}
-			if (from <= to)
-			{
-				return 0f;
-			}
-			if (value < to)
-			{
-				return 1f;
-			}
-			if (value > from)
-			{
-				return 0f;
-			}
-			return 1f - (value - to) / (from - to);
-		}
-
 		public static float SmoothStep(float from, float to, float t)
 		{
 			t = Clamp01(t);
@@ -214,25 +105,6 @@ namespace UnityEngine
 		{
 			t = Repeat(t, length * 2f);
 			return length - Abs(t - length);
-		}
-
-		public static float DeltaAngle(float current, float target)
-		{
-			float delta = Repeat(target - current, 360f);
-			if (delta > 180f)
-			{
-				delta -= 360f;
-			}
-			return delta;
-		}
-
-		public static float MoveTowards(float current, float target, float maxDelta)
-		{
-			if (Abs(target - current) <= maxDelta)
-			{
-				return target;
-			}
-			return current + Sign(target - current) * maxDelta;
 		}
 	}
 }

@@ -95,19 +95,6 @@ namespace UnityEngine
 			return a;
 		}
 
-		public static Quaternion AngleAxis(float angle, Vector3 axis)
-		{
-			float mag = axis.magnitude;
-			if (mag < Vector3.kEpsilon)
-			{
-				return identity;
-			}
-			axis = axis / mag;
-			double half = angle * (Math.PI / 360.0);
-			float s = (float)Math.Sin(half);
-			return new Quaternion(axis.x * s, axis.y * s, axis.z * s, (float)Math.Cos(half));
-		}
-
 		public static Quaternion Inverse(Quaternion rotation)
 		{
 			return new Quaternion(-rotation.x, -rotation.y, -rotation.z, rotation.w);
@@ -116,52 +103,6 @@ namespace UnityEngine
 		public static float Dot(Quaternion a, Quaternion b)
 		{
 			return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-		}
-
-		public static float Angle(Quaternion a, Quaternion b)
-		{
-			float dot = Dot(a, b);
-			return Mathf.Acos(Mathf.Min(Mathf.Abs(dot), 1f)) * 2f * Mathf.Rad2Deg;
-		}
-
-		public static Quaternion Lerp(Quaternion from, Quaternion to, float t)
-		{
-			t = Mathf.Clamp01(t);
-			if (Dot(from, to) < 0f)
-			{
-				to = new Quaternion(-to.x, -to.y, -to.z, -to.w);
-			}
-			return Normalize(new Quaternion(from.x + (to.x - from.x) * t, from.y + (to.y - from.y) * t, from.z + (to.z - from.z) * t, from.w + (to.w - from.w) * t));
-		}
-
-		public static Quaternion Slerp(Quaternion from, Quaternion to, float t)
-		{
-			t = Mathf.Clamp01(t);
-			float dot = Dot(from, to);
-			if (dot < 0f)
-			{
-				dot = -dot;
-				to = new Quaternion(-to.x, -to.y, -to.z, -to.w);
-			}
-			if (dot < 0.95f)
-			{
-				float angle = Mathf.Acos(dot);
-				float inv = 1f / Mathf.Sin(angle);
-				float st = Mathf.Sin(angle * t);
-				float so = Mathf.Sin(angle * (1f - t));
-				return new Quaternion((from.x * so + to.x * st) * inv, (from.y * so + to.y * st) * inv, (from.z * so + to.z * st) * inv, (from.w * so + to.w * st) * inv);
-			}
-			return Lerp(from, to, t);
-		}
-
-		static Quaternion Normalize(Quaternion q)
-		{
-			float mag = (float)Math.Sqrt(Dot(q, q));
-			if (mag < Vector3.kEpsilon)
-			{
-				return identity;
-			}
-			return new Quaternion(q.x / mag, q.y / mag, q.z / mag, q.w / mag);
 		}
 
 		public static Quaternion operator *(Quaternion lhs, Quaternion rhs)

@@ -1,20 +1,9 @@
-// Stand-in for UnityEngine's Random (Unity 4 API): seedable, with Unity's range rules.
+// Stand-in for UnityEngine's Random (Unity 4 API): a fixed-seed generator with Unity's range rules.
 namespace UnityEngine
 {
 	public static class Random
 	{
-		static int s_Seed;
 		static System.Random s_Rng = new System.Random(0);
-
-		public static int seed
-		{
-			get { return s_Seed; }
-			set
-			{
-				s_Seed = value;
-				s_Rng = new System.Random(value);
-			}
-		}
 
 		// In [0, 1], both ends included (23-bit steps, like Unity's generator).
 		public static float value
