@@ -155,7 +155,7 @@ public static partial class Scenes
 			renderer.AddComponent<MeshRenderer>();
 			robalHead.headRenderer = renderer;
 			Anim(renderer, null, Clip("nodeBounce", 0.5f));
-			robalHead.animationManager = Model(renderer.transform, false);
+			robalHead.animationManager = Model(renderer.transform);
 			robalHead.eatPosition = Make("EatPosition", upDown.transform).transform;
 			robalHead.headLight = Make<RobakHeadLight>("HeadLight", upDown.transform);
 
@@ -192,7 +192,7 @@ public static partial class Scenes
 			GameObject renderer = Make("Renderer", bounce.transform);
 			renderer.AddComponent<MeshRenderer>();
 			Animation rendererAnimation = Anim(renderer, null, Clip("segment_show", 0.15f), Clip("segment_hide", 0.15f));
-			node.animationManager = Model(renderer.transform, false);
+			node.animationManager = Model(renderer.transform);
 			node.segRenderer = renderer;
 			node.segUpDown = upDown;
 			node.segRotation = rotation;
@@ -221,7 +221,7 @@ public static partial class Scenes
 		}
 
 		/// <summary>The model with its walk, idle, eat and crash clips, driven by RobalAnimation.</summary>
-		static RobalAnimation Model(Transform parent, bool isEnd)
+		static RobalAnimation Model(Transform parent)
 		{
 			GameObject model = Make("Model", parent);
 			AnimationClip walk = Clip("walk", 1f, WrapMode.Loop), iceWalk = Clip("walk_ice", 1f, WrapMode.Loop);
@@ -233,7 +233,6 @@ public static partial class Scenes
 			animation.idleAnimations = new[] { idle1, idle2 };
 			animation.crashAnimation = crash;
 			animation.animationEvent = model.AddComponent<OnAnimationEvent>();
-			animation.IsEnd = isEnd;
 			return animation;
 		}
 

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public static partial class Scenes

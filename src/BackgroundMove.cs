@@ -14,9 +14,9 @@ public class BackgroundMove : MonoBehaviour
 	public Material[] mats;
 	/// <summary>
 	/// Per layer in mats: how far its texture slides, in texture widths, from one side of the level
-	/// to the other. A layer without an entry does not slide.
+	/// to the other.
 	/// </summary>
-	public float[] parallax = new float[0];
+	public float[] parallax;
 	
 	private GameCamera gameCamera;
 	private Vector2 size;
@@ -55,7 +55,7 @@ public class BackgroundMove : MonoBehaviour
 		
 		transform.position = startPosition + (cameraPosition - firstCameraPosition);
 		
-		for (int i = 0; i < mats.Length && i < parallax.Length; i++) {
+		for (int i = 0; i < mats.Length; i++) {
 			mats[i].mainTextureOffset = new Vector2(cameraPosition.x / size.x * parallax[i], -cameraPosition.z / size.y * parallax[i]);
 		}
 	}

@@ -8,7 +8,7 @@ public class ButtonClass : MonoBehaviour
 {
 	public event ButtonClicked ButtonWasClicked;
 
-	public BroadcastCollider[] broadcastCollider = new BroadcastCollider[0];
+	public BroadcastCollider[] broadcastCollider;
 
 	/// <summary>
 	/// Played by the screens that wait for the press animation before acting (ResultPop).

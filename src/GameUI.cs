@@ -97,8 +97,6 @@ public class GameUI : GameUIBase
 	#region UnityEvents
 	protected override void Start()
 	{
-		sceneManager = SceneManager.Instance;
-		
 		base.Start();
 		
 		keyManager.JoyAttachedEvent += JoyAttached;

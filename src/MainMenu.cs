@@ -74,7 +74,7 @@ public class MainMenu : MenuScreen
 	
 	private void ChangeButtonIdx(int id)
 	{
-		if(!menu.keyManager.JoyPadEnabled || id < 0)
+		if(!menu.keyManager.JoyPadEnabled)
 			return;
 		
 		buttonsList[buttonFocusIdx].FocusOff();

@@ -48,11 +48,6 @@ public class Menu : MonoBehaviour
 	public CameraData[] menuCameraData;
 	private CameraData[] detachedCameraData = TraceCollider.NullCameraData;
 	
-	/// <summary>
-	/// Sprites drawn from the language texture "Languages/_XX"; swapped on a language change.
-	/// </summary>
-	public SpriteTex[] langSpriteTex = new SpriteTex[0];
-	
 	public MainMenu mainMenu;
 	public ChapterMenu chapterMenu;
 	public LevelMenu levelMenu;
@@ -89,9 +84,6 @@ public class Menu : MonoBehaviour
 		}
 		
 		keyManager.JoyAttachedEvent += new JoyAttached(OnJoyAttached);
-		
-		if(langSpriteTex.Length > 0)
-			UpdateLangSpriteTex();
 		
 		// Coming back from a level, GameManager says which page to open (LevelMenu with the
 		// chapter of that level); LevelMenu reads the level itself and clears sceneDetails.
@@ -146,7 +138,7 @@ public class Menu : MonoBehaviour
 	{
 		if (DebugType.Menu) Debug.Log("[Menu] Enter " + screen);
 		
-		current = screen == MenuScreens.None ? MenuScreens.MainMenu : screen;
+		current = screen;
 		currentScreen = GetScreen(current);
 		currentScreen.OnEnter(this, fade, fading);
 		
@@ -160,8 +152,7 @@ public class Menu : MonoBehaviour
 	
 	public void SwitchTo(MenuScreens screen)
 	{
-		if(currentScreen != null)
-			currentScreen.OnExit();
+		currentScreen.OnExit();
 		
 		Enter(screen, false);
 	}
@@ -190,8 +181,7 @@ public class Menu : MonoBehaviour
 	
 	void OnJoyAttached(bool state)
 	{
-		if(currentScreen != null)
-			currentScreen.JoyPadAttached(state);
+		currentScreen.JoyPadAttached(state);
 	}
 	
 	#endregion
@@ -227,7 +217,7 @@ public class Menu : MonoBehaviour
 	
 	void Update()
 	{
-		if(!inputEnabled || currentScreen == null)
+		if(!inputEnabled)
 			return;
 		
 		// A held direction steps once, then again every REPEAT_DELAY seconds.
@@ -378,47 +368,6 @@ public class Menu : MonoBehaviour
 	public void ChangeLanguage(int languageId)
 	{
 		Localization.Instance.ChangeLanguage(languageId);
-		
-		if(langSpriteTex.Length > 0)
-			UpdateLangSpriteTex();
-	}
-	
-	/// <summary>
-	/// Same swap as GameUIBase.UpdateLangSpriteTex: the language texture and its SpriteAsset, each
-	/// sprite taking the frame named like itself.
-	/// </summary>
-	void UpdateLangSpriteTex()
-	{
-		string language = Localization.current.suffix.Substring(1, Localization.current.suffix.Length - 1);
-		
-		langSpriteTex[0].renderer.sharedMaterial.mainTexture = null;
-		Resources.UnloadUnusedAssets();
-		
-		Texture tex = Resources.Load(string.Format("Languages/{0}", language), typeof(Texture)) as Texture;
-		if(tex == null)
-		{
-			if (DebugType.Exception) Debug.LogWarning("Lang texture not found! " + language);
-			return;
-		}
-		langSpriteTex[0].renderer.sharedMaterial.mainTexture = tex;
-		
-		SpriteAsset sa = Resources.Load(string.Format("Languages/{0}", language), typeof(SpriteAsset)) as SpriteAsset;
-		if(sa == null)
-		{
-			if (DebugType.Exception) Debug.LogWarning("Lang spriteAsset not found! " + language);
-			return;
-		}
-		
-		for(int i=0; i<langSpriteTex.Length; i++)
-		{
-			langSpriteTex[i].spriteAsset = sa;
-			int index = sa.FindSpriteIndexByName(langSpriteTex[i].name);
-			if(index >= 0)
-			{
-				langSpriteTex[i].frameIdx = -1;
-				langSpriteTex[i].ChangeFrame(index, true);
-			}
-		}
 	}
 	
 	#endregion

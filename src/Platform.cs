@@ -105,8 +105,8 @@ public class Platform : IPlatform
 
 	public bool ReadFile(string filePath, out byte[] data)
 	{
-		data = File.Exists(filePath) ? File.ReadAllBytes(filePath) : null;
-		return data != null;
+		data = File.ReadAllBytes(filePath);
+		return true;
 	}
 
 	public bool WriteFile(string filePath, byte[] data)
@@ -123,7 +123,7 @@ public class Platform : IPlatform
 
 	public void MoveFile(string srcFilePath, string dstFilePath)
 	{
-		File.Move(srcFilePath, dstFilePath, true);
+		File.Move(srcFilePath, dstFilePath);
 	}
 
 	public void CopyFile(string srcFilePath, string dstFilePath)

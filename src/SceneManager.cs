@@ -146,13 +146,6 @@ public class SceneManager : MonoBehaviour
 	{
 		instance = this;
 		
-		// chapterId must be 1 to 3; other values are only logged, and the pathDir lookup that
-		// follows then throws.
-		if (chapterId <= 0 || chapterId > 3) {
-			if (DebugType.Instantiate)
-				Debug.LogError("[SceneManager] Invalid chapterId! " + chapterId);
-		}
-		
 		LoadPath();
 		
 		// GameUI and its top bar read the level through GameUIBase.sceneManager from their Start.
@@ -318,9 +311,7 @@ public class SceneManager : MonoBehaviour
 			robal.RemoveRobalNode(i);
 		}
 		
-		if (robal.robalEnd != null) {
-			Destroy(robal.robalEnd.gameObject);
-		}
+		Destroy(robal.robalEnd.gameObject);
 	}
 	
 	// ==================================================================================================================
@@ -356,10 +347,6 @@ public class SceneManager : MonoBehaviour
 	/// </summary>
 	public void CheckForNodeItem(int nodeId)
 	{
-		if (nodeId < 0) {
-			return;
-		}
-		
 		if (path.pathNode[nodeId].Ball) {
 			moveManager.CheckForBall(nodeId);
 		} else if (path.pathNode[nodeId].PowerUp) {

@@ -16,7 +16,7 @@ public static class SocialPlatform
 		{
 			if (DebugType.Other) Debug.Log("[SocialPlatform] Sign in: " + success);
 			
-			SetLogIn(success ? 1 : 0);
+			GamePlayerPrefs.IsLogIn = success ? 1 : 0;
 			
 			if (onAuthenticated != null)
 			{
@@ -28,7 +28,7 @@ public static class SocialPlatform
 	public static void SignOut()
 	{
 		PlayGamesStandIn.SignOut();
-		SetLogIn(0);
+		GamePlayerPrefs.IsLogIn = 0;
 	}
 	
 	public static void ShowLeaderboards()
@@ -55,16 +55,5 @@ public static class SocialPlatform
 		if (DebugType.Other) Debug.Log("[SocialPlatform] Report score " + total);
 		
 		PlayGamesStandIn.ReportScore(total);
-	}
-	
-	/// <summary>
-	/// Writing IsLogIn saves the options, so it is written only when it changes.
-	/// </summary>
-	private static void SetLogIn(int state)
-	{
-		if (GamePlayerPrefs.IsLogIn != state)
-		{
-			GamePlayerPrefs.IsLogIn = state;
-		}
 	}
 }

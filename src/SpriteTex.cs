@@ -55,15 +55,10 @@ public class SpriteTex : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Writes the current frame (frames[frameIdx] of spriteAsset, else frame) into the mesh.
+	/// Writes the current frame into the mesh.
 	/// </summary>
 	public void ChangeFrame()
 	{
-		if (spriteAsset != null && frameIdx >= 0 && frameIdx < spriteAsset.frames.Count)
-			frame = spriteAsset.frames[frameIdx];
-		if (frame == null)
-			return;
-		
 		for (int i = 0; i < frame.uvRect.Length; ++i)
 		{
 			meshUvs[i] = frame.uvRect[i];
@@ -91,24 +86,13 @@ public class SpriteTex : MonoBehaviour
 	/// </summary>
 	public void ChangeFrameByName(string name, bool updateMesh, bool resize = false)
 	{
-		int idx = spriteAsset.FindSpriteIndexByName(name);
-		if (idx < 0)
-		{
-			if (DebugType.Exception) Debug.LogWarning("[SpriteTex] Frame not found: " + name);
-			return;
-		}
-		SetFrame(idx, updateMesh, resize);
+		SetFrame(spriteAsset.FindSpriteIndexByName(name), updateMesh, resize);
 	}
 	
 	void SetFrame(int idx, bool updateMesh, bool resize)
 	{
 		if (idx == frameIdx)
 			return;
-		if (idx < 0 || idx >= spriteAsset.frames.Count)
-		{
-			if (DebugType.Exception) Debug.LogWarning("[SpriteTex] No frame " + idx + " in " + spriteAsset.name);
-			return;
-		}
 		
 		frameIdx = idx;
 		frame = spriteAsset.frames[idx];

@@ -47,12 +47,6 @@ public class TraceCollider : MonoBehaviour
 		instance = this;
 	}
 
-	void OnDestroy()
-	{
-		if (instance == this)
-			instance = null;
-	}
-
 	void Update()
 	{
 		Vector3 position = Input.mousePosition;
@@ -124,15 +118,13 @@ public class TraceCollider : MonoBehaviour
 		if (moved)
 		{
 			Send(InputPhase.InputPhaseDrag);
-			if (held != null)
-				held.RaiseDragInput(WorldPosition(position));
+			held.RaiseDragInput(WorldPosition(position));
 		}
 	}
 
 	private void Send(InputPhase inputPhase)
 	{
-		if (held != null)
-			held.RaiseInput(inputPhase);
+		held.RaiseInput(inputPhase);
 	}
 
 	private BroadcastCollider Trace(Vector3 position)
