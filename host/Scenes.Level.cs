@@ -37,7 +37,8 @@ public static partial class Scenes
 
 			GameObject fadeCamera = Make("FADE_CAMERA", ui.transform);
 			Camera fadeCam = fadeCamera.AddComponent<Camera>();
-			Fade fade = MakeFade(ui.transform, fadeCam);
+			Fade fade = NewFade("Fade", ui.transform, fadeCam, 1f);
+			fade.transform.localPosition = new Vector3(0f, 0f, 1f);
 
 			InputManager inputManager = MakeControls(ui.transform);
 			TopGUIBar topBar = MakeTopBar(ui.transform, uiCamera);
@@ -68,8 +69,8 @@ public static partial class Scenes
 			gameUI.rewindEffect = rewindEffect;
 			GameObject counter = Make("CounterText");
 			gameUI.counterTextShow = counter.AddComponent<CounterTextShow>();
-			gameUI.counterTextShow.counterText = Text("Text", counter.transform);
-			gameUI.kogutSound = MakeSoundPlayer("KogutSound", ui.transform);
+			gameUI.counterTextShow.counterText = NumberLabel("Text", counter.transform);
+			gameUI.kogutSound = Sound("KogutSound", ui.transform);
 			trace.cameras = uiCameras;
 
 			// ---- Level
@@ -161,9 +162,9 @@ public static partial class Scenes
 
 			GameObject stars = Make("Stars", upDown.transform);
 			robalHead.headStars = stars.AddComponent<HeadStars>();
-			Anim(stars, null, Clip("starsShow", 0.3f), Clip("starsHide", 0.3f, WrapMode.Default, Event(0.3f, "OnHideEnded")));
+			Anim(stars, null, Clip("starsShow", 0.3f), Clip("starsHide", 0.3f, "OnHideEnded"));
 			GameObject rotating = Make("Rotating", stars.transform);
-			robalHead.headStars.rotatingStars = Anim(rotating, Clip("stars_rotate", 1f, WrapMode.Loop));
+			robalHead.headStars.rotatingStars = Anim(rotating, Clip("stars_rotate", 1f, wrapMode: WrapMode.Loop));
 
 			// ColorFade dims the worm's own light with the level.
 			GameObject light = Make("RobalLight", root.transform);
@@ -224,8 +225,8 @@ public static partial class Scenes
 		static RobalAnimation Model(Transform parent)
 		{
 			GameObject model = Make("Model", parent);
-			AnimationClip walk = Clip("walk", 1f, WrapMode.Loop), iceWalk = Clip("walk_ice", 1f, WrapMode.Loop);
-			AnimationClip idle1 = Clip("idle_1", 2f, WrapMode.Loop), idle2 = Clip("idle_2", 2f, WrapMode.Loop);
+			AnimationClip walk = Clip("walk", 1f, wrapMode: WrapMode.Loop), iceWalk = Clip("walk_ice", 1f, wrapMode: WrapMode.Loop);
+			AnimationClip idle1 = Clip("idle_1", 2f, wrapMode: WrapMode.Loop), idle2 = Clip("idle_2", 2f, wrapMode: WrapMode.Loop);
 			AnimationClip crash = Clip("Rozbicie", 1f);
 			RobalAnimation animation = model.AddComponent<RobalAnimation>();
 			animation.modelAnimation = Anim(model, null, walk, iceWalk, idle1, idle2, Clip("WcinanieKulek", 0.5f), crash);
@@ -258,21 +259,6 @@ public static partial class Scenes
 		// UI parts
 		// ==============================================================================================
 
-		static Fade MakeFade(Transform ui, Camera fadeCam)
-		{
-			GameObject go = Make("Fade", ui);
-			go.transform.localPosition = new Vector3(0f, 0f, 1f);
-			MeshRenderer meshRenderer = go.AddComponent<MeshRenderer>();
-			meshRenderer.material = NewMaterial("fade");
-			// Each clip reports its end (0 fade in, 1 fade out); the player runs them while the time is stopped.
-			Anim(go, null, Clip("fadeIn", 1f, WrapMode.Default, Event(1f, "OnFinished", 0)), Clip("fadeOut", 1f, WrapMode.Default, Event(1f, "OnFinished", 1)));
-			Fade fade = go.AddComponent<Fade>();
-			fade.meshRenderer = meshRenderer;
-			fade.fadeCam = fadeCam;
-			fade.animPlayer = go.AddComponent<AnimationPlayer>();
-			return fade;
-		}
-
 		/// <summary>InputManager's four controls, indexed by ControlType: Swipe (no class of its own), Joy, Gyro, Pad.</summary>
 		static InputManager MakeControls(Transform ui)
 		{
@@ -283,12 +269,12 @@ public static partial class Scenes
 			BaseControl swipe = Make<BaseControl>("Swipe", go.transform);
 
 			JoyControl joy = Make<JoyControl>("Joy", go.transform);
-			joy.bkgCollider = Collider(Make("Background", joy.transform), new Vector3(53f, 30f, 1f));
+			joy.bkgCollider = Area(Make("Background", joy.transform), new Vector3(53f, 30f, 1f));
 			joy.bkgCollider.transform.localPosition = new Vector3(0f, 0f, 5f);
 			joy.joyPad = Make("JoyPad", joy.transform);
 			joy.bkgObj = Make("Ring", joy.joyPad.transform);
 			joy.joyObj = Make("Knob", joy.joyPad.transform);
-			joy.inputCollider = Collider(joy.joyObj, new Vector3(3f, 3f, 1f));
+			joy.inputCollider = Area(joy.joyObj, new Vector3(3f, 3f, 1f));
 			joy.animationPlayer = Player(joy.gameObject, Clip("show", 0.3f), Clip("hide", 0.3f));
 
 			GyroControl gyro = Make<GyroControl>("Gyro", go.transform);
@@ -302,23 +288,16 @@ public static partial class Scenes
 			// Indexed by Direction: Left, Up, Right, Down.
 			pad.controlButton = new[]
 			{
-				PadButton("PadLeft", pad.horizontal, new Vector3(-3f, 0f, 0f)),
-				PadButton("PadUp", pad.vertical, new Vector3(0f, 3f, 0f)),
-				PadButton("PadRight", pad.horizontal, new Vector3(3f, 0f, 0f)),
-				PadButton("PadDown", pad.vertical, new Vector3(0f, -3f, 0f))
+				Area("PadLeft", pad.horizontal, new Vector3(-3f, 0f, 0f), new Vector3(2.5f, 2.5f, 1f)),
+				Area("PadUp", pad.vertical, new Vector3(0f, 3f, 0f), new Vector3(2.5f, 2.5f, 1f)),
+				Area("PadRight", pad.horizontal, new Vector3(3f, 0f, 0f), new Vector3(2.5f, 2.5f, 1f)),
+				Area("PadDown", pad.vertical, new Vector3(0f, -3f, 0f), new Vector3(2.5f, 2.5f, 1f))
 			};
 			pad.animationPlayer = Player(pad.gameObject, Clip("show", 0.3f), Clip("hide", 0.3f));
 
 			inputManager.control = new BaseControl[] { swipe, joy, gyro, pad };
-			inputManager.controlText = Text("ControlText", go.transform);
+			inputManager.controlText = NumberLabel("ControlText", go.transform);
 			return inputManager;
-		}
-
-		static BroadcastCollider PadButton(string name, Transform parent, Vector3 position)
-		{
-			GameObject go = Make(name, parent);
-			go.transform.localPosition = position;
-			return Collider(go, new Vector3(2.5f, 2.5f, 1f));
 		}
 
 		static TopGUIBar MakeTopBar(Transform ui, Camera uiCamera)
@@ -331,8 +310,8 @@ public static partial class Scenes
 			topBar.pauseButton = Button("PauseButton", go.transform, new Vector3(20f, 0f, 0f));
 			topBar.leftBar = Make("LeftBar", go.transform).transform;
 			topBar.rightBar = Make("RightBar", go.transform).transform;
-			topBar.timeCounter = Text("Time", go.transform);
-			topBar.ballCounter = Text("BallCounter", go.transform);
+			topBar.timeCounter = NumberLabel("Time", go.transform);
+			topBar.ballCounter = NumberLabel("BallCounter", go.transform);
 			Anim(topBar.ballCounter.gameObject, null, Clip("counter_hide", 0.3f), Clip("counter_show", 0.3f), Clip("counter_down", 0.3f), Clip("counter_down_big", 0.3f));
 			topBar.cam = uiCamera;
 
@@ -346,9 +325,9 @@ public static partial class Scenes
 			LevelZoomOut zoomOut = zoom.AddComponent<LevelZoomOut>();
 			zoomOut.buttonObj = Make("ZoomButton", zoom.transform).transform;
 			zoomOut.mobile_Icon = Make("ZoomMobile", zoomOut.buttonObj);
-			zoomOut.mobile_collider = Collider(zoomOut.mobile_Icon, new Vector3(3f, 3f, 1f));
+			zoomOut.mobile_collider = Area(zoomOut.mobile_Icon, new Vector3(3f, 3f, 1f));
 			zoomOut.pc_Icon = Make("ZoomPC", zoomOut.buttonObj);
-			zoomOut.pc_collider = Collider(zoomOut.pc_Icon, new Vector3(3f, 3f, 1f));
+			zoomOut.pc_collider = Area(zoomOut.pc_Icon, new Vector3(3f, 3f, 1f));
 			bottomBar.levelZoomOut = zoomOut;
 			topBar.bottomBar = bottomBar;
 			return topBar;
@@ -399,7 +378,7 @@ public static partial class Scenes
 			slider.rightLimit.localPosition = new Vector3(6f, 0f, 0f);
 			slider.handle = Make("Handle", go.transform).transform;
 			// The bar takes the touch, as in the main menu: UI_Slider puts the handle 2 in front of the collider.
-			slider.handleCollider = Collider(go, new Vector3(14f, 2f, 1f));
+			slider.handleCollider = Area(go, new Vector3(14f, 2f, 1f));
 			return slider;
 		}
 
@@ -416,7 +395,7 @@ public static partial class Scenes
 			GameObject back = Make("Back", window);
 			back.transform.localPosition = new Vector3(0f, 0f, 2f);
 			resultPop.backObj = Player(back, Clip("result_show", 0.5f));
-			resultPop.bkgCollider = Collider(back, new Vector3(40f, 26f, 1f));
+			resultPop.bkgCollider = Area(back, new Vector3(40f, 26f, 1f));
 
 			resultPop.Star = new StarClass[3];
 			for (int i = 0; i < 3; i++)
@@ -432,9 +411,9 @@ public static partial class Scenes
 				starClass.particle2 = Make("Particle2", star.transform).AddComponent<ParticleSystem>();
 				resultPop.Star[i] = starClass;
 			}
-			resultPop.scoreValue = Text("ScoreValue", window);
-			resultPop.bonusValue = Text("BonusValue", window);
-			resultPop.totalValue = Text("TotalValue", window);
+			resultPop.scoreValue = NumberLabel("ScoreValue", window);
+			resultPop.bonusValue = NumberLabel("BonusValue", window);
+			resultPop.totalValue = NumberLabel("TotalValue", window);
 
 			resultPop.shoe = new GameObject[3];
 			for (int i = 0; i < 3; i++)
@@ -486,10 +465,10 @@ public static partial class Scenes
 				{
 					slot = slotObject.AddComponent<InventorySlot>();
 				}
-				Anim(slotObject, null, Clip("add", 0.3f), Clip("add_withTime", 0.3f, WrapMode.Default, Event(0.3f, "AnimationFinished")),
-					Clip("remove", 0.3f, WrapMode.Default, Event(0.3f, "OnRemove")), Clip("addOne", 0.2f), Clip("removeOne", 0.2f));
+				Anim(slotObject, null, Clip("add", 0.3f), Clip("add_withTime", 0.3f, "AnimationFinished"),
+					Clip("remove", 0.3f, "OnRemove"), Clip("addOne", 0.2f), Clip("removeOne", 0.2f));
 				slot.slotObj = Make("Icon", slotObject.transform);
-				slot.counterText = Text("Count", slotObject.transform);
+				slot.counterText = NumberLabel("Count", slotObject.transform);
 				Anim(slot.counterText.gameObject, Clip("count", 0.2f));
 				slots[i] = slot;
 			}
@@ -511,7 +490,7 @@ public static partial class Scenes
 			ItemUsePop pop = go.AddComponent<ItemUsePop>();
 			pop.animationPlayer = Player(go, Clip("show", 0.3f), Clip("hide", 0.3f));
 			pop.visibleObj = Make("Visible", go.transform);
-			pop.backCollider = Collider(Make("ItemBack", pop.visibleObj.transform), new Vector3(53f, 30f, 1f));
+			pop.backCollider = Area(Make("ItemBack", pop.visibleObj.transform), new Vector3(53f, 30f, 1f));
 			pop.backCollider.transform.localPosition = new Vector3(0f, 0f, 2f);
 			pop.item = new List<ItemUseSlot>();
 			InvSlotType[] types = { InvSlotType.Hammer, InvSlotType.Kogut, InvSlotType.Cutoff, InvSlotType.Hourglass, InvSlotType.Skates };
@@ -522,7 +501,7 @@ public static partial class Scenes
 				slot.itemUsePop = pop;
 				slot.itemType = types[i];
 				slot.mat = NewMaterial("item");
-				slot.counterText = Text("Count", button.transform);
+				slot.counterText = NumberLabel("Count", button.transform);
 				slot.focusSprite = Make("Focus", button.transform);
 				slot.animationPlayer = Player(button.gameObject, Clip("itemUse", 0.3f));
 				pop.item.Add(slot);
@@ -537,7 +516,7 @@ public static partial class Scenes
 			TimeBack timeBack = go.AddComponent<TimeBack>();
 			timeBack.timeBack = Make("TimeBackPrompt", go.transform);
 			Anim(timeBack.timeBack, null, Clip("timeBackShow", 0.3f), Clip("timeBackHide", 0.3f));
-			timeBack.broadcastCollider = Collider(Make("TimeBackHourglass", timeBack.timeBack.transform), new Vector3(6f, 6f, 1f));
+			timeBack.broadcastCollider = Area(Make("TimeBackHourglass", timeBack.timeBack.transform), new Vector3(6f, 6f, 1f));
 			timeBack.backCollider = Make("TimeBackBack", go.transform);
 			return timeBack;
 		}
@@ -569,36 +548,12 @@ public static partial class Scenes
 			return effect;
 		}
 
-		static SoundPlayer MakeSoundPlayer(string name, Transform parent)
-		{
-			GameObject go = Make(name, parent);
-			AudioSource source = go.AddComponent<AudioSource>();
-			SoundPlayer player = go.AddComponent<SoundPlayer>();
-			player.audioSource = source;
-			return player;
-		}
-
 		// ==============================================================================================
 		// Small makers
 		// ==============================================================================================
 
-		static ButtonClass Button(string name, Transform parent, Vector3 position)
-		{
-			GameObject go = Make(name, parent);
-			go.transform.localPosition = position;
-			ButtonClass button = go.AddComponent<ButtonClass>();
-			button.broadcastCollider = new[] { Collider(go, new Vector3(3f, 3f, 1f)) };
-			return button;
-		}
-
-		static BroadcastCollider Collider(GameObject go, Vector3 size)
-		{
-			go.AddComponent<BoxCollider>().size = size;
-			return go.AddComponent<BroadcastCollider>();
-		}
-
 		/// <summary>A label; its font is a numbers font, which the language switch leaves alone.</summary>
-		static SpriteText Text(string name, Transform parent)
+		static SpriteText NumberLabel(string name, Transform parent)
 		{
 			GameObject go = Make(name, parent);
 			go.AddComponent<MeshRenderer>().material = NewMaterial("font_numbers");
@@ -610,38 +565,6 @@ public static partial class Scenes
 		static Material NewMaterial(string name)
 		{
 			return new Material((Shader)null) { name = name };
-		}
-
-		static AnimationClip Clip(string name, float length, WrapMode wrapMode = WrapMode.Default, params AnimationEvent[] events)
-		{
-			return new AnimationClip { name = name, length = length, wrapMode = wrapMode, events = events };
-		}
-
-		static AnimationEvent Event(float time, string function, int intParameter = 0)
-		{
-			return new AnimationEvent { time = time, functionName = function, intParameter = intParameter };
-		}
-
-		/// <summary>An Animation holding the clips, the first given as its default clip when defaultClip is set; nothing plays by itself.</summary>
-		static Animation Anim(GameObject go, AnimationClip defaultClip, params AnimationClip[] clips)
-		{
-			Animation animation = go.AddComponent<Animation>();
-			animation.playAutomatically = false;
-			if (defaultClip != null)
-			{
-				animation.clip = defaultClip;
-				animation.AddClip(defaultClip, defaultClip.name);
-			}
-			foreach (AnimationClip clip in clips)
-				animation.AddClip(clip, clip.name);
-			return animation;
-		}
-
-		/// <summary>An AnimationPlayer with its Animation; the first clip is the default.</summary>
-		static AnimationPlayer Player(GameObject go, params AnimationClip[] clips)
-		{
-			Anim(go, clips[0], clips);
-			return go.AddComponent<AnimationPlayer>();
 		}
 
 		/// <summary>A new object at its parent's origin (setting a parent keeps the world position, as in Unity).</summary>

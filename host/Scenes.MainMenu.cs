@@ -37,8 +37,9 @@ public static partial class Scenes
 		Menu menu = Make<Menu>("Menu");
 		Transform root = menu.transform;
 		menu.keyManager = Make<InputKeyManager>("InputKeyManager", root);
-		menu.fade = MenuKit.NewFade("Fade", root, true);
-		menu.halfFade = MenuKit.NewFade("HalfFade", root, false);
+		menu.fade = NewFade("Fade", root, fadeCam, 0.5f);
+		menu.halfFade = NewFade("HalfFade", root, fadeCam, 0.5f);
+		menu.halfFade.setVolumeWithFade = false;
 		menu.menuCameraData = new CameraData[] { new CameraData { camera = cam } };
 
 		WaitPopUp wait = MenuKit.NewPopUp<WaitPopUp>("WaitPopUp", root, menu);
@@ -85,9 +86,8 @@ public static partial class Scenes
 		public static MenuButton NewButton(string name, Transform parent, float x, float y)
 		{
 			GameObject go = At(name, parent, x, y);
-			go.AddComponent<BoxCollider>().size = new Vector3(3f, 3f, 1f);
 			MenuButton button = go.AddComponent<MenuButton>();
-			button.broadcastCollider = new BroadcastCollider[] { go.AddComponent<BroadcastCollider>() };
+			button.broadcastCollider = new BroadcastCollider[] { Area(go, new Vector3(3f, 3f, 1f)) };
 			button.spriteObj = Make("Sprite", go.transform).transform;
 			FocusLook(button.spriteObj, out button.spriteRenderer, out button.focusMaterial);
 			return button;
@@ -100,24 +100,6 @@ public static partial class Scenes
 			look.sharedMaterial = Resources.Load("Materials/sprites", typeof(Material)) as Material;
 			renderers = new Renderer[] { look };
 			focus = new[] { Resources.Load("Materials/sprites_focus", typeof(Material)) as Material };
-		}
-
-		/// <summary>A touch area (drags, taps on a background).</summary>
-		public static BroadcastCollider NewArea(string name, Transform parent, float x, float y, float z, float width, float height)
-		{
-			GameObject go = At(name, parent, x, y, z);
-			go.AddComponent<BoxCollider>().size = new Vector3(width, height, 1f);
-			return go.AddComponent<BroadcastCollider>();
-		}
-
-		/// <summary>A label as Localization expects one: a font and a renderer with a material.</summary>
-		public static SpriteText NewLabel(string name, Transform parent)
-		{
-			GameObject go = Make(name, parent);
-			go.AddComponent<MeshRenderer>().sharedMaterial = Resources.Load("Materials/font_menu", typeof(Material)) as Material;
-			SpriteText label = go.AddComponent<SpriteText>();
-			label.font = Resources.Load("Fonts/Normal/font_eu", typeof(TextAsset)) as TextAsset;
-			return label;
 		}
 
 		public static SpriteTex NewSprite(string name, Transform parent, SpriteAsset atlas)
@@ -144,28 +126,6 @@ public static partial class Scenes
 			return atlas;
 		}
 
-		/// <summary>A clip; with a callback, an event calling it at the clip's end.</summary>
-		public static AnimationClip Clip(string name, float length, string callback = null, int arg = 0)
-		{
-			AnimationClip clip = new AnimationClip();
-			clip.name = name;
-			clip.length = length;
-			if (callback != null)
-				clip.events = new[] { new AnimationEvent { time = length, functionName = callback, intParameter = arg } };
-			return clip;
-		}
-
-		/// <summary>An Animation with a default clip (or none) and more clips, not playing on its own.</summary>
-		public static Animation Anim(GameObject go, AnimationClip main, params AnimationClip[] more)
-		{
-			Animation anim = go.AddComponent<Animation>();
-			anim.playAutomatically = false;
-			anim.clip = main;
-			foreach (AnimationClip clip in more)
-				anim.AddClip(clip, clip.name);
-			return anim;
-		}
-
 		/// <summary>A popup in front of its page: show/hide clips whose end events call Shown/Hiden, and popObj.</summary>
 		public static T NewPopUp<T>(string name, Transform parent, Menu menu, float z = -5f) where T : PopUp
 		{
@@ -188,18 +148,6 @@ public static partial class Scenes
 			pop.buttonsList.Add(no);
 			sprites = new[] { yes.spriteObj, no.spriteObj };
 			joyIcons = new[] { Make("JoyIcon", t), Make("JoyIcon", t) };
-		}
-
-		/// <summary>A full-screen fade: fadeIn/fadeOut clips whose end events call OnFinished(FadeType).</summary>
-		public static Fade NewFade(string name, Transform parent, bool setVolume)
-		{
-			GameObject go = Make(name, parent);
-			Fade fade = go.AddComponent<Fade>();
-			fade.meshRenderer = go.AddComponent<MeshRenderer>();
-			fade.meshRenderer.sharedMaterial = Resources.Load("Materials/fade", typeof(Material)) as Material;
-			fade.setVolumeWithFade = setVolume;
-			Anim(go, null, Clip("fadeIn", 0.5f, "OnFinished", (int)FadeType.FadeIn), Clip("fadeOut", 0.5f, "OnFinished", (int)FadeType.FadeOut));
-			return fade;
 		}
 
 		static T Page<T>(string name, Menu menu) where T : MenuScreen
@@ -260,7 +208,7 @@ public static partial class Scenes
 				MenuButton chapter = NewButton("Chapter_" + (i + 1), t, -10f + 10f * i, 0f);
 				page.buttonsList.Add(chapter);
 				page.levelObj[i] = chapter.gameObject.AddComponent<FocusedItem>();
-				page.levelNameText[i] = NewLabel("Name", chapter.transform);
+				page.levelNameText[i] = Label("Name", chapter.transform);
 			}
 			page.buttonsList.Add(NewButton("ChapterBack", t, 0f, 20f));
 
@@ -280,7 +228,7 @@ public static partial class Scenes
 			// Inspector values (not in the code): shoes needed to open each chapter.
 			page.unlockCost = new[] { 0, 50, 100 };
 			page.demoTexts = new GameObject[0];
-			page.shoeCountText = NewLabel("ShoeCount", t);
+			page.shoeCountText = Label("ShoeCount", t);
 
 			ControlPopUp control = NewPopUp<ControlPopUp>("ControlPopUp", t, menu);
 			string[] schemes = { "Swipe", "Joy", "Gyro", "Pad" };
@@ -297,9 +245,9 @@ public static partial class Scenes
 
 			LevelResult result = NewPopUp<LevelResult>("LevelResult", t, menu);
 			Transform pop = result.popObj.transform;
-			result.time = NewLabel("Time", pop);
-			result.bonus = NewLabel("Bonus", pop);
-			result.totalTime = NewLabel("Total", pop);
+			result.time = Label("Time", pop);
+			result.bonus = Label("Bonus", pop);
+			result.totalTime = Label("Total", pop);
 			result.stars = Objects(pop, "Star_1", "Star_2", "Star_3");
 			result.playButtonSprite = Objects(pop, "PlaySprite", "ReplaySprite");
 			page.resultPopUp = result;
@@ -321,10 +269,9 @@ public static partial class Scenes
 			page.levelList = new List<LevelSlot>();
 
 			GameObject slotObj = Make("LevelSlot", scroll);
-			slotObj.AddComponent<BoxCollider>().size = new Vector3(4f, 4f, 1f);
 			Anim(slotObj, Clip("select", 0.2f));
 			LevelSlot slot = slotObj.AddComponent<LevelSlot>();
-			slot.broadcastCollider = slotObj.AddComponent<BroadcastCollider>();
+			slot.broadcastCollider = Area(slotObj, new Vector3(4f, 4f, 1f));
 			slot.lockSprite = Make("Lock", slotObj.transform);
 			Anim(slot.lockSprite, Clip("lock", 1f));
 			slot.finishedSprite = Make("Finished", slotObj.transform);
@@ -334,13 +281,13 @@ public static partial class Scenes
 
 			page.selector = Make("Selector", scroll).transform;
 			page.selectorSprite = NewSprite("SelectorSprite", page.selector, Atlas("circle_normal", "circle_mini"));
-			page.shoeCountText = NewLabel("ShoeCount", t);
+			page.shoeCountText = Label("ShoeCount", t);
 			// The page title, one of the labels Localization relabels on a language change.
-			NewLabel("LevelTitle", t).localizedId = "M_Level";
+			Label("LevelTitle", t).localizedId = "M_Level";
 
 			LevelScreenSlider slider = Make<LevelScreenSlider>("LevelScreenSlider", t);
 			slider.levelMenu = page;
-			slider.backCollider = new[] { NewArea("LevelDragArea", t, 0f, 0f, 40f, 60f, 60f) };
+			slider.backCollider = new[] { Area("LevelDragArea", t, new Vector3(0f, 0f, 40f), new Vector3(60f, 60f, 1f)) };
 			page.screenSlider = slider;
 			return page;
 		}
@@ -348,9 +295,8 @@ public static partial class Scenes
 		static T NewSlider<T>(string name, Transform parent, float y) where T : UI_Slider
 		{
 			GameObject bar = At(name, parent, 0f, y);
-			bar.AddComponent<BoxCollider>().size = new Vector3(20f, 3f, 1f);
 			T slider = bar.AddComponent<T>();
-			slider.handleCollider = bar.AddComponent<BroadcastCollider>();
+			slider.handleCollider = Area(bar, new Vector3(20f, 3f, 1f));
 			slider.leftLimit = At("Left", bar.transform, -10f, 0f).transform;
 			slider.rightLimit = At("Right", bar.transform, 10f, 0f).transform;
 			slider.handle = Make("Handle", bar.transform).transform;
@@ -400,7 +346,7 @@ public static partial class Scenes
 			CreditsMenu page = Page<CreditsMenu>("CreditsMenu", menu);
 			page.buttonsList.Add(NewButton("CreditsBack", page.transform, 0f, -25f));
 			page.creditsPlane = Make("CreditsPlane", page.transform).transform;
-			page.colliderPlane = NewArea("CreditsArea", page.transform, 0f, 0f, 5f, 60f, 40f);
+			page.colliderPlane = Area("CreditsArea", page.transform, new Vector3(0f, 0f, 5f), new Vector3(60f, 40f, 1f));
 			return page;
 		}
 
@@ -452,11 +398,11 @@ public static partial class Scenes
 			{
 				page.ownItemList[i] = Make("Own_" + (InvSlotType)(i + 1), t);
 				Anim(page.ownItemList[i], Clip("bought", 0.3f));
-				page.itemCount[i] = NewLabel("Count", page.ownItemList[i].transform);
+				page.itemCount[i] = Label("Count", page.ownItemList[i].transform);
 			}
-			page.starCount = NewLabel("StarCount", t);
-			page.shoeCount = NewLabel("ShoeCount", t);
-			page.pc_StarCounterAnim = NewLabel("StarCountAnim", t);
+			page.starCount = Label("StarCount", t);
+			page.shoeCount = Label("ShoeCount", t);
+			page.pc_StarCounterAnim = Label("StarCountAnim", t);
 			page.starSprite = Make("StarSprite", t);
 			Anim(page.starSprite, null, Clip("lock_click_star", 1f, "OnEventInt"));
 			page.starCounterAnimationEvent = page.starSprite.AddComponent<OnAnimationEvent>();
@@ -469,10 +415,9 @@ public static partial class Scenes
 			for (int i = 0; i < 10; i++)
 			{
 				GameObject go = At("Item_" + i, page.sliderTransform, 9f * i, -8f);
-				go.AddComponent<BoxCollider>().size = new Vector3(6f, 6f, 1f);
 				Anim(go, Clip("click", 0.2f));
 				ItemSlot item = go.AddComponent<ItemSlot>();
-				item.broadcastCollider = go.AddComponent<BroadcastCollider>();
+				item.broadcastCollider = Area(go, new Vector3(6f, 6f, 1f));
 				item.scaleObj = Make("Scale", go.transform).transform;
 				InvSlotType type = (InvSlotType)(i % 5 + 1);
 				item.itemsInPackage = new[] { new ItemSlot.ItemsInPackage { itemType = type, itemCount = i < 5 ? 1 : 5 } };
@@ -481,7 +426,7 @@ public static partial class Scenes
 				slotSlider.itemSlot.Add(item);
 			}
 			slotSlider.shopMenu = page;
-			slotSlider.backCollider = new[] { NewArea("ShopDragArea", t, 0f, -8f, 5f, 60f, 10f) };
+			slotSlider.backCollider = new[] { Area("ShopDragArea", t, new Vector3(0f, -8f, 5f), new Vector3(60f, 10f, 1f)) };
 			page.screenSlider = slotSlider;
 			SpriteAsset itemAtlas = Atlas(itemNames);
 			page.selector = Make("ShopSelector", t).transform;
@@ -496,7 +441,7 @@ public static partial class Scenes
 			// The cash shop lifts ShopBack in front of itself while shown.
 			CashShopMenu cash = NewPopUp<CashShopMenu>("CashShopMenu", t, menu);
 			cash.backButton = page.buttonsList[(int)ItemsShopMenu.Buttons.Skip].transform;
-			cash.backCollider = NewArea("CashShopClose", cash.popObj.transform, 20f, 20f, 0f, 3f, 3f);
+			cash.backCollider = Area("CashShopClose", cash.popObj.transform, new Vector3(20f, 20f, 0f), new Vector3(3f, 3f, 1f));
 			cash.itemShopMenu = page;
 			cash.cashSlot = new List<CashSlot>();
 			// The store codes ShopBuyCashPopUp.OnPaySucc knows: 001-005 stars, 006-010 shoes.
@@ -504,11 +449,10 @@ public static partial class Scenes
 			for (int i = 0; i < 10; i++)
 			{
 				GameObject go = At("Cash_" + (i + 1), cash.popObj.transform, -10f + 5f * (i % 5), i < 5 ? 6f : 0f);
-				go.AddComponent<BoxCollider>().size = new Vector3(4f, 4f, 1f);
 				Anim(go, Clip("click", 0.2f));
 				CashSlot slot = go.AddComponent<CashSlot>();
-				slot.broadcastCollider = go.AddComponent<BroadcastCollider>();
-				slot.priceText = NewLabel("Price", go.transform);
+				slot.broadcastCollider = Area(go, new Vector3(4f, 4f, 1f));
+				slot.priceText = Label("Price", go.transform);
 				slot.itemType = i < 5 ? CashType.Star : CashType.Shoe;
 				slot.id = slot.itemSKU = (i + 1).ToString("000");
 				slot.itemName = cashNames[i] = "cash_" + slot.id;
@@ -520,7 +464,7 @@ public static partial class Scenes
 			ShopBuyCashPopUp cashBuy = NewPopUp<ShopBuyCashPopUp>("ShopBuyCashPopUp", t, menu, -7f);
 			YesNo(cashBuy, "Cash", out _, out _);
 			cashBuy.itemSprite = NewSprite("CashSprite", cashBuy.popObj.transform, Atlas(cashNames));
-			cashBuy.priceText = NewLabel("Price", cashBuy.popObj.transform);
+			cashBuy.priceText = Label("Price", cashBuy.popObj.transform);
 			cashBuy.cashMenu = cash;
 			cashBuy.halfFade = menu.halfFade;
 			cash.buyPopUp = cashBuy;

@@ -48,15 +48,15 @@ public static partial class Scenes
 
 		Camera fadeCam = Make("FADE_CAMERA").AddComponent<Camera>();
 		fadeCam.enabled = false;
-		msm.fadeScript = MiniFade("Fade", hud, fadeCam);
-		msm.goCounter = MiniText("GoCounter", hud);
-		MiniAnim(msm.goCounter.gameObject, MiniClip("go_counter", 1f));
-		SpriteText timeCounter = MiniText("TimeCounter", hud);
+		msm.fadeScript = NewFade("Fade", hud, fadeCam, 1f);
+		msm.goCounter = Label("GoCounter", hud);
+		Anim(msm.goCounter.gameObject, Clip("go_counter", 1f));
+		SpriteText timeCounter = Label("TimeCounter", hud);
 		Transform speedArrow = Make("SpeedMeterArrow", hud).transform;
 
 		// Top bar with the pause button.
 		TopGUIBarMiniGame topBar = Make<TopGUIBarMiniGame>("TopBar", hud);
-		topBar.animationPlayer = MiniPlayer(topBar.gameObject, MiniClip("topBarShow", 0.3f), MiniClip("topBarHide", 0.3f));
+		topBar.animationPlayer = Player(topBar.gameObject, Clip("topBarShow", 0.3f), Clip("topBarHide", 0.3f));
 		topBar.pauseButton = MiniButton("PauseButton", topBar.transform, 24f, 13f);
 		topBar.leftBar = Make("LeftBar", topBar.transform).transform;
 		topBar.rightBar = Make("RightBar", topBar.transform).transform;
@@ -85,7 +85,7 @@ public static partial class Scenes
 		MiniMovieScene intro = movie.AddComponent<MiniMovieScene>();
 		intro.parent = movie;
 		Make<Camera>("MovieScene", movie.transform);
-		intro.fade = MiniFade("MovieFade", movie.transform, fadeCam);
+		intro.fade = NewFade("MovieFade", movie.transform, fadeCam, 1f);
 		intro.ramkaObj = Make("Ramka").transform;
 
 		MiniCourse(kind, hud, timeCounter, speedArrow, shaker);
@@ -167,7 +167,7 @@ public static partial class Scenes
 		else if (kind == MiniKind.Time)
 		{
 			GameObject penalty = Make("Penalty", hud);
-			MiniAnim(penalty, MiniClip("penalty", 1f));
+			Anim(penalty, Clip("penalty", 1f));
 			((PlayerTime)player).penalty = penalty;
 		}
 		else
@@ -189,7 +189,7 @@ public static partial class Scenes
 				vectors.vectors[i] = new Vector2(0f, 15f + i);
 			drawing.VectorsSpace = vectors;
 			drawing.PictureMini = Make("PictureMini", hud).transform;
-			drawing.procent = MiniText("DrawPercent", hud);
+			drawing.procent = Label("DrawPercent", hud);
 			drawing.smokeParticle = Make<ParticleSystem>("Smoke", player.transform);
 			drawing.smokePaintParticle = Make<ParticleSystem>("SmokePaint", player.transform);
 			drawing.smokeMaterial = new Material((Shader)null);
@@ -208,8 +208,8 @@ public static partial class Scenes
 		AirPlane plane = (AirPlane)go.AddComponent(type);
 		plane.pivot_z = Make("PivotZ", go.transform).transform;
 		plane.pivot_xy = Make("PivotXY", plane.pivot_z).transform;
-		plane.enginePlayer = MiniSound("Engine", go.transform);
-		plane.crashPlayer = MiniSound("Crash", go.transform);
+		plane.enginePlayer = Sound("Engine", go.transform);
+		plane.crashPlayer = Sound("Crash", go.transform);
 		plane.crashSparcle = sparks;
 		return plane;
 	}
@@ -228,7 +228,7 @@ public static partial class Scenes
 		joy.bkgObj = Make("JoyBase", joy.joyPad.transform);
 
 		PadControl pad = Make<PadControl>("PadControl", input.transform);
-		pad.animationPlayer = MiniPlayer(pad.gameObject, MiniClip("show", 0.3f), MiniClip("hide", 0.3f));
+		pad.animationPlayer = Player(pad.gameObject, Clip("show", 0.3f), Clip("hide", 0.3f));
 		pad.gamePad = Make("GamePad", pad.transform);
 		pad.horizontal = Make("Horizontal", pad.gamePad.transform).transform;
 		pad.horizontal.localPosition = new Vector3(0f, -10f, 0f);
@@ -307,102 +307,45 @@ public static partial class Scenes
 		ResultPopMini result = Make<ResultPopMini>("ResultPop", hud);
 		result.STAR_COUNT = 3;
 		result.parent = Make("ResultParent", result.transform);
-		result.backObj = MiniPlayer(result.parent, MiniClip("result_show", 0.5f));
+		result.backObj = Player(result.parent, Clip("result_show", 0.5f));
 		result.Star = new StarClass[3];
 		for (int i = 0; i < 3; i++)
 		{
 			StarClass star = Make<StarClass>("Star" + (i + 1), result.parent.transform);
 			star.star_id = i + 1;
-			MiniAnim(star.gameObject, MiniClip("star_show", 0.3f));
+			Anim(star.gameObject, Clip("star_show", 0.3f));
 			star.star_sprite = Make("StarSprite", star.transform).transform;
 			star.star_sprite.gameObject.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
 			star.particle1 = Make<ParticleSystem>("Particle1", star.transform);
 			star.particle2 = Make<ParticleSystem>("Particle2", star.transform);
 			result.Star[i] = star;
 		}
-		result.timeValue = MiniText("ResultTime", result.parent.transform);
-		result.totalValue = MiniText("ResultTotal", result.parent.transform);
+		result.timeValue = Label("ResultTime", result.parent.transform);
+		result.totalValue = Label("ResultTotal", result.parent.transform);
 		result.buttonsObj = Make("ResultButtons", result.parent.transform);
-		MiniAnim(result.buttonsObj, MiniClip("buttons_show", 0.3f));
+		Anim(result.buttonsObj, Clip("buttons_show", 0.3f));
 		result.button = new List<ButtonClass>();
 		string[] names = { "ResultAgain", "ResultSelect", "ResultNext", "ResultSkip" };
 		for (int i = 0; i < names.Length; i++)
 			result.button.Add(MiniButton(names[i], result.buttonsObj.transform, -9f + 6f * i, -8f));
-		result.button[0].animationPlayer = MiniPlayer(result.button[0].gameObject, MiniClip("press", 0.2f));
+		result.button[0].animationPlayer = Player(result.button[0].gameObject, Clip("press", 0.2f));
 		return result;
 	}
 
-	/// <summary>A fade: its overlay renderer and its two clips, each ending with Fade.OnFinished(FadeType).</summary>
-	static Fade MiniFade(string name, Transform parent, Camera fadeCam)
-	{
-		GameObject go = Make(name, parent);
-		MeshRenderer overlay = go.AddComponent<MeshRenderer>();
-		overlay.sharedMaterial = new Material((Shader)null);
-		AnimationPlayer player = MiniPlayer(go, MiniClip("fadeIn", 1f, "OnFinished", 0), MiniClip("fadeOut", 1f, "OnFinished", 1));
-		Fade fade = go.AddComponent<Fade>();
-		fade.meshRenderer = overlay;
-		fade.fadeCam = fadeCam;
-		fade.animPlayer = player;
-		return fade;
-	}
-
-	/// <summary>A clickable UI button: box collider, BroadcastCollider and ButtonClass, on the UI layer.</summary>
+	/// <summary>A clickable UI button (Scenes.Button), on the UI layer.</summary>
 	static ButtonClass MiniButton(string name, Transform parent, float x, float y)
 	{
-		BroadcastCollider bc = MiniCollider(name, parent, x, y, new Vector3(3f, 2f, 1f));
-		ButtonClass button = bc.gameObject.AddComponent<ButtonClass>();
-		button.broadcastCollider = new BroadcastCollider[] { bc };
+		ButtonClass button = Button(name, parent, new Vector3(x, y, 0f));
+		button.gameObject.layer = MINI_UI;
 		return button;
 	}
 
+	/// <summary>A touch area on the UI layer.</summary>
 	static BroadcastCollider MiniCollider(string name, Transform parent, float x, float y, Vector3 size)
 	{
-		GameObject go = Make(name, parent);
-		go.layer = MINI_UI;
-		go.transform.localPosition = new Vector3(x, y, 0f);
-		go.AddComponent<BoxCollider>().size = size;
-		return go.AddComponent<BroadcastCollider>();
-	}
-
-	/// <summary>A label with its font and material, as Localization re-fonts every label.</summary>
-	static SpriteText MiniText(string name, Transform parent)
-	{
-		SpriteText text = Make<SpriteText>(name, parent);
-		text.gameObject.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
-		text.font = Resources.Load("Fonts/Normal/font_eu", typeof(TextAsset)) as TextAsset;
-		return text;
-	}
-
-	static SoundPlayer MiniSound(string name, Transform parent)
-	{
-		GameObject go = Make(name, parent);
-		go.AddComponent<AudioSource>().playOnAwake = false;
-		return go.AddComponent<SoundPlayer>();
-	}
-
-	static AnimationClip MiniClip(string name, float length, string eventName = null, int arg = 0)
-	{
-		AnimationClip clip = new AnimationClip { name = name, length = length };
-		if (eventName != null)
-			clip.events = new AnimationEvent[] { new AnimationEvent { time = length, functionName = eventName, intParameter = arg } };
-		return clip;
-	}
-
-	/// <summary>An Animation holding the clips (the first is its default clip), not playing on its own.</summary>
-	static Animation MiniAnim(GameObject go, params AnimationClip[] clips)
-	{
-		Animation anim = go.AddComponent<Animation>();
-		anim.playAutomatically = false;
-		anim.clip = clips[0];
-		foreach (AnimationClip clip in clips)
-			anim.AddClip(clip, clip.name);
-		return anim;
-	}
-
-	static AnimationPlayer MiniPlayer(GameObject go, params AnimationClip[] clips)
-	{
-		MiniAnim(go, clips);
-		return go.AddComponent<AnimationPlayer>();
+		BroadcastCollider area = Area(name, parent, new Vector3(x, y, 0f), size);
+		area.gameObject.layer = MINI_UI;
+		return area;
 	}
 
 	/// <summary>

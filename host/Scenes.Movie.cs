@@ -26,15 +26,15 @@ public static partial class Scenes
 		MovieScene movie = Make<MovieScene>("MovieScene");
 		Transform root = movie.transform;
 		movie.keyManager = Make<InputKeyManager>("InputKeyManager", root);
-		movie.fade = MenuKit.NewFade("Fade", root, true);
+		movie.fade = NewFade("Fade", root, fadeCam, 0.5f);
 		// Clickable: MovieTap (skips).
-		movie.backCollider = MenuKit.NewArea("MovieTap", root, 0f, 0f, 5f, 60f, 30f);
+		movie.backCollider = Area("MovieTap", root, new Vector3(0f, 0f, 5f), new Vector3(60f, 30f, 1f));
 		movie.gameCameraData = new CameraData[] { new CameraData { camera = cam } };
 		movie.ramkaObj = Make("Ramka", root);
 		movie.returnToMenu = n == 4;
 
 		GameObject film = Make("Movie_" + n, root);
 		movie.onEvent = film.AddComponent<OnAnimationEvent>();
-		MenuKit.Anim(film, MenuKit.Clip("movie_" + n, MOVIE_LENGTH, "OnEventInt")).playAutomatically = true;
+		Anim(film, Clip("movie_" + n, MOVIE_LENGTH, "OnEventInt")).playAutomatically = true;
 	}
 }

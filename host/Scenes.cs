@@ -48,6 +48,90 @@ public static partial class Scenes
 		return Make(name, parent).AddComponent<T>();
 	}
 
+	/// <summary>A clip; with a callback, an event calling it (with arg) at the clip's end.</summary>
+	public static AnimationClip Clip(string name, float length, string callback = null, int arg = 0, WrapMode wrapMode = WrapMode.Default)
+	{
+		AnimationClip clip = new AnimationClip { name = name, length = length, wrapMode = wrapMode };
+		if (callback != null)
+			clip.events = new[] { new AnimationEvent { time = length, functionName = callback, intParameter = arg } };
+		return clip;
+	}
+
+	/// <summary>An Animation with a default clip (or none) and more clips, not playing on its own.</summary>
+	public static Animation Anim(GameObject go, AnimationClip defaultClip, params AnimationClip[] more)
+	{
+		Animation animation = go.AddComponent<Animation>();
+		animation.playAutomatically = false;
+		animation.clip = defaultClip;
+		foreach (AnimationClip clip in more)
+			animation.AddClip(clip, clip.name);
+		return animation;
+	}
+
+	/// <summary>An AnimationPlayer with its Animation (as Anim makes it).</summary>
+	public static AnimationPlayer Player(GameObject go, AnimationClip defaultClip, params AnimationClip[] more)
+	{
+		Anim(go, defaultClip, more);
+		return go.AddComponent<AnimationPlayer>();
+	}
+
+	/// <summary>A label as Localization expects one: a font it re-fonts and a renderer with a material.</summary>
+	public static SpriteText Label(string name, Transform parent)
+	{
+		GameObject go = Make(name, parent);
+		go.AddComponent<MeshRenderer>().sharedMaterial = Resources.Load("Materials/font_menu", typeof(Material)) as Material;
+		SpriteText label = go.AddComponent<SpriteText>();
+		label.font = Resources.Load("Fonts/Normal/font_eu", typeof(TextAsset)) as TextAsset;
+		return label;
+	}
+
+	/// <summary>A touch area on go: a box collider of the size and the BroadcastCollider that reports its touches.</summary>
+	public static BroadcastCollider Area(GameObject go, Vector3 size)
+	{
+		go.AddComponent<BoxCollider>().size = size;
+		return go.AddComponent<BroadcastCollider>();
+	}
+
+	/// <summary>A touch area on a new object at the position in its parent.</summary>
+	public static BroadcastCollider Area(string name, Transform parent, Vector3 position, Vector3 size)
+	{
+		GameObject go = Make(name, parent);
+		go.transform.localPosition = position;
+		return Area(go, size);
+	}
+
+	/// <summary>A clickable ButtonClass with its 3 x 3 touch area, at the position in its parent.</summary>
+	public static ButtonClass Button(string name, Transform parent, Vector3 position)
+	{
+		GameObject go = Make(name, parent);
+		go.transform.localPosition = position;
+		ButtonClass button = go.AddComponent<ButtonClass>();
+		button.broadcastCollider = new[] { Area(go, new Vector3(3f, 3f, 1f)) };
+		return button;
+	}
+
+	/// <summary>A SoundPlayer with its AudioSource (which its Awake picks up), silent until played.</summary>
+	public static SoundPlayer Sound(string name, Transform parent)
+	{
+		GameObject go = Make(name, parent);
+		go.AddComponent<AudioSource>().playOnAwake = false;
+		return go.AddComponent<SoundPlayer>();
+	}
+
+	/// <summary>A full-screen fade: its overlay, fadeIn/fadeOut clips whose end events call OnFinished(FadeType), and the player that runs them while the time is stopped.</summary>
+	public static Fade NewFade(string name, Transform parent, Camera fadeCam, float length)
+	{
+		GameObject go = Make(name, parent);
+		MeshRenderer overlay = go.AddComponent<MeshRenderer>();
+		overlay.sharedMaterial = Resources.Load("Materials/fade", typeof(Material)) as Material;
+		Anim(go, null, Clip("fadeIn", length, "OnFinished", (int)FadeType.FadeIn), Clip("fadeOut", length, "OnFinished", (int)FadeType.FadeOut));
+		Fade fade = go.AddComponent<Fade>();
+		fade.meshRenderer = overlay;
+		fade.fadeCam = fadeCam;
+		fade.animPlayer = go.AddComponent<AnimationPlayer>();
+		return fade;
+	}
+
 	/// <summary>The scene's SoundSystem (GameManager's start looks it up), with no clips of the scene's own.</summary>
 	public static void AddSoundSystem(GameObject go)
 	{
