@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Item picked by the keyboard or pad: focus scales it up to 1.05 of its own scale over about
-/// 1/8 s, the same as ItemSlot.
+/// 1/8 s. ItemSlot scales its scaleObj instead.
 /// </summary>
 public class FocusedItem : MonoBehaviour
 {
@@ -58,10 +58,11 @@ public class FocusedItem : MonoBehaviour
 			else lerpTime = 0f;
 		}
 
+		// lerpTime can overshoot by one frame; SmoothStep clamps it to the range 0 to 1.
 		SetScale(Mathf.SmoothStep(1f, 1.05f, lerpTime));
 	}
 
-	void SetScale(float scale)
+	protected virtual void SetScale(float scale)
 	{
 		transform.localScale = initScale * scale;
 	}
