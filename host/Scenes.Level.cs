@@ -1,6 +1,15 @@
 using System.Collections.Generic;
 using UnityEngine;
 
+// Names a user can touch in a worm level, by part:
+//   click:  PauseButton, ItemButton; pause PauseResume, PauseRestart, PauseLevels, PauseOptions, PauseMainMenu;
+//           pause options OptionsSave, OptionsSkip, ControlLeft, ControlRight; item pop ItemHammer, ItemKogut,
+//           ItemCutoff, ItemHourglass, ItemSkates, ItemBack; rewind prompt TimeBackHourglass; result ResultAgain,
+//           ResultSelect, ResultNext, ResultSkip
+//   drag:   MusicSlider, SoundSlider (pause options); Background (Joy control: the touch places the stick, the
+//           drag moves it). The Swipe control has no class of its own (BaseControl), so nothing steers by it.
+//   hold:   PadLeft, PadUp, PadRight, PadDown (Pad control); ZoomMobile (the on-screen zoom-out button)
+//   texts:  TopBar/Time, TopBar/BallCounter, Window/ScoreValue, BonusValue, TotalValue (result), the items' Count
 public static partial class Scenes
 {
 	/// <summary>
@@ -377,6 +386,8 @@ public static partial class Scenes
 			slider.rightLimit = Make("Right", go.transform).transform;
 			slider.rightLimit.localPosition = new Vector3(6f, 0f, 0f);
 			slider.handle = Make("Handle", go.transform).transform;
+			slider.spriteObj = Make("Sprite", go.transform).transform;
+			MenuKit.FocusLook(slider.spriteObj, out slider.spriteRenderer, out slider.focusMaterial);
 			// The bar takes the touch, as in the main menu: UI_Slider puts the handle 2 in front of the collider.
 			slider.handleCollider = Area(go, new Vector3(14f, 2f, 1f));
 			return slider;

@@ -13,6 +13,8 @@ using UnityEngine;
 //   CreditsMenu:   CreditsBack          HelpMenu: HelpBack
 //   ItemsShopMenu: ShopBack, ShopLeft, ShopRight, BuyMore, Item_0 .. Item_9; buy popup BuyYes, BuyNo;
 //                  no-cash popup NoCashYes, NoCashNo (nothing shows it); cash shop Cash_1 .. Cash_10, CashShopClose; its popup CashYes, CashNo
+// Draggable (`drag NAME DX DY`): MusicSlider, SfxSlider (options); CreditsArea (credits); ShopDragArea (the shop's
+//                  items); LevelDragArea (the level pages). With a pad (`joypad on`) the keys move a focus instead.
 public static partial class Scenes
 {
 	/// <summary>
@@ -94,7 +96,7 @@ public static partial class Scenes
 		}
 
 		/// <summary>The sprite's renderer and the material it wears while focused (focus scales the sprite from its first look).</summary>
-		static void FocusLook(Transform sprite, out Renderer[] renderers, out Material[] focus)
+		public static void FocusLook(Transform sprite, out Renderer[] renderers, out Material[] focus)
 		{
 			MeshRenderer look = sprite.gameObject.AddComponent<MeshRenderer>();
 			look.sharedMaterial = Resources.Load("Materials/sprites", typeof(Material)) as Material;

@@ -2,6 +2,15 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
+// Names a user can touch in a bonus level, by part (any key or click skips the intro):
+//   click:  the control choice ControlSwipe, ControlJoy, ControlGyro, ControlPad (Prefabs/Tutorials/Tutorial_17);
+//           PauseButton; pause PauseResume, PauseRestart, PauseLevels, PauseOptions, PauseMainMenu; pause options
+//           OptionsSave, OptionsBack, ControlLeft, ControlRight; result ResultAgain, ResultSelect, ResultNext, ResultSkip
+//   drag:   MusicSliderHandle, SfxSliderHandle (pause options); JoyBackground (Joy control: the touch places the
+//           stick, the drag moves it) or JoyKnob. The Swipe control has no class of its own (BaseControl).
+//   hold:   PadLeft, PadUp, PadRight, PadDown (Pad control); `tilt X Y Z` steers with the Gyro control
+//   texts:  Hud/GoCounter (the 3-2-1), Hud/TimeCounter, Hud/DrawPercent, ResultParent/ResultTime, ResultTotal
+// Level_Tester: `press Level_N` (the first column, chapter 1) or `press Menu Glowne`.
 public static partial class Scenes
 {
 	/// <summary>
@@ -295,9 +304,8 @@ public static partial class Scenes
 		slider.rightLimit.localPosition = new Vector3(5f, 0f, 0f);
 		slider.handleCollider = MiniCollider(name + "Handle", slider.transform, 0f, 0f, new Vector3(10f, 2f, 1f));
 		slider.handle = Make("Handle", slider.transform).transform;
-		slider.spriteObj = slider.transform;
-		slider.focusMaterial = new Material[0];
-		slider.spriteRenderer = new Renderer[0];
+		slider.spriteObj = Make("Sprite", slider.transform).transform;
+		MenuKit.FocusLook(slider.spriteObj, out slider.spriteRenderer, out slider.focusMaterial);
 		return slider;
 	}
 

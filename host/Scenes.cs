@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// The scenes, as the host creates them: only the objects, components and inspector references that
 /// each scene's code looks up or binds; no art. Build indices: MainMenu 0, Loading 1, Level_Tester 2,
-/// Level_N at N+3 (GameManager.LEVEL_OFFSET), the movies by name.
+/// Level_N at N+3 (GameManager.LEVEL_OFFSET), the movies by name. A level is in the build only when its
+/// data ships (Level_1, Level_2 and every bonus level).
 /// </summary>
 public static partial class Scenes
 {
@@ -18,12 +19,17 @@ public static partial class Scenes
 		EngineLoop.RegisterScene(MAIN_MENU, 0, MainMenu);
 		EngineLoop.RegisterScene(LOADING, 1, Loading);
 		EngineLoop.RegisterScene(LEVEL_TESTER, 2, LevelTester);
+		// Only the levels whose data ships: a worm level's LevelAsset, a bonus level's PathAsset.
 		for (int n = 1; n <= LEVEL_COUNT; n++)
 		{
 			int level = n;
+			int chapter = (level - 1) / 32 + 1;
 			if (level % 4 == 0)
-				EngineLoop.RegisterScene("Level_" + level, level + 3, () => MiniLevel(level));
-			else
+			{
+				if (Resources.Load(string.Format(MiniSceneManager.pathDir[chapter - 1], "level_" + level)) != null)
+					EngineLoop.RegisterScene("Level_" + level, level + 3, () => MiniLevel(level));
+			}
+			else if (Resources.Load(string.Format("LevelAssets/Chapter_{0}/level_{1}", chapter, level)) != null)
 				EngineLoop.RegisterScene("Level_" + level, level + 3, () => Level(level));
 		}
 		for (int m = 1; m <= MOVIE_COUNT; m++)

@@ -221,6 +221,8 @@ public class MiniGameTests
 	public void NextLoadsTheFollowingLevelWhenUnlocked()
 	{
 		Enter(12, () => GamePlayerPrefs.level[12].isUnlocked = true);
+		// Level_13's map doesn't ship, so the build has no such scene: an empty one stands in for it.
+		EngineLoop.RegisterScene("Level_13", 16, () => { });
 		StartFlying("ControlPad");
 		FlyToResult();
 		Host.Click("ResultNext");
