@@ -90,7 +90,7 @@ public static partial class Scenes
 			sceneManager.resultPop = resultPop;
 
 			LevelLoader loader = Make<LevelLoader>("LevelLoader");
-			loader.levelAsset = Resources.Load(string.Format("LevelAssets/Chapter_{0}/level_{1}", sceneManager.chapterId, n)) as LevelAsset;
+			loader.levelAsset = Resources.Load(LevelAssetPath(n)) as LevelAsset;
 			sceneManager.levelLoader = loader;
 
 			MovementManager moveManager = Make<MovementManager>("MovementManager");

@@ -29,7 +29,7 @@ public static partial class Scenes
 				if (Resources.Load(string.Format(MiniSceneManager.pathDir[chapter - 1], "level_" + level)) != null)
 					EngineLoop.RegisterScene("Level_" + level, level + 3, () => MiniLevel(level));
 			}
-			else if (Resources.Load(string.Format("LevelAssets/Chapter_{0}/level_{1}", chapter, level)) != null)
+			else if (Resources.Load(LevelAssetPath(level)) != null)
 				EngineLoop.RegisterScene("Level_" + level, level + 3, () => Level(level));
 		}
 		for (int m = 1; m <= MOVIE_COUNT; m++)
@@ -37,6 +37,12 @@ public static partial class Scenes
 			int movie = m;
 			EngineLoop.RegisterScene("Movie_" + movie, LEVEL_COUNT + 3 + movie, () => Movie(movie));
 		}
+	}
+
+	/// <summary>The resource path of worm level n's map.</summary>
+	static string LevelAssetPath(int n)
+	{
+		return string.Format("LevelAssets/Chapter_{0}/level_{1}", (n - 1) / 32 + 1, n);
 	}
 
 	/// <summary>A new GameObject, under parent when given.</summary>
