@@ -7,7 +7,7 @@ using UnityEngine;
 //           ItemCutoff, ItemHourglass, ItemSkates, ItemBack; rewind prompt TimeBackHourglass; result ResultAgain,
 //           ResultSelect, ResultNext, ResultSkip
 //   drag:   MusicSlider, SoundSlider (pause options); Background (Joy control: the touch places the stick, the
-//           drag moves it). The Swipe control has no class of its own (BaseControl), so nothing steers by it.
+//           drag moves it); SwipeArea (Swipe control: a drag further than 0.6 turns the worm that way).
 //   hold:   PadLeft, PadUp, PadRight, PadDown (Pad control); ZoomMobile (the on-screen zoom-out button)
 //   texts:  TopBar/Time, TopBar/BallCounter, Window/ScoreValue, BonusValue, TotalValue (result), the items' Count
 public static partial class Scenes
@@ -268,14 +268,16 @@ public static partial class Scenes
 		// UI parts
 		// ==============================================================================================
 
-		/// <summary>InputManager's four controls, indexed by ControlType: Swipe (no class of its own), Joy, Gyro, Pad.</summary>
+		/// <summary>InputManager's four controls, indexed by ControlType: Swipe, Joy, Gyro, Pad.</summary>
 		static InputManager MakeControls(Transform ui)
 		{
 			GameObject go = Make("Controls", ui);
 			go.transform.localPosition = new Vector3(0f, 0f, 100f);
 			InputManager inputManager = go.AddComponent<InputManager>();
 
-			BaseControl swipe = Make<BaseControl>("Swipe", go.transform);
+			SwipeControl swipe = Make<SwipeControl>("Swipe", go.transform);
+			swipe.inputCollider = Area(Make("SwipeArea", swipe.transform), new Vector3(53f, 30f, 1f));
+			swipe.inputCollider.transform.localPosition = new Vector3(0f, 0f, 5f);
 
 			JoyControl joy = Make<JoyControl>("Joy", go.transform);
 			joy.bkgCollider = Area(Make("Background", joy.transform), new Vector3(53f, 30f, 1f));

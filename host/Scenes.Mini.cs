@@ -7,7 +7,7 @@ using UnityEngine;
 //           PauseButton; pause PauseResume, PauseRestart, PauseLevels, PauseOptions, PauseMainMenu; pause options
 //           OptionsSave, OptionsBack, ControlLeft, ControlRight; result ResultAgain, ResultSelect, ResultNext, ResultSkip
 //   drag:   MusicSliderHandle, SfxSliderHandle (pause options); JoyBackground (Joy control: the touch places the
-//           stick, the drag moves it) or JoyKnob. The Swipe control has no class of its own (BaseControl).
+//           stick, the drag moves it) or JoyKnob; SwipeArea (Swipe control: the drag's sideways part turns the plane).
 //   hold:   PadLeft, PadUp, PadRight, PadDown (Pad control); `tilt X Y Z` steers with the Gyro control
 //   texts:  Hud/GoCounter (the 3-2-1), Hud/TimeCounter, Hud/DrawPercent, ResultParent/ResultTime, ResultTotal
 // Level_Tester: `press Level_N` (the first column, chapter 1) or `press Menu Glowne`.
@@ -252,9 +252,13 @@ public static partial class Scenes
 			MiniCollider("PadDown", pad.vertical, 0f, -2.5f, new Vector3(2f, 2f, 1f))
 		};
 
+		SwipeControl swipe = Make<SwipeControl>("SwipeControl", input.transform);
+		swipe.inputCollider = MiniCollider("SwipeArea", swipe.transform, 0f, 0f, new Vector3(54f, 30f, 1f));
+		swipe.inputCollider.transform.localPosition = new Vector3(0f, 0f, 10f);
+
 		input.control = new BaseControl[]
 		{
-			Make<BaseControl>("SwipeControl", input.transform),
+			swipe,
 			joy,
 			Make<GyroControl>("GyroControl", input.transform),
 			pad
@@ -290,6 +294,8 @@ public static partial class Scenes
 			select.controlSprite[i] = Make("ControlSprite" + i, select.transform);
 		options.controlSelect = select;
 		pause.pauseOptions = options;
+		// In front of the controls, as the menu's pop-ups sit in front.
+		pause.transform.localPosition = new Vector3(0f, 0f, -5f);
 		return pause;
 	}
 

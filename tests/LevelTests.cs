@@ -21,11 +21,12 @@ public class LevelTests
 	/// Level_1 on a first-run save (20 hourglasses, 10 cut-offs, 2 hammers, ...); its tutorial shows once the
 	/// worm has bounced in and a key skips it.
 	/// </summary>
-	static void StartLevel1(GameDifficulty difficulty = GameDifficulty.Normal)
+	static void StartLevel1(GameDifficulty difficulty = GameDifficulty.Normal, ControlType control = ControlType.Pad)
 	{
 		TestWorld.FreshSaves();
 		GamePlayerPrefs.CheckVersion();
 		GamePlayerPrefs.Difficulty = difficulty;
+		GamePlayerPrefs.ControlType = (int)control;
 		GamePlayerPrefs.CommitGameData();
 		Scenes.Register();
 		EngineLoop.LoadScene("Level_1");
@@ -80,6 +81,20 @@ public class LevelTests
 
 		Play("Right", 120);
 		AssertStanding(CORNER_10_2, Direction.Right);
+	}
+
+	[Fact]
+	public void ASwipeFurtherThanSensitiveTurnsTheWormAsTheKeyDoes()
+	{
+		StartLevel1(control: ControlType.Swipe);
+		Host.Drag("SwipeArea", 0.5f, 0f);
+		Host.Frames(30);
+		Assert.Equal(GameState.Waiting, GameUI.Instance.GameState);
+		Assert.Equal(START, Worm.CurrNodeId);
+
+		Host.Drag("SwipeArea", 3f, 0f);
+		Host.Frames(150);
+		AssertStanding(CORNER_10_0, Direction.Right);
 	}
 
 	[Fact]

@@ -156,12 +156,14 @@ public class MiniGameTests
 		Assert.False(Manager.resultPop.button[(int)ResultPopMini.Buttons.Next].gameObject.activeSelf);
 	}
 
-	[Fact]
-	public void JoystickDraggedRightTurnsThePlane()
+	[Theory]
+	[InlineData("ControlJoy", ControlType.Joy)]
+	[InlineData("ControlSwipe", ControlType.Swipe)]
+	public void ATouchDraggedRightTurnsThePlane(string control, ControlType type)
 	{
 		Enter(12);
-		StartFlying("ControlJoy");
-		Assert.Equal(ControlType.Joy, Manager.inputManager.ControlType);
+		StartFlying(control);
+		Assert.Equal(type, Manager.inputManager.ControlType);
 		Hold(new Vector3(640f, 200f, 0f), new Vector3(740f, 200f, 0f), 60);
 		AssertTurnedRight();
 	}
