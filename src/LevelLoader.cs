@@ -146,11 +146,10 @@ public class LevelLoader : MonoBehaviour
 			if (levelAsset.mapTileSets[i].firstgid <= id) {			//Находим подходящий TileSet
 				int pos = id-levelAsset.mapTileSets[i].firstgid;	//Определяем номер тайла в атласе
 				
-				// Atlas columns per row. With atlas_width 512, spacing 4, layer_width 20 and
-				// tile_width 64 this gives (512 - 4*(20-4)) / 64 = 448 / 64 = 7 columns. The layer
-				// width enters the formula, so the same atlas can yield a different column count
-				// on a layer of another width. Integer division drops any remainder.
-				int count_width = (levelAsset.mapTileSets[i].atlas_width-spacing*(levelAsset.mapLayers[layerId].layer_width-spacing))/levelAsset.mapTileSets[i].tile_width;
+				// Atlas columns per row: each tile takes its width plus the spacing, as CreateMesh
+				// reads it. With atlas_width 512, spacing 4 and tile_width 64 this gives 512 / 68 = 7
+				// columns. Integer division drops any remainder.
+				int count_width = levelAsset.mapTileSets[i].atlas_width/(levelAsset.mapTileSets[i].tile_width+spacing);
 				
 				int x_pos = pos%count_width;
 				int y_pos = pos/count_width;
@@ -737,8 +736,8 @@ public class LevelLoader : MonoBehaviour
 		// The renderer gets its own copy of the "move" material. The SetVector calls through
 		// sharedMaterial that follow then change only this tile, not the loaded asset or other
 		// tiles. Each copy is kept in fadeMaterials.
-		meshRenderer.material = new Material(meshRenderer.material);
-		sceneManager.fadeMaterials.Add(meshRenderer.material);
+		meshRenderer.material = new Material(meshRenderer.sharedMaterial);
+		sceneManager.fadeMaterials.Add(meshRenderer.sharedMaterial);
 	}
 	
 	//Задаем материал
@@ -804,9 +803,8 @@ public class LevelLoader : MonoBehaviour
 		//Источник света
 		if (tile.property[0].name == "Light" && loadLights) {
 			float lightRadius = 3.0f;
-			// A Light tile must have at least a second property, or this index throws. The radius
-			// stays 3 unless that second property is "Radius".
-			if (tile.property[1].name == "Radius") {
+			// The radius stays 3 unless a second property is "Radius".
+			if (tile.property.Length > 1 && tile.property[1].name == "Radius") {
 				lightRadius = float.Parse(tile.property[1]._value);
 			}
 						

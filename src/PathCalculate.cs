@@ -70,6 +70,7 @@ public class PathCalculate : MonoBehaviour {
         }
 
         // Znajdz tileset
+        tileSet = null;
         for (int i = levelAsset.mapTileSets.Length - 1; i >= 0; i--) {
             if (levelAsset.mapTileSets[i].atlas_name == "strzalkiAtlas") {
                 tileSet = levelAsset.mapTileSets[i];
@@ -113,6 +114,7 @@ public class PathCalculate : MonoBehaviour {
         }
 
         // Znajdz tileset
+        tileSet = null;
         for (int i = levelAsset.mapTileSets.Length - 1; i >= 0; i--) {
             if (levelAsset.mapTileSets[i].atlas_name == "eventy") {
                 tileSet = levelAsset.mapTileSets[i];
@@ -265,9 +267,12 @@ public class PathCalculate : MonoBehaviour {
 
         int _id = id - tileSet.firstgid;
         int width = levelAsset.mapLayers[layerId].layer_width * 2;
-        // Event tiles map to the top-left graph cell of the same tile; -1 when no real path node
-        // lies there, which the property handlers below do not check.
+        // Event tiles map to the top-left graph cell of the same tile; an event where no real path
+        // node lies (-1) is skipped.
         int nodeId = pathAsset.pathNodeId.IndexOf(pos_y * 3 * width + pos_x * 2);
+        if (nodeId == -1) {
+            return;
+        }
 
 
         // Znajdz odpowiedni kafelek w tilesecie
@@ -336,14 +341,14 @@ public class PathCalculate : MonoBehaviour {
 
                         int[] connection = new int[4]; 
                         // The same tile's neighbour cells in the graph (left, up, right, down) are
-                        // also iced; a found index of 0 is skipped along with -1.
+                        // also iced; a cell with no node (-1) is skipped.
                         connection[0] = pathAsset.pathNodeId.IndexOf(pos_y * 3 * width + pos_x * 2 - 1);
                         connection[1] = pathAsset.pathNodeId.IndexOf(pos_y * 3 * width - width + pos_x * 2);
                         connection[2] = pathAsset.pathNodeId.IndexOf(pos_y * 3 * width + pos_x * 2 + 1);
                         connection[3] = pathAsset.pathNodeId.IndexOf(pos_y * 3 * width + width + pos_x * 2);
 
                         for(int k = 0; k < connection.Length; k++) {
-                            if(pathAsset.pathNode.Count > connection[k] && connection[k] > 0)
+                            if(pathAsset.pathNode.Count > connection[k] && connection[k] >= 0)
                                 pathAsset.pathNode[connection[k]].Ice = true;
                         }
 

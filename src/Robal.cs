@@ -790,9 +790,9 @@ public class Robal : MonoBehaviour {
 			explodeId = i;
 			RobalNode[i].animationManager.HeadCrash();
 			RobalNode[i].PlayBamBuch();
-			// The respawn prompt appears once the fourth node has crashed, while the chain keeps
-			// going.
-			if (i == 3) {
+			// The respawn prompt appears once the fourth node (or the last of a shorter body) has
+			// crashed, while the chain keeps going.
+			if (i == Mathf.Min(3, RobalNode.Count - 1)) {
 				GameUI.Instance.RespawnGame(); }
 			yield return new WaitForSeconds(0.06f);
 		}
@@ -860,8 +860,7 @@ public class Robal : MonoBehaviour {
 		} else {
 			deltaTime = RobalNode[explodeId].animationManager.CrashDeltaTime;
 		}
-		// Node 0 is never rewound here. The loop stops at index 1.
-		for (int i = explodeId; i >=1; i--) {
+		for (int i = explodeId; i >= 0; i--) {
 			// Only the first rewound segment uses partial progress, capped at 1. The rest use a
 			// full 0.06 s.
 			if (deltaTime > 1) {
@@ -1234,11 +1233,6 @@ public class Robal : MonoBehaviour {
 		robalEnd.AnimationPause();
 		
 		robalWasWalking = false;
-		replayEndSound = false;
-		// Both sound handles are cleared after StopReplaySound and EndReplaySound have run, so the
-		// next replay starts with fresh players.
-		replayLoopSound = null;
-		replayStartSound = null;
 		if (!this.sceneManager.GameCamera.pauseZooming) {
 			this.sceneManager.GameCamera.ZoomIn();
 		}
@@ -1246,6 +1240,11 @@ public class Robal : MonoBehaviour {
 		GameUI.Instance.counterTextShow.Refresh(moveManager.ScoreCount);
 		GameUI.Instance.ReplayEnd();
 		this.StopReplaySound();
+		replayEndSound = false;
+		// Both sound handles are cleared after StopReplaySound and EndReplaySound have run, so the
+		// next replay starts with fresh players.
+		replayLoopSound = null;
+		replayStartSound = null;
 		GameUI.Instance.topBar.FallDown();
 		if (GameUI.Instance.inventory.CheckItem(InvSlotType.Kogut)) {
 			Head.HeadLightSound(true);

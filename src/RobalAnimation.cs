@@ -126,7 +126,8 @@ public class RobalAnimation : MonoBehaviour {
             startTime = 0;
         }
         StopIdle(fadeIdleLen);
-        modelAnimation.Blend(walkState.name, 1, fadeIdleLen);
+        // On ice the ice walk clip stands in for the normal walk, as WalkOnIce blends them.
+        modelAnimation.Blend(walkState.name, isOnIce ? 0 : 1, fadeIdleLen);
         // Each segment starts its walk cycle a tenth of the clip later than the one before, e.g. a
         // 1 s clip puts segment 3 at 0.3 s, so the body moves as a travelling wave.
         walkState.time = startTime + walkState.length/freq*segmentId;

@@ -81,6 +81,7 @@ public class RobalEnd : RobalBase
 
     public override void StopMoving()
     {
+        StopCoroutine("SmoothStart");
         animationManager.StartIdle();
 
         RefreshAnimations();
@@ -845,8 +846,6 @@ public class RobalEnd : RobalBase
         // The hide or show state goes on the newest move so the change can be replayed.
         RobalMain.moveManager.GetMove().RobalEndState = State;
 
-        segRendererAnimation.Play("segment_hide");
-
         float time = 0f;
 
         // Switching mid-show starts the hide at the mirrored point: show at 0.3 gives hide at 0.7.
@@ -862,6 +861,7 @@ public class RobalEnd : RobalBase
             }
         }
 
+        segRendererAnimation.Play("segment_hide");
         segRendererAnimation["segment_hide"].normalizedTime = time;
         segRendererAnimation.Sample();
     }
@@ -886,8 +886,6 @@ public class RobalEnd : RobalBase
             Sample_Move_2(AnimationEvaluate.Move_2_Position);
         }
 
-        segRendererAnimation.Play("segment_show");
-
         float time = 0f;
         if (segRendererAnimation.IsPlaying("segment_hide"))
         {
@@ -901,6 +899,7 @@ public class RobalEnd : RobalBase
             }
         }
 
+        segRendererAnimation.Play("segment_show");
         segRendererAnimation["segment_show"].normalizedTime = time;
         segRendererAnimation.Sample();
     }

@@ -58,10 +58,7 @@ public class RobalEndAnimation : MonoBehaviour
         {
             modelAnimation.Blend(idleState.name, 0, transitionTime);
         }
-        else
-        {
-            modelAnimation.Blend(walkState.name, 1, transitionTime);
-        }
+        modelAnimation.Blend(walkState.name, 1, transitionTime);
 
         // Offsets each segment by a tenth of the walk clip per phase slot so the body moves in a
         // wave.

@@ -350,6 +350,10 @@ public class RobalHead : RobalBase
 			{
 				// An inverted tunnel clip swaps to the opposite direction and resumes from the
 				// time left in the clip being replaced, e.g. length 2 at time 0.5 resumes at 1.5.
+				if (headUpDownAnimation.IsPlaying(name))
+				{
+					num = headUpDownAnimation[name].length - headUpDownAnimation[name].time;
+				}
 				if (name == "tunel_up")
 				{
 					name = "tunel_down";
@@ -357,10 +361,6 @@ public class RobalHead : RobalBase
 				else if (name == "tunel_down")
 				{
 					name = "tunel_up";
-				}
-				if (headUpDownAnimation.IsPlaying(name))
-				{
-					num = headUpDownAnimation[name].length - headUpDownAnimation[name].time;
 				}
 			}
 			else

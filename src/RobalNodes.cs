@@ -90,6 +90,7 @@ public class RobalNodes : RobalEnd
 	/// </summary>
 	public override void StopMoving()
 	{
+		StopCoroutine("SmoothStart");
 		animationManager.StopWalking();
 
 		RefreshAnimations();

@@ -138,7 +138,7 @@ public class Tile : MonoBehaviour
 			if(onlyZ)
 				transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, tmpY);
 			else
-				transform.localPosition = new Vector3(transform.localPosition.x, tmpY, tmpY);
+				transform.localPosition = new Vector3(transform.localPosition.x, tmpY, tmpY - startPosition.y + startPosition.z);
 			
 			if(time >= 1f)
 			{

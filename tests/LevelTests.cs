@@ -187,6 +187,20 @@ public class LevelTests
 	}
 
 	[Fact]
+	public void AShortWormCrashingGetsTheHourglassPromptToo()
+	{
+		TestWorld.FreshSaves();
+		Scenes.Register();
+		EngineLoop.LoadScene("Level_1");
+		// A level whose worm starts with two body nodes.
+		SceneManager.Instance.startLength = 3;
+		Host.Frames(240);
+		Play("Select", "Right", "Down", 150, "Left", 30);
+		Assert.Equal(GameState.Crash, UI.GameState);
+		Assert.True(UI.timeBack.Visible);
+	}
+
+	[Fact]
 	public void ACrashIntoItsOwnBodyRestartsTheLevelWhenTheHourglassIsNotTapped()
 	{
 		// On Hard the worm is longer than the ring round by the time it gets there (through the wall with the hammer).
@@ -240,6 +254,32 @@ public class LevelTests
 		AssertStanding(CROSS_4_2, Direction.Left);
 		Assert.Equal(5, Worm.RobalNode.Count);
 		Assert.Equal(new[] { 20, 20 }, new[] { GamePlayerPrefs.GetItemCount(InvSlotType.Hourglass), UI.inventory.ItemCount(InvSlotType.Hourglass) });
+	}
+
+	[Fact]
+	public void TheLoaderBuildsAWiderMapWithTheSameAtlasCellsAndLightsWithoutARadius()
+	{
+		StartLevel1();
+		// Level_1 ten columns wider, the wall at (6,2) drawn with the atlas' 14th tile, lit by a Light
+		// property with no Radius after it.
+		LevelAsset map = EditorToolTests.Level1Map();
+		foreach (MapLayer layer in map.mapLayers)
+		{
+			int[] ids = new int[40 * layer.layer_height];
+			for (int i = 0; i < layer.tilesId.Length; i++)
+				ids[i / 30 * 40 + i % 30] = layer.tilesId[i];
+			layer.layer_width = 40;
+			layer.tilesId = ids;
+		}
+		map.mapLayers[1].tilesId[86] = 14;
+		map.mapTileSets[0].tile = new[] { new MapTileSet.Tile(13, new[] { new MapTileSet.Tile.TileProperty { name = "Light", _value = "true" } }) };
+		LevelLoader loader = Object.FindObjectOfType<LevelLoader>();
+		loader.levelAsset = map;
+		loader.LoadLevel();
+
+		// Column 13 of the atlas' first row, 68 pixels a column.
+		Assert.Equal((13 * 68 + 1) / 1024f, GameObject.Find("Murki_86").GetComponent<MeshFilter>().mesh.uv[0].x);
+		Assert.Equal(1, GameObject.FindGameObjectWithTag("Lights").transform.childCount);
 	}
 
 	[Fact]

@@ -317,6 +317,29 @@ public class EditorToolTests
 		return sb.ToString();
 	}
 
+	/// <summary>Level_1's map read anew from its file, for a test to change without touching the loaded one.</summary>
+	public static LevelAsset Level1Map()
+	{
+		string file = System.IO.Path.Combine(Resources.RootPath, "LevelAssets/Chapter_1/level_1.json");
+		return (LevelAsset)ResourceReader.ReadAsset(System.IO.File.ReadAllText(file), "level_1");
+	}
+
+	[Fact]
+	public void PathCalculateSkipsAnEventTileWithNoPathUnderIt()
+	{
+		EngineLoop.Reset();
+		GameObject editor = new GameObject("PathCalculate");
+		PathCalculate calculate = editor.AddComponent<PathCalculate>();
+		calculate.level = editor.AddComponent<LevelLoader>();
+		// A second exit at (20,0), where the path layer is cleared.
+		LevelAsset map = Level1Map();
+		map.mapLayers[2].tilesId[20] = 0;
+		map.mapLayers[3].tilesId[20] = 202;
+		calculate.CalculatePath(map);
+		PathAsset made = (PathAsset)typeof(PathCalculate).GetField("pathAsset", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(calculate);
+		Assert.Equal((Resources.Load("PathAssets/Chapter_1/level_1") as PathAsset).endTileId, made.endTileId);
+	}
+
 	[Fact]
 	public void PathCalculateOnTheLevel1MapGivesTheShippedPath()
 	{
