@@ -51,8 +51,10 @@ public class AnimateSprite : MonoBehaviour {
 			}
 			case WrapMode.PingPong:
 			{
-				time = Mathf.PingPong(time, length); 
-				break;
+				// time runs on over two lengths, forwards then back over the frames.
+				time = Mathf.Repeat(time, length * 2);
+				frame = Mathf.Clamp(Mathf.FloorToInt(frames.Length * Mathf.PingPong(time, length)/length), 0, frames.Length-1);
+				return false;
 			}
 			case WrapMode.ClampForever:
 			{
