@@ -75,7 +75,9 @@ public class ColorFade : MonoBehaviour
 		
 				matsBall.SetFloat ("_glow", fade + 0.25f + fadeBall * 0.2f);
 				mats [mats.Length - 1].SetFloat ("_glow", fade + 0.5f);
-				robalLight.intensity = 0.2f + fadeBall * 0.8f;
+				float intensity = 0.2f + fadeBall * 0.8f;
+				if (robalLight != null)
+						robalLight.intensity = intensity;
 		
 				for (int i = 0; i < gameUI.gameCamera.Background.mats.Length; i++) {
 						gameUI.gameCamera.Background.mats [i].SetFloat ("_glow", fade + 0.25f);
@@ -87,7 +89,7 @@ public class ColorFade : MonoBehaviour
 		
 				// Ambient light follows the light intensity, ramping smoothly from 0 at intensity
 				// 0.12 to 1 at 0.32.
-				float p = Mathf.SmoothStep (0.12f, 0.32f, robalLight.intensity);
+				float p = Mathf.SmoothStep (0.0f, 1.0f, (intensity - 0.12f) / 0.2f);
 				RenderSettings.ambientLight = new Color (p, p, p, 1.0f);
 	
 		}

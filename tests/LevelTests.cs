@@ -276,6 +276,8 @@ public class LevelTests
 		// Music from the middle to three quarters; the control from Pad round to Swipe.
 		Host.Click("PauseOptions");
 		Host.Wait(0.5f);
+		// The level dims behind the pause: the worm's light at 0.2 gives an ambient of 0.352, full light a white one.
+		Assert.Equal(0.352f, RenderSettings.ambientLight.r, 3);
 		Transform handle = GameObject.Find("MusicSlider").GetComponent<UI_Slider>().handle;
 		Vector3 from = handle.position;
 		Input.mousePosition = UI.thisCamera.WorldToScreenPoint(from);
@@ -303,6 +305,7 @@ public class LevelTests
 		Host.Wait(1.5f);
 		Assert.Equal(GameState.Playing, UI.GameState);
 		Assert.False(UI.pausePop.IsVisible);
+		Assert.Equal(1f, RenderSettings.ambientLight.r, 3);
 		Host.Frames(30);
 		Assert.NotEqual(node, Worm.CurrNodeId);
 	}
