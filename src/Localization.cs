@@ -41,9 +41,9 @@ public class Localization {
 				if (lan != GamePlayerPrefs.LanguageID)
 				{
 					GamePlayerPrefs.LanguageID = lan;
-					GamePlayerPrefs.LanguageForced = false;
-					GamePlayerPrefs.CommitGameData();
 				}
+				GamePlayerPrefs.LanguageForced = false;
+				GamePlayerPrefs.CommitGameData();
 			}
 			
 			// An out-of-range stored LanguageID throws IndexOutOfRangeException here.

@@ -37,4 +37,20 @@ public class LanguageTests
 		Assert.Equal("French", Localization.current.name);
 		Assert.Equal("Start!", Localization.current["M_Start"]);
 	}
+
+	[Fact]
+	public void TheDeviceLanguageIsTakenOnTheFirstStartOnlyThoughItMatchesTheSave()
+	{
+		TestWorld.FreshSaves();
+		GamePlayerPrefs.CheckVersion();
+		Application.systemLanguage = SystemLanguage.English;
+
+		// The first start on an English device, then the player picks German; the next start keeps it.
+		new Localization().ChangeLanguage(Localization.LanguageID.German);
+		GamePlayerPrefs.CommitGameData();
+		GamePlayerPrefs.LoadGamePlayerPrefs();
+		new Localization();
+
+		Assert.Equal("German", Localization.current.name);
+	}
 }
