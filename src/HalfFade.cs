@@ -56,7 +56,7 @@ public class HalfFade : MonoBehaviour
 		switch( halfFadeState )
 		{
 		case HalfFadeState.fadingIn:
-			renderer.material.color = Color.Lerp(faded, notFaded, duration );
+			renderer.material.color = Color.Lerp(faded, notFaded, duration / fadeTime );
 			
 			duration += myDelta;
 			
@@ -71,7 +71,7 @@ public class HalfFade : MonoBehaviour
 			lastTime = timeNow; timeNow = Time.realtimeSinceStartup;
 			break;
 		case HalfFadeState.fadingOut:
-			renderer.material.color = Color.Lerp(notFaded, faded, duration ); 
+			renderer.material.color = Color.Lerp(notFaded, faded, duration / fadeTime ); 
 					
 			duration += myDelta;
 			

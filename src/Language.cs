@@ -135,8 +135,8 @@ public class Language
 				return obj;
 		}
 		
-		// The unsuffixed fallback is always loaded as a GameObject, whatever type was requested.
-		obj = Resources.Load(prefabName, typeof(GameObject));
+		// The unsuffixed fallback is loaded as the type requested.
+		obj = Resources.Load(prefabName, type);
 		
 		if (obj == null)
 			Debug.LogWarning(String.Format("Localized resource \"{0}\" not found.", prefabName));

@@ -323,14 +323,14 @@ public class SoundSystem : MonoBehaviour
 	
 	/// <summary>
 	/// Progress advances at 2.5 per real second, so a full fade lasts about 0.4 s. Both fades share
-	/// timeNow/lastTime, so when both run the second sees a near-zero delta in the same frame.
+	/// timeNow/lastTime, stepped once a frame.
 	/// </summary>
 	void Update()
 	{
+		lastTime = timeNow;
+		timeNow = Time.realtimeSinceStartup;
 		if (isMusicFade)
 		{
-			lastTime = timeNow;
-			timeNow = Time.realtimeSinceStartup;
 			musicFadeTime += MyDelta * 2.5f;
 			musicFade = Mathf.SmoothStep(musicStartFade, musicEndFade, musicFadeTime);
 			musicPlayer.customVolume = musicFade;
@@ -343,8 +343,6 @@ public class SoundSystem : MonoBehaviour
 		
 		if (isSfxFade)
 		{
-			lastTime = timeNow;
-			timeNow = Time.realtimeSinceStartup;
 			sfxFadeTime += MyDelta * 2.5f;
 			sfxFade = Mathf.SmoothStep(sfxStartFade, sfxEndFade, sfxFadeTime);
 			for (int i = 0; i < dynamicSounds.Length; ++i)
