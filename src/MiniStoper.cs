@@ -29,6 +29,7 @@ public class MiniStoper : MonoBehaviour {
 	{
 		counddir = countScheme ;
 		timer = iniMinute*60+iniSecond ;
+		StopCoroutine("TimeLoop");
 		StartCoroutine("TimeLoop");
 	}
 	

@@ -132,6 +132,18 @@ public class MiniGameTests
 	}
 
 	[Fact]
+	public void TheTimerPlayedAgainWithoutStopCountsOneSecondASecond()
+	{
+		TestWorld.FreshSaves();
+		MiniStoper stoper = new GameObject("Timer").AddComponent<MiniStoper>();
+		stoper.Play(0, 5);
+		Host.Frames(30);
+		stoper.Play(0, 5);
+		Host.Frames(60);
+		Assert.Equal(6f, stoper.GetVal, 1);
+	}
+
+	[Fact]
 	public void DrawingEndsWhenTheOutlineIsCoveredAndBackSkipsTheCounting()
 	{
 		Enter(12);
