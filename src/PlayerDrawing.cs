@@ -91,12 +91,12 @@ public class PlayerDrawing : PlayerBase
     }
     void EnterDrawingSpace()
     {
-        if (enableDrawing)
+        if (enableDrawing && lines.Length > 0)
             AddPoint(ref lines[lines.Length - 1]);
     }
     void ExitDrawingSpace()
     {
-        if (enableDrawing)
+        if (enableDrawing && lines.Length > 0)
         {
             AddPoint(ref lines[lines.Length - 1]);
             // The miniature-to-world scale ratio maps world stroke points onto the PictureMini
@@ -150,10 +150,11 @@ public class PlayerDrawing : PlayerBase
             smokePaintParticle.enableEmission = false;
             smokeParticle.enableEmission = true;
             enableDrawing = false;
+            CancelInvoke("StartDrawing");
 
                 // Leaving the outline closes the current stroke and redraws the miniature so that
                 // progress updates.
-                if (PictureSpace.inRange)
+                if (PictureSpace.inRange && lines.Length > 0)
                     AddPoint(ref lines[lines.Length - 1]);
                 float scale = PictureMini.localScale.x / PictureSpace.transform.localScale.x;
                 DrawMiniature(scale);
@@ -218,10 +219,12 @@ public class PlayerDrawing : PlayerBase
     public void DrawMiniature(float scale)
     {
         Array.Resize(ref canvas, lines.Length);
-        // Only lines added since the last redraw get a LineRenderer, and lastline tracks that
-        // boundary.
+        // Only lines added since the last redraw, and a line still being drawn at it, get a new
+        // LineRenderer, and lastline tracks that boundary.
         for (int j = lastline; j < lines.Length; j++)
         {
+            if (canvas[j] != null)
+                UnityEngine.Object.Destroy(canvas[j]);
             canvas[j] = new GameObject("canvas");
             canvas[j].transform.parent = PictureMini.transform;
             canvas[j].layer = PictureMini.gameObject.layer;
@@ -240,7 +243,7 @@ public class PlayerDrawing : PlayerBase
                 lr.SetPosition(i, new Vector3(v.x * scale, v.y * scale, 0f));
             }
         }
-        lastline = lines.Length;
+        lastline = enableDrawing ? lines.Length - 1 : lines.Length;
         int ppp = PaintedProc();
         procent.Text = ppp.ToString();
         if (PaintedProc() > FIN_PROC)

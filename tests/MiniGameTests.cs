@@ -144,6 +144,24 @@ public class MiniGameTests
 	}
 
 	[Fact]
+	public void AnOutlineTouchShorterThanTheSmokeDelayStillShowsItsShare()
+	{
+		Enter(12);
+		StartFlying("ControlPad");
+		PlayerDrawing drawing = (PlayerDrawing)Player;
+		float z = Player.transform.position.z;
+		// In the drawing space beside the outline, over it for one frame, then beside it again.
+		Player.transform.position = new Vector3(5f, 20f, z);
+		Host.Frames(2);
+		Assert.True(drawing.PictureSpace.inRange);
+		Player.transform.position = new Vector3(0f, 20f, z);
+		Host.Frames(1);
+		Player.transform.position = new Vector3(5f, 20f, z);
+		Host.Frames(30);
+		Assert.Equal("14", drawing.procent.Text);
+	}
+
+	[Fact]
 	public void DrawingEndsWhenTheOutlineIsCoveredAndBackSkipsTheCounting()
 	{
 		Enter(12);

@@ -219,9 +219,9 @@ namespace UnityEngine
 			invokes.Add(new InvokeCall { target = target, method = method, time = Time.time + delay });
 		}
 
-		internal static void CancelInvokes(MonoBehaviour target)
+		internal static void CancelInvokes(MonoBehaviour target, string method = null)
 		{
-			invokes.RemoveAll(i => ReferenceEquals(i.target, target));
+			invokes.RemoveAll(i => ReferenceEquals(i.target, target) && (method == null || i.method == method));
 		}
 
 		/// <summary>Runs frames for the given simulated seconds (or until Quit).</summary>

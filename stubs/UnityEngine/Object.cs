@@ -348,6 +348,11 @@ namespace UnityEngine
 		{
 			EngineLoop.AddInvoke(this, methodName, time);
 		}
+
+		public void CancelInvoke(string methodName)
+		{
+			EngineLoop.CancelInvokes(this, methodName);
+		}
 	}
 
 	public partial class GameObject : Object
