@@ -68,6 +68,7 @@ public class CloudSpawner : MonoBehaviour {
 			{
 				GameObject rout = clouds[i].gameObject ;
 				clouds.RemoveAt(i);
+				i-- ;
 				Destroy(rout) ;
 			}
 		}

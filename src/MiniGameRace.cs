@@ -37,6 +37,7 @@ public class MiniGameRace : MiniGameBase {
 	{
 		base.InitGame () ;
 		_computers = GetComponentsInChildren<Ai>() ;
+		StopCoroutine( "CheckPlace" );
 		StartCoroutine( "CheckPlace" );
         for (int i = 0; i < _computers.Length; i++)
         {
