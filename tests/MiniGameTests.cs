@@ -354,32 +354,32 @@ public class EditorToolTests
 		return (LevelAsset)ResourceReader.ReadAsset(System.IO.File.ReadAllText(file), "level_1");
 	}
 
-	[Fact]
-	public void PathCalculateSkipsAnEventTileWithNoPathUnderIt()
+	/// <summary>Runs the path tool on a map and returns the asset it makes, which the editor script saves.</summary>
+	static PathAsset CalculatePath(LevelAsset map)
 	{
 		EngineLoop.Reset();
 		GameObject editor = new GameObject("PathCalculate");
 		PathCalculate calculate = editor.AddComponent<PathCalculate>();
 		calculate.level = editor.AddComponent<LevelLoader>();
+		calculate.CalculatePath(map);
+		return (PathAsset)typeof(PathCalculate).GetField("pathAsset", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(calculate);
+	}
+
+	[Fact]
+	public void PathCalculateSkipsAnEventTileWithNoPathUnderIt()
+	{
 		// A second exit at (20,0), where the path layer is cleared.
 		LevelAsset map = Level1Map();
 		map.mapLayers[2].tilesId[20] = 0;
 		map.mapLayers[3].tilesId[20] = 202;
-		calculate.CalculatePath(map);
-		PathAsset made = (PathAsset)typeof(PathCalculate).GetField("pathAsset", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(calculate);
+		PathAsset made = CalculatePath(map);
 		Assert.Equal((Resources.Load("PathAssets/Chapter_1/level_1") as PathAsset).endTileId, made.endTileId);
 	}
 
 	[Fact]
 	public void PathCalculateOnTheLevel1MapGivesTheShippedPath()
 	{
-		EngineLoop.Reset();
-		GameObject editor = new GameObject("PathCalculate");
-		PathCalculate calculate = editor.AddComponent<PathCalculate>();
-		calculate.level = editor.AddComponent<LevelLoader>();
-		calculate.CalculatePath(Resources.Load("LevelAssets/Chapter_1/level_1") as LevelAsset);
-		// The editor script saves the asset the tool keeps.
-		PathAsset made = (PathAsset)typeof(PathCalculate).GetField("pathAsset", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(calculate);
+		PathAsset made = CalculatePath(Resources.Load("LevelAssets/Chapter_1/level_1") as LevelAsset);
 		PathAsset shipped = Resources.Load("PathAssets/Chapter_1/level_1") as PathAsset;
 
 		Assert.Equal(shipped.levelId, made.levelId);
