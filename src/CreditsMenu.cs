@@ -36,7 +36,7 @@ public class CreditsMenu : MenuScreen
 	{
 		base.OnEnter( menu, fade, fading );
 		
-		// Handlers are added on every OnEnter.
+		// Handlers are added on every OnEnter and removed on OnExit.
 		colliderPlane.DragInput += new BroadcastCollider.DragInputEventHandler(HandlePlaneDrag);
 		colliderPlane.Input += new BroadcastCollider.InputEventHandler(HandlePlaneClick);
 
@@ -60,6 +60,8 @@ public class CreditsMenu : MenuScreen
 
 	public override void OnExit() 
 	{
+		colliderPlane.DragInput -= new BroadcastCollider.DragInputEventHandler(HandlePlaneDrag);
+		colliderPlane.Input -= new BroadcastCollider.InputEventHandler(HandlePlaneClick);
 		base.OnExit();
 	}
 

@@ -118,7 +118,7 @@ public class ItemSlotSlider : MonoBehaviour
 		{
 			// Capturing the start on the first drag event after InputBegan makes the delta
 			// relative to where this touch began.
-			startPosition = sliderTransform.position.x;
+			startPosition = sliderTransform.localPosition.x;
 			startTouch = position.x;
 			delta  = 0;
 			lastDelta = 0;

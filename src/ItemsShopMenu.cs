@@ -242,7 +242,7 @@ public class ItemsShopMenu : MenuScreen
 		float position = sliderTransform.localPosition.x;
 		// A page is chosen when the slider lies within 3 units of its rest position; between pages
 		// pageId keeps its old value.
-		for( int i=0; i<ItemsCount-2; i++)
+		for( int i=0; i<=ItemsCount-2; i++)
 		{
 			int x = -i*9 - 9;
 			if( position > x-3 && position <= x+3)

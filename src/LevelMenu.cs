@@ -410,7 +410,7 @@ public class LevelMenu : MenuScreen {
 		menu.DisableInput();
 		yield return new WaitForSeconds(0.2f);
 		
-		int chapterId = (levelId+1)/32;
+		int chapterId = levelId/32;
 		selectedLevel = levelId - chapterId*32; //change to local level id 
 		
 		if(menu.keyManager.JoyPadEnabled)

@@ -22,8 +22,8 @@ public class UI_Slider : MonoBehaviour
 	{
 		get
 		{
-		// Handle position as a fraction of the x span, using d, the straight-line distance between
-		// the limits. Example: span 4, handle 1 past left gives 0.25.
+		// Handle position as a fraction of the x span, using d, the x distance between the limits.
+		// Example: span 4, handle 1 past left gives 0.25.
 		return (handle.position.x-leftLimit.position.x) * (1/d);
 		}
 	}
@@ -64,12 +64,12 @@ public class UI_Slider : MonoBehaviour
 		handleCollider.DragInput += HandleVolumeDrag;
 		handleCollider.Input += HandleButtonInput;
 		// d is recomputed in Init and SetValue because the limits may have moved since Start.
-		d = Vector2.Distance(leftLimit.position, rightLimit.position);
+		d = rightLimit.position.x - leftLimit.position.x;
 	}
 	
 	public void Init(float value)
 	{
-		d = Vector2.Distance(leftLimit.position, rightLimit.position);
+		d = rightLimit.position.x - leftLimit.position.x;
 		
 		float xx = (value*d) + leftLimit.position.x;
 		
@@ -146,7 +146,7 @@ public class UI_Slider : MonoBehaviour
 	
 	public void SetValue(float value)
 	{
-		d = Vector2.Distance(leftLimit.position, rightLimit.position);
+		d = rightLimit.position.x - leftLimit.position.x;
 		
 		float xx = (value*d) + leftLimit.position.x;
 		

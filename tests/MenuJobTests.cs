@@ -157,6 +157,29 @@ public class MenuJobTests
 		Assert.False(Focused("Options"));
 	}
 
+	/// <summary>
+	/// With a pad, the chapter's last level (a bonus level, open with its shoes) opens its result; hiding
+	/// it puts the selector back on that slot.
+	/// </summary>
+	[Fact]
+	public void WithAPadTheChaptersLastLevelOpensItsResultAndHidingItReturnsToItsSlot()
+	{
+		TestWorld.StartGame();
+		GamePlayerPrefs.FirstRun = false;
+		Input.SetJoystickNames(new[] { "Pad" });
+		Host.Frames(2);
+		GamePlayerPrefs.level[31].isUnlocked = true;
+		GamePlayerPrefs.ShoeCount = GamePlayerPrefs.level[31].unlockCost;
+		Host.Click("Play");
+		Host.Click("Chapter_1");
+		Host.Click("LEVEL_31");
+		Host.Wait(0.3f);
+		Assert.True(Menu.levelMenu.resultPopUp.IsVisible);
+		Host.Click("HideResult");
+		Assert.False(Menu.levelMenu.resultPopUp.IsVisible);
+		Assert.Equal(Menu.levelMenu.levelList[31].transform.position, Menu.levelMenu.selector.position);
+	}
+
 	[Fact]
 	public void OptionsChangeVolumesLiveSkipPutsThemBackSaveCommitsThemWithControlAndLanguage()
 	{
@@ -226,6 +249,39 @@ public class MenuJobTests
 		Assert.False(shop.pc_StarCounterAnim.gameObject.activeSelf);
 		Assert.Equal(2, GamePlayerPrefs.StarCount);
 		Assert.Equal(hammers + 1, GamePlayerPrefs.GetItemCount(InvSlotType.Hammer));
+	}
+
+	/// <summary>
+	/// A slow drag to the end of the item row rests on the last page; on a page placed off the screen's
+	/// centre a tap on an item still selects it.
+	/// </summary>
+	[Fact]
+	public void ShopRowRestsOnTheLastPageAndATapSelectsOffCentre()
+	{
+		TestWorld.StartGame();
+		GamePlayerPrefs.StarCount = 20;
+		ItemsShopMenu shop = Menu.itemsShopMenu;
+		Host.Click("Shop");
+		// Item_2 held and moved 64 to the left, then held almost still till the row has caught up.
+		Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(9f, -8f, 0f));
+		Host.Frames(1);
+		Input.SetMouseButton(0, true);
+		Host.Frames(1);
+		for (int i = 1; i <= 40; i++)
+		{
+			Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(9f - Mathf.Min(64f, 8f * i) - 0.01f * i, -8f, 0f));
+			Host.Frames(1);
+		}
+		Input.SetMouseButton(0, false);
+		Host.Frames(1);
+		Assert.Equal(7, shop.PageId);
+		Host.Frames(60);
+		Assert.Equal(-72f, shop.sliderTransform.localPosition.x, 1);
+
+		// The page placed 2 right of the screen's centre: a tap on an item of this page opens its popup.
+		shop.transform.position = new Vector3(2f, 0f, 0f);
+		Host.Click("Item_8");
+		Assert.True(shop.buyPopUp.IsVisible);
 	}
 
 	/// <summary>
