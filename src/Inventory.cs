@@ -45,6 +45,10 @@ public class Inventory : MonoBehaviour
 			if(slotType == InvSlotType.Kogut){
 				GameUI.Instance.sceneManager.RobalMain.Head.HeadLight(true);
 			}
+		} else if(invSlot[id].Count == 0){
+			// The slot is still playing its remove clip: it is added again in its place, which
+			// stops the clip before its end drops the slot.
+			invSlot[id].Add(invSlot[id].SlotId);
 		} else {
 			invSlot[id].Increase();
 		}

@@ -94,6 +94,8 @@ public class ItemUsePop : MonoBehaviour {
 	{
 		isFading = true;
 		animationPlayer.Play("hide");
+		// A second tap while the clip plays must not subscribe the handler twice.
+		animationPlayer.onAnimationEnded -= OnAnimationFinished;
 		animationPlayer.onAnimationEnded += OnAnimationFinished;
 	}
 	
@@ -115,6 +117,13 @@ public class ItemUsePop : MonoBehaviour {
 	private void MakeUseAction()
 	{
 		itemWasUsed = false;
+		// Stacked cut-offs are applied also when another item used after them closed the pop.
+		// Each stacked cut-off removes 4 nodes. Example: 2 uses cut 8.
+		if(cutOffCount > 0){
+			SceneManager.Instance.RobalMain.CutOff(cutOffCount * 4);
+			SceneManager.Instance.UseCutOff(cutOffCount);
+			GameUI.Instance.playCutOffSound = true;
+		}
 		switch(usedItem){
 		case InvSlotType.Hammer:
 			GameUI.Instance.inventory.AddItem(InvSlotType.Hammer);
@@ -123,10 +132,7 @@ public class ItemUsePop : MonoBehaviour {
 			GameUI.Instance.inventory.AddItem(InvSlotType.Kogut);
 			break;
 		case InvSlotType.Cutoff:
-			// Each stacked cut-off removes 4 nodes. Example: 2 uses cut 8.
-			SceneManager.Instance.RobalMain.CutOff(cutOffCount * 4);
-			SceneManager.Instance.UseCutOff(cutOffCount);
-			GameUI.Instance.playCutOffSound = true;
+			// Applied above, with the count stacked in this pop.
 			break;
 		case InvSlotType.Hourglass:
 			GameUI.Instance.BackInTime(true);

@@ -81,7 +81,7 @@ public class ItemUseSlot : MonoBehaviour
 	
 	public void Focus(bool state)
 	{
-		focusSprite.SetActive(false);
+		focusSprite.SetActive(state);
 		isFocused = state;
 	}
 	

@@ -230,8 +230,8 @@ public class PadControl : BaseControl {
     {
         base.InputHide();
         animationPlayer.Play("hide", 0.0f, 1.0f, -1.0f);
-        // The handler is added on every hide, so repeated hides call AnimationFinished more than
-        // once per end.
+        // Removed before it is added, so repeated hides keep one handler.
+        animationPlayer.onAnimationEnded -= AnimationFinished;
         animationPlayer.onAnimationEnded += AnimationFinished;
     }
 

@@ -65,7 +65,7 @@ public class PauseOptions : MonoBehaviour {
 
         CheckFocusOff();
         if (id == (int)Buttons.Save || id == (int)Buttons.Skip) {
-            buttonFocusIdx = 4;
+            buttonFocusIdx = 3;
             if (id == (int)Buttons.Save) {
                 if (bottonIdx != (int)Buttons.Save) {
                     button[bottonIdx].FocusOff();

@@ -129,7 +129,9 @@ public class ResultPop : MonoBehaviour
 		{
 		case (int)Buttons.Again:
 			button[0].animationPlayer.Play();
-			// Restart waits for the button animation to end; PlayAgain removes this handler again.
+			// Restart waits for the button animation to end; PlayAgain removes this handler again,
+			// and a second click before then keeps one handler.
+			button[0].animationPlayer.onAnimationEnded -= new OnAnimationEnded(PlayAgain);
 			button[0].animationPlayer.onAnimationEnded += new OnAnimationEnded(PlayAgain);
 			break;
 		case (int)Buttons.Next:
@@ -268,6 +270,8 @@ public class ResultPop : MonoBehaviour
 				shoe[i].SetActive( true );
 				shoe[i].SampleAnimation( shoe[i].animation.clip, shoe[i].animation.clip.length );
 			}
+			if( GameUI.Instance.inventory.ItemCount(InvSlotType.Shoes) == 3)
+				shoeBonus.SetActive(true);
 			
 			if(GamePlayerPrefs.Difficulty == GameDifficulty.Easy)
 				EasyMode( true );
@@ -310,6 +314,7 @@ public class ResultPop : MonoBehaviour
 		
 		starScoreTemp = 0;
 		starScore = 0;
+		tempStarScore = 0;
 		
 		this.currTime = currTime;
 		
@@ -364,9 +369,10 @@ public class ResultPop : MonoBehaviour
 		}
         if (GamePlayerPrefs.SetLevelScoreCount(levelId, starScore, thisShoeCount))
             GamePlayerPrefs.commitLevelData = true;
-        // A new record is stored only when it beats the saved score plus bonus; the data is
-        // written once at the end if any step flagged it.
-        if (GamePlayerPrefs.level[levelId].score + GamePlayerPrefs.level[levelId].bonus < finalScore)
+        // A new record is stored only when it beats the saved score plus bonus, compared as it is
+        // saved (Hard saves the values before its 1.2); the data is written once at the end if any
+        // step flagged it.
+        if (GamePlayerPrefs.level[levelId].score + GamePlayerPrefs.level[levelId].bonus < (GamePlayerPrefs.Difficulty == GameDifficulty.Hard ? currScore + bonusScore : finalScore))
         {
 			GamePlayerPrefs.commitLevelData = true;
 			

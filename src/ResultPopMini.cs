@@ -93,7 +93,8 @@ public class ResultPopMini : MonoBehaviour
             case (int)Buttons.Again:
                 button[(int)Buttons.Again].animationPlayer.Play();
                 // The restart waits for the press animation, and the handler unsubscribes itself
-                // in PlayAgain.
+                // in PlayAgain; a second click before then keeps one handler.
+                button[(int)Buttons.Again].animationPlayer.onAnimationEnded -= PlayAgain;
                 button[(int)Buttons.Again].animationPlayer.onAnimationEnded += PlayAgain;
                 break;
             case (int)Buttons.Next:

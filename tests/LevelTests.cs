@@ -147,6 +147,25 @@ public class LevelTests
 			Assert.Equal(Menu.MenuScreens.LevelMenu, ((Menu)Object.FindObjectOfType(typeof(Menu))).CurrentScreen);
 	}
 
+	[Fact]
+	public void OnHardALowerRunKeepsTheRecordAndASkippedCountShowsThisRunsStars()
+	{
+		// A record of 800 (an earlier clear with all three shoes); this run's 750 is 900 with Hard's 1.2.
+		StartLevel1(GameDifficulty.Hard);
+		GamePlayerPrefs.SetLevelData(0, 500, 300);
+		Play("Right", 150, "Down", 90, "Left", 210, "Down", 90, "Right", 180, 300);
+		ResultPop result = SceneManager.Instance.resultPop;
+		Assert.Equal("750/1000", result.totalValue.Text);
+		Assert.Equal(new[] { 500, 300 }, new[] { GamePlayerPrefs.level[0].score, GamePlayerPrefs.level[0].bonus });
+
+		// Again, standing 30 s at the first corner: 212 + 250 is one star, which the skip shows.
+		Host.Click("ResultAgain");
+		Play(240, "Right", 150, 1800, "Down", 90, "Left", 210, "Down", 90, "Right", 180, 60);
+		Host.Click("ResultSkip");
+		Assert.Equal("462/1000", result.totalValue.Text);
+		Assert.Equal(new[] { true, false, false }, System.Array.ConvertAll(result.Star, s => s.star_sprite.localScale.x > 0.5f));
+	}
+
 	static GameUI UI
 	{
 		get { return GameUI.Instance; }
@@ -216,10 +235,17 @@ public class LevelTests
 		// The pop offers what the level can use: the worm is too short for a cut-off.
 		Play("ItemMenu");
 		Assert.Equal(new[] { true, true, false, true, true }, UI.itemUsePop.item.ConvertAll(i => i.IsEnabled));
+		Assert.Equal(new[] { true, false, false, false, false }, UI.itemUsePop.item.ConvertAll(i => i.focusSprite.activeSelf));
 		Play("ItemMenu");
 		Host.Wait(3f);
 
 		UseItem("ItemHammer");
+		// A rooster given again while its slot plays the remove clip (as when its time runs out) keeps the slot.
+		UI.inventory.AddItem(InvSlotType.Kogut);
+		UI.inventory.RemoveItem(InvSlotType.Kogut);
+		UI.inventory.AddItem(InvSlotType.Kogut);
+		Host.Frames(30);
+		Assert.True(UI.inventory.CheckItem(InvSlotType.Kogut));
 		Play("Left", 200);
 		AssertStanding(CORNER_2_2, Direction.Left);
 		Assert.False(GameObject.Find("Murki_66").renderer.enabled);
@@ -240,6 +266,22 @@ public class LevelTests
 		AssertStanding(CROSS_4_2, Direction.Left);
 		Assert.Equal(5, Worm.RobalNode.Count);
 		Assert.Equal(new[] { 20, 20 }, new[] { GamePlayerPrefs.GetItemCount(InvSlotType.Hourglass), UI.inventory.ItemCount(InvSlotType.Hourglass) });
+	}
+
+	[Fact]
+	public void CutOffsStackedInThePopAreAppliedWhenAnotherItemClosesIt()
+	{
+		// On Hard the worm is long enough by (4,2) for two cut-offs: the pop stays open after the first.
+		StartLevel1(GameDifficulty.Hard);
+		Play("Right", 120, "Down", 60, "Left", 30, "ItemMenu");
+		Host.Click("ItemCutoff");
+		Host.Wait(0.5f);
+		Assert.True(UI.itemUsePop.IsVisible);
+		Host.Click("ItemHammer");
+		Host.Wait(0.5f);
+		Assert.Equal(4, Worm.CutOffCount);
+		Assert.True(UI.inventory.CheckItem(InvSlotType.Hammer));
+		Assert.Equal(new[] { 9, 1 }, new[] { GamePlayerPrefs.GetItemCount(InvSlotType.Cutoff), GamePlayerPrefs.GetItemCount(InvSlotType.Hammer) });
 	}
 
 	[Fact]
