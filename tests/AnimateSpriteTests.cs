@@ -8,16 +8,8 @@ public class AnimateSpriteTests
 	public void PingPongRunsTheFramesBackFromTheLast()
 	{
 		EngineLoop.Reset();
-		SpriteAsset atlas = ScriptableObject.CreateInstance<SpriteAsset>();
-		atlas.frames = new List<SpriteAssetFrame>();
-		string rect = "{ \"x\" : 0, \"y\" : 0, \"w\" : 64, \"h\" : 64 }";
-		for (int i = 0; i < 4; i++)
-		{
-			atlas.frames.Add(new SpriteAssetFrame("frame_" + i, rect, "false", "false", rect, "{ \"w\" : 64, \"h\" : 64 }"));
-			atlas.frames[i].RecalculateUVRect(64, 64);
-		}
 		SpriteTex sprite = new GameObject("Sprite").AddComponent<SpriteTex>();
-		sprite.spriteAsset = atlas;
+		sprite.spriteAsset = Scenes.MenuKit.Atlas("frame_0", "frame_1", "frame_2", "frame_3");
 		AnimateSprite anim = sprite.gameObject.AddComponent<AnimateSprite>();
 		anim.fps = 0.1f;
 		anim.frames = new[] { 0, 1, 2, 3 };
