@@ -19,9 +19,9 @@ public class LevelTests
 
 	/// <summary>
 	/// Level_1 on a first-run save (20 hourglasses, 10 cut-offs, 2 hammers, ...); its tutorial shows once the
-	/// worm has bounced in and a key skips it.
+	/// worm has bounced in and a key skips it. startLength stands for the scene's own, 5.
 	/// </summary>
-	static void StartLevel1(GameDifficulty difficulty = GameDifficulty.Normal, ControlType control = ControlType.Pad)
+	static void StartLevel1(GameDifficulty difficulty = GameDifficulty.Normal, ControlType control = ControlType.Pad, int startLength = 5)
 	{
 		TestWorld.FreshSaves();
 		GamePlayerPrefs.CheckVersion();
@@ -30,6 +30,7 @@ public class LevelTests
 		GamePlayerPrefs.CommitGameData();
 		Scenes.Register();
 		EngineLoop.LoadScene("Level_1");
+		SceneManager.Instance.startLength = startLength;
 		Host.Frames(240);
 		Host.Command("Select");
 	}
@@ -208,13 +209,9 @@ public class LevelTests
 	[Fact]
 	public void AShortWormCrashingGetsTheHourglassPromptToo()
 	{
-		TestWorld.FreshSaves();
-		Scenes.Register();
-		EngineLoop.LoadScene("Level_1");
 		// A level whose worm starts with two body nodes.
-		SceneManager.Instance.startLength = 3;
-		Host.Frames(240);
-		Play("Select", "Right", "Down", 150, "Left", 30);
+		StartLevel1(startLength: 3);
+		Play("Right", "Down", 150, "Left", 30);
 		Assert.Equal(GameState.Crash, UI.GameState);
 		Assert.True(UI.timeBack.Visible);
 	}
