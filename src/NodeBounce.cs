@@ -22,10 +22,10 @@ public class NodeBounce : MonoBehaviour
 			float y = randomForceY * Mathf.Abs(Mathfx.Bounce(time, 1));
 			float x = randomForceX * Mathfx.Bounce(time, 1);
 			time += Time.deltaTime;
-			((Component)this).transform.localPosition = new Vector3(((Component)this).transform.localPosition.x, y, z);
+			transform.localPosition = new Vector3(transform.localPosition.x, y, z);
 			if (!noRotation)
 			{
-				((Component)this).transform.localRotation = Quaternion.Euler(new Vector3(x, 0f, 0f));
+				transform.localRotation = Quaternion.Euler(new Vector3(x, 0f, 0f));
 			}
 			if (time >= 1f)
 			{
@@ -41,12 +41,12 @@ public class NodeBounce : MonoBehaviour
 		randomForceY = r + Random.Range(-0.15f, 0.15f);
 		randomForceZ = r * 0.2f + Random.Range(-0.15f, 0.15f);
 		randomForceX = Random.Range(-8f, 8f);
-		((MonoBehaviour)this).StartCoroutine("ShakeRandomDelay");
+		StartCoroutine("ShakeRandomDelay");
 	}
 	private IEnumerator ShakeRandomDelay()
 	{
 		// Up to 0.06 s random delay so neighbouring tiles do not bounce in sync.
-		yield return (object)new WaitForSeconds(Random.Range(0f, 0.06f));
+		yield return new WaitForSeconds(Random.Range(0f, 0.06f));
 		yield return null;
 		shakeState = ShakeState.ShakeIn;
 		time = 0f;
@@ -54,6 +54,6 @@ public class NodeBounce : MonoBehaviour
 	private void EndBounce()
 	{
 		shakeState = ShakeState.None;
-		((Behaviour)this).enabled = false;
+		enabled = false;
 	}
 }

@@ -5,7 +5,7 @@ public class NodeShadow : MonoBehaviour
 	private Material mat;
 	private void Start()
 	{
-		mat = ((Component)this).GetComponent<Renderer>().material;
+		mat = GetComponent<Renderer>().material;
 	}
 	private void Update()
 	{
