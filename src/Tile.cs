@@ -127,18 +127,18 @@ public class Tile : MonoBehaviour
 		
 		if(shakeState == ShakeState.FallBounce)
 		{
-			float tmpY;
+			float bounceHeight;
 			if(onlyZ)
-				tmpY = (float) ( startPosition.z + (( (randomBounceForce)* Mathfx.Bounce(time, 1 )) ) );
+				bounceHeight = startPosition.z + randomBounceForce * Mathfx.Bounce(time, 1);
 			else
-				tmpY = (float) ( startPosition.y + (( (randomBounceForce)* Mathfx.Bounce(time, 1 )) ) );
+				bounceHeight = startPosition.y + randomBounceForce * Mathfx.Bounce(time, 1);
 			
 			time += Time.deltaTime * 1.6f;
 			
 			if(onlyZ)
-				transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, tmpY);
+				transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, bounceHeight);
 			else
-				transform.localPosition = new Vector3(transform.localPosition.x, tmpY, tmpY - startPosition.y + startPosition.z);
+				transform.localPosition = new Vector3(transform.localPosition.x, bounceHeight, bounceHeight - startPosition.y + startPosition.z);
 			
 			if(time >= 1f)
 			{
