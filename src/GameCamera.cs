@@ -268,42 +268,42 @@ public class GameCamera : MonoBehaviour {
 	/// </summary>
 	private void CalculateTargetPosition(){
 	
-			float minPosX = (float) SceneManager.Instance.RobalPath.min_x;
-			float maxPosX = (float) SceneManager.Instance.RobalPath.max_x;
+			float minPosX = SceneManager.Instance.RobalPath.min_x;
+			float maxPosX = SceneManager.Instance.RobalPath.max_x;
 			
-			float minPosZ = (float) SceneManager.Instance.RobalPath.min_y;
-			float maxPosZ = (float) SceneManager.Instance.RobalPath.max_y;
+			float minPosZ = SceneManager.Instance.RobalPath.min_y;
+			float maxPosZ = SceneManager.Instance.RobalPath.max_y;
 			
 			float offsetX=offsetLimitX;
 			float offsetZ=offsetLimitZ;
 
 			
-			float _offsetX;
+			float shiftX;
 			// Edge shifting applies only when the path spans at least 9 cells on that axis,
 			// counted as max - min + 1.
 			if(Mathf.Abs(maxPosX-minPosX+1)>=9){
-				_offsetX=0;
+				shiftX=0;
 				//pengembalian offset ke posisi semula setelah berada di ujung boundary
 				if(followTarget.position.x<=minPosX*10+46){
-					_offsetX=Mathf.Clamp(10f+offsetX+minPosX*10 - followTarget.position.x,0,offsetX);
+					shiftX=Mathf.Clamp(10f+offsetX+minPosX*10 - followTarget.position.x,0,offsetX);
 				}else if(followTarget.position.x>=maxPosX*10-36){
-					_offsetX=-Mathf.Clamp(followTarget.position.x - maxPosX*10 + offsetX,0,offsetX);
+					shiftX=-Mathf.Clamp(followTarget.position.x - maxPosX*10 + offsetX,0,offsetX);
 				}
-			}else{ _offsetX=0; }
+			}else{ shiftX=0; }
 
-			float _offsetZ;
+			float shiftZ;
 			if(Mathf.Abs(maxPosZ-minPosZ+1)>=9){
-				_offsetZ=0;
+				shiftZ=0;
 				if(followTarget.position.z>=-(minPosZ*14.14f)-64.63f){
-					_offsetZ=-Mathf.Clamp(10f+offsetZ+minPosZ*14.14f+followTarget.position.z,0,offsetZ);
+					shiftZ=-Mathf.Clamp(10f+offsetZ+minPosZ*14.14f+followTarget.position.z,0,offsetZ);
 				}
 				else if(followTarget.position.z<=-(maxPosZ*14.14f)+50.49f){
-					_offsetZ=Mathf.Clamp(Mathf.Abs(followTarget.position.z) - maxPosZ*14.14f+offsetZ -5,0,offsetZ);
+					shiftZ=Mathf.Clamp(Mathf.Abs(followTarget.position.z) - maxPosZ*14.14f+offsetZ -5,0,offsetZ);
 				}
-			}else{ _offsetZ=0; }
+			}else{ shiftZ=0; }
 			
 			
-	        targetPosition = followTarget.position + followRotate.localRotation * offset+ new Vector3(_offsetX, 0, _offsetZ);
+	        targetPosition = followTarget.position + followRotate.localRotation * offset+ new Vector3(shiftX, 0, shiftZ);
 	
 		
 	}
