@@ -187,8 +187,8 @@ public class LevelLoader : MonoBehaviour
 		
 		// x_pos and y_pos are reused from here on as the tile's width and height in UV units, not
 		// as cell indices. Example: 64 / 512 = 0.125.
-		x_pos = ((float)tileSet.tile_width / (float)tileSet.atlas_width);
-		y_pos = ((float)tileSet.tile_height / (float)tileSet.atlas_height);
+		x_pos = ((float)tileSet.tile_width / tileSet.atlas_width);
+		y_pos = ((float)tileSet.tile_height / tileSet.atlas_height);
 
 		// v is counted from the top of the atlas, while UV origin in Unity is bottom-left, so each
 		// V is taken as 1 - v. Order matches the vertices: top-left, top-right, bottom-right,
@@ -211,8 +211,8 @@ public class LevelLoader : MonoBehaviour
 	private void InstantiateTile(int x, int y, Mesh mesh, int layerId, MapTileSet tileSet, int tileId)
 	{
 		//офсет для x и y координаты
-		float offset_x = ((float)tileSet.x_offset / (float)tileSet.tile_width) * tileSize;
-		float offset_y = ((float)tileSet.y_offset / (float)tileSet.tile_height) * tileSize;		
+		float offset_x = ((float)tileSet.x_offset / tileSet.tile_width) * tileSize;
+		float offset_y = ((float)tileSet.y_offset / tileSet.tile_height) * tileSize;		
 		int pos = y*levelAsset.mapLayers[layerId].layer_width + x;
 		
 		GameObject tile = new GameObject(string.Format("{0}_{1}", levelAsset.mapLayers[layerId].layer_name, pos));
@@ -810,15 +810,15 @@ public class LevelLoader : MonoBehaviour
 						
 			// All lights share one LIGHTS parent, created on the first light and reused
 			// afterwards. Its offset puts it 0.1 beyond the layer pushed by tileSize.
-			GameObject lightObject = GameObject.FindGameObjectWithTag("Lights");
-			if (lightObject == null) {
-				lightObject = new GameObject("LIGHTS");
-				lightObject.tag = "Lights";
-				lightObject.transform.localPosition = new Vector3(0.0f, tileSize + 0.1f, -tileSize - 0.1f);
+			GameObject lightsParent = GameObject.FindGameObjectWithTag("Lights");
+			if (lightsParent == null) {
+				lightsParent = new GameObject("LIGHTS");
+				lightsParent.tag = "Lights";
+				lightsParent.transform.localPosition = new Vector3(0.0f, tileSize + 0.1f, -tileSize - 0.1f);
 			}
 			
 			GameObject light = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/LightQuad") as GameObject) as GameObject;
-			light.transform.parent = lightObject.transform;
+			light.transform.parent = lightsParent.transform;
 			// Placed at the tile's world position first, then converted into the parent's local
 			// frame below.
 			light.transform.position = tileInstance.transform.position;
@@ -910,8 +910,8 @@ public class LevelLoader : MonoBehaviour
 		}
 		
 		//офсет для x и y координаты
-		float offset_x = ((float)tileSet.x_offset / (float)tileSet.tile_width) * tileSize;
-		float offset_y = ((float)tileSet.y_offset / (float)tileSet.tile_height) * tileSize;
+		float offset_x = ((float)tileSet.x_offset / tileSet.tile_width) * tileSize;
+		float offset_y = ((float)tileSet.y_offset / tileSet.tile_height) * tileSize;
 		int pos = y*levelAsset.mapLayers[currentLayerId].layer_width + x;
 		
 		for (int i = 0; i < tileSet.tile.Length; i++) {
