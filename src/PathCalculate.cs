@@ -202,7 +202,7 @@ public class PathCalculate : MonoBehaviour {
         pathAsset.max_y = max_Y;
        
         // Save the path
-        var str = Path.Combine(pathDir[levelAsset.chapterId] + "/", levelAsset.levelName + ".asset");
+        var assetPath = Path.Combine(pathDir[levelAsset.chapterId] + "/", levelAsset.levelName + ".asset");
     }
 
     /// <summary>
@@ -213,12 +213,12 @@ public class PathCalculate : MonoBehaviour {
 
         if(pathAsset.pathNode[nodeId].crushWall) {
 
-            int x = (int)pathAsset.size.x;
+            int width = (int)pathAsset.size.x;
 
             Vector2 pos = pathAsset.pathNode[nodeId].position;
             // Nodes two cells apart belong to neighbouring map tiles.
-            int rightNode = pathAsset.pathNodeId.IndexOf((int)pos.y * x + (int)pos.x + 2);
-            int leftNode = pathAsset.pathNodeId.IndexOf((int)pos.y * x + (int)pos.x - 2);
+            int rightNode = pathAsset.pathNodeId.IndexOf((int)pos.y * width + (int)pos.x + 2);
+            int leftNode = pathAsset.pathNodeId.IndexOf((int)pos.y * width + (int)pos.x - 2);
             int wallId = pathAsset.pathNode[nodeId].wallNodeId;
 
             if(rightNode > -1 && pathAsset.pathNode[rightNode].crushWall) {
@@ -265,7 +265,7 @@ public class PathCalculate : MonoBehaviour {
 
     void CheckEvent(int pos_x, int pos_y, int id) {
 
-        int _id = id - tileSet.firstgid;
+        int tileId = id - tileSet.firstgid;
         int width = levelAsset.mapLayers[layerId].layer_width * 2;
         // Event tiles map to the top-left graph cell of the same tile; an event where no real path
         // node lies (-1) is skipped.
@@ -278,7 +278,7 @@ public class PathCalculate : MonoBehaviour {
         // Znajdz odpowiedni kafelek w tilesecie
         for (int i = 0; i < tileSet.tile.Length; i++) {
 
-            if (tileSet.tile[i].id == _id) {
+            if (tileSet.tile[i].id == tileId) {
                 
                 for (int j = 0; j < tileSet.tile[i].property.Length; j++) {
                     
@@ -356,9 +356,9 @@ public class PathCalculate : MonoBehaviour {
 
                     } if(tileSet.tile[i].property[j].name == "Teleport") {
                         // Portal values start at 1 in the map and are stored from 0.
-                        int pId = int.Parse(tileSet.tile[i].property[j]._value) - 1;
-                        pathAsset.pathNode[nodeId].portalType = pId;
-                        pathAsset.portalNode[pId].portalId.Add(nodeId);  
+                        int portalIndex = int.Parse(tileSet.tile[i].property[j]._value) - 1;
+                        pathAsset.pathNode[nodeId].portalType = portalIndex;
+                        pathAsset.portalNode[portalIndex].portalId.Add(nodeId);  
                     }
                 }
 
@@ -389,7 +389,7 @@ public class PathCalculate : MonoBehaviour {
         tileSet = GetTileSet(id);
         // GetTileSet may return null, and this line already reads firstgid before the null check
         // below.
-        int _id = id - tileSet.firstgid;
+        int tileId = id - tileSet.firstgid;
         int width = levelAsset.mapLayers[layerId].layer_width * 2;
         int nodeId = pathAsset.pathNodeId.IndexOf(pos_y * 3 * width + pos_x * 2);
 
@@ -404,7 +404,7 @@ public class PathCalculate : MonoBehaviour {
 
         // Znajdz staty dla kafelka
         for (int i = 0; i < tileSet.tile.Length; i++) {
-            if (tileSet.tile[i].id == _id) {
+            if (tileSet.tile[i].id == tileId) {
 
                 // -- Check Ball state
                 // ---------------------
@@ -469,94 +469,94 @@ public class PathCalculate : MonoBehaviour {
     }
 
     void CreatePathNode(int pos_x, int pos_y, int id) {
-        int _id = id - tileSet.firstgid;
+        int tileId = id - tileSet.firstgid;
         int width = levelAsset.mapLayers[layerId].layer_width * 2;
 
         // Znajdź odpowiednie id
         for (int i = 0; i < tileSet.tile.Length; i++) {
             //Znaleziono kafelek arrow
-            if (tileSet.tile[i].id == _id) {
+            if (tileSet.tile[i].id == tileId) {
 
                 // zapisz pathNodeId
                 pathAsset.pathNodeId.Add(pos_y * width + pos_x);
 
-                PathNode path = new PathNode();
-                path.id = _id;
-                path.position = new Vector2(pos_x, pos_y);
+                PathNode node = new PathNode();
+                node.id = tileId;
+                node.position = new Vector2(pos_x, pos_y);
                 // Tile coordinates come from integer division by the 2 x 3 cell size.
-                path.localPosition = new Vector2(pos_x / 2, pos_y / 3);
-                path.tileSize = level.tileSize;
-                path.emptyNode = false;
+                node.localPosition = new Vector2(pos_x / 2, pos_y / 3);
+                node.tileSize = level.tileSize;
+                node.emptyNode = false;
 
                 // Znajdz strzalki
                 for (int j = 0; j < tileSet.tile[i].property.Length; j++) {
 
                     // Sprawdz czy istnieja przejscia w poszczegolne strony
                     if (tileSet.tile[i].property[j].name == "Left") {
-                        if (!bool.TryParse(tileSet.tile[i].property[j]._value, out path.connection[0])) {
-                            path.connection[0] = false;
+                        if (!bool.TryParse(tileSet.tile[i].property[j]._value, out node.connection[0])) {
+                            node.connection[0] = false;
                         }
-                        if(path.connection[0])
-                            path.connectionId[0] = pos_y * width + pos_x - 1;
+                        if(node.connection[0])
+                            node.connectionId[0] = pos_y * width + pos_x - 1;
                     }
                     if (tileSet.tile[i].property[j].name == "Up") {
-                        if (!bool.TryParse(tileSet.tile[i].property[j]._value, out path.connection[1])) {
-                            path.connection[1] = false;
+                        if (!bool.TryParse(tileSet.tile[i].property[j]._value, out node.connection[1])) {
+                            node.connection[1] = false;
                         }
-                        if (path.connection[1])
-                            path.connectionId[1] = (pos_y - 1) * width + pos_x;
+                        if (node.connection[1])
+                            node.connectionId[1] = (pos_y - 1) * width + pos_x;
                     }
                     if (tileSet.tile[i].property[j].name == "Right") {
-                        if (!bool.TryParse(tileSet.tile[i].property[j]._value, out path.connection[2])) {
-                            path.connection[2] = false;
+                        if (!bool.TryParse(tileSet.tile[i].property[j]._value, out node.connection[2])) {
+                            node.connection[2] = false;
                         }
-                        if (path.connection[2])
-                            path.connectionId[2] = pos_y * width + pos_x + 1;
+                        if (node.connection[2])
+                            node.connectionId[2] = pos_y * width + pos_x + 1;
                     }
                     if (tileSet.tile[i].property[j].name == "Down") {
-                        if (!bool.TryParse(tileSet.tile[i].property[j]._value, out path.connection[3])) {
-                            path.connection[3] = false;
+                        if (!bool.TryParse(tileSet.tile[i].property[j]._value, out node.connection[3])) {
+                            node.connection[3] = false;
                         }
-                        if (path.connection[3])
-                            path.connectionId[3] = (pos_y + 1) * width + pos_x;
+                        if (node.connection[3])
+                            node.connectionId[3] = (pos_y + 1) * width + pos_x;
                     }
                     // --- Check Special
                     if (tileSet.tile[i].property[j].name == "Rampa") {
                         // --- Kula nie moze skrecic na kafelku z Rapma ---
-                        path.cantTurn = true;
+                        node.cantTurn = true;
                     }
 
                 }
 
                 // calculate max and min vars
-                if (path.localPosition.x < min_X)
-                    min_X = path.localPosition.x;
-                if (path.localPosition.x > max_X)
-                    max_X = path.localPosition.x;
-                if (path.localPosition.y < min_Y)
-                    min_Y = path.localPosition.y;
-                if (path.localPosition.y > max_Y)
-                    max_Y = path.localPosition.y;
+                if (node.localPosition.x < min_X)
+                    min_X = node.localPosition.x;
+                if (node.localPosition.x > max_X)
+                    max_X = node.localPosition.x;
+                if (node.localPosition.y < min_Y)
+                    min_Y = node.localPosition.y;
+                if (node.localPosition.y > max_Y)
+                    max_Y = node.localPosition.y;
 
                 // Dodaj Strony
                 int connectionCount = 0;
 
                 for (int k = 0; k < 4; k++)
-                    if (path.connection[k])
+                    if (node.connection[k])
                         connectionCount++;
 
                 // A ramp tile cannot be a crossroad, whatever its exit count.
-                if(connectionCount > 2 && !path.cantTurn)
-                    path.crossRoad = true;
+                if(connectionCount > 2 && !node.cantTurn)
+                    node.crossRoad = true;
                 else
-                    path.crossRoad = false;
+                    node.crossRoad = false;
 
                 // One dead-end tile is enough to flag the whole level.
                 if (connectionCount == 1)
                     pathAsset.hasOneDirectionPath = true;
 
-                path.connectionCount = connectionCount;
-                pathAsset.pathNode.Add(path);
+                node.connectionCount = connectionCount;
+                pathAsset.pathNode.Add(node);
                 break;
             }
         }
@@ -571,15 +571,15 @@ public class PathCalculate : MonoBehaviour {
         // zapisz pathNodeId
         pathAsset.pathNodeId.Add(pos_y * width + pos_x);
 
-        PathNode path = new PathNode();
-        path.position = new Vector2(pos_x, pos_y);
-        path.localPosition = new Vector2(pos_x / 2, pos_y / 3);
-        path.tileSize = level.tileSize;
-        path.crossRoad = false;
-        path.emptyNode = true;
-        path.smallNode = true;
+        PathNode node = new PathNode();
+        node.position = new Vector2(pos_x, pos_y);
+        node.localPosition = new Vector2(pos_x / 2, pos_y / 3);
+        node.tileSize = level.tileSize;
+        node.crossRoad = false;
+        node.emptyNode = true;
+        node.smallNode = true;
 
-        pathAsset.pathNode.Add(path);
+        pathAsset.pathNode.Add(node);
     }
 
     void CalculateSmallNodes() {
