@@ -29,7 +29,7 @@ public class LevelTester : MonoBehaviour
         gameManager.OnSceneEnter();
     }
 
-    Vector3 movieNamesAreaPos = Vector3.zero;
+    Vector3 scrollPosition = Vector3.zero;
     private int buttonWidth;
     private int buttonHeight;
     void OnGUI()
@@ -41,7 +41,7 @@ public class LevelTester : MonoBehaviour
 		
 		
 		
-        movieNamesAreaPos = GUILayout.BeginScrollView(movieNamesAreaPos);
+        scrollPosition = GUILayout.BeginScrollView(scrollPosition);
         GUILayout.BeginHorizontal();
         GUILayout.BeginVertical();
         if (GUILayout.Button("Menu Glowne", GUILayout.Height(buttonHeight), GUILayout.Width(800)))
@@ -58,7 +58,7 @@ public class LevelTester : MonoBehaviour
             {
                 if (GUILayout.Button(string.Format("Level_{0}", j + 1), GUILayout.Height(buttonHeight), GUILayout.Width(buttonWidth)))
                 {
-                    StartMinigame(i, j);
+                    StartLevel(i, j);
                 }
             }
             GUILayout.EndVertical();
@@ -70,7 +70,7 @@ public class LevelTester : MonoBehaviour
         GUILayout.EndVertical();
     }
 
-    private void StartMinigame(int chapterId, int levelId)
+    private void StartLevel(int chapterId, int levelId)
     {
         gameManager.LoadLevel(levelId+chapterId*32);
         gameManager.ChangeSceneNow();
