@@ -11,7 +11,7 @@ public class RewindEffect : MonoBehaviour
 	public GameObject lineRenderer;
 	
 	private bool fadeIn;
-	private float alfaStart;
+	private float alphaStart;
 	
 	void Start()
 	{
@@ -25,15 +25,15 @@ public class RewindEffect : MonoBehaviour
 		while(true) {
 			yield return new WaitForSeconds(Random.Range(0.001f, 0.005f));
 			
-			GameObject g = Instantiate(original) as GameObject;
+			GameObject line = Instantiate(original) as GameObject;
 			
-			g.transform.parent = this.transform;
+			line.transform.parent = this.transform;
 			// Lines spawn at local x 60 with a random height between -14 and 14.
-			g.transform.localPosition = new Vector3(60, Random.Range(-14f, 14f), 0);
+			line.transform.localPosition = new Vector3(60, Random.Range(-14f, 14f), 0);
 			
-			g.transform.GetChild(0).transform.localScale = new Vector3(Random.Range(60f, 80f), 0.8f, 1);
+			line.transform.GetChild(0).transform.localScale = new Vector3(Random.Range(60f, 80f), 0.8f, 1);
 			
-			g.animation.Play();
+			line.animation.Play();
 		}
 	}
 	
@@ -42,7 +42,7 @@ public class RewindEffect : MonoBehaviour
 		if(start) {
 			fadeIn = true;
 			
-			alfaStart = 0;
+			alphaStart = 0;
 			
 			// Coroutines are started by name so StopCoroutine with the same string can cancel
 			// them; stopping first avoids a second Play loop.
@@ -58,7 +58,7 @@ public class RewindEffect : MonoBehaviour
 		} 
 		
 		// Fading out starts from the current alpha, so an interrupted fade-in does not jump.
-		alfaStart = lineRenderer.renderer.sharedMaterial.color.a;
+		alphaStart = lineRenderer.renderer.sharedMaterial.color.a;
 		
 		fadeIn = false;
 		
@@ -66,24 +66,24 @@ public class RewindEffect : MonoBehaviour
 		StartCoroutine("FadeIn", 1f);
 	}
 	
-	IEnumerator FadeIn (float duraction)
+	IEnumerator FadeIn (float duration)
 	{
 		float time = 0;
-		float alfa;
+		float alpha;
 		
 		while(time <= 1)
 		{
-			time += Time.deltaTime / duraction;
+			time += Time.deltaTime / duration;
 			
 			if(fadeIn) {
-				alfa = Mathf.Lerp(alfaStart, 0.5f, time);
+				alpha = Mathf.Lerp(alphaStart, 0.5f, time);
 			} else {
-				alfa = Mathf.Lerp(alfaStart, 0f, time);
+				alpha = Mathf.Lerp(alphaStart, 0f, time);
 				// Alpha below 0.05 snaps to zero so the fade ends fully transparent.
-				if(alfa < 0.05f) alfa = 0;
+				if(alpha < 0.05f) alpha = 0;
 			}
 			
-			lineRenderer.renderer.sharedMaterial.color = new Color(1f, 1f, 1f, alfa);
+			lineRenderer.renderer.sharedMaterial.color = new Color(1f, 1f, 1f, alpha);
 			
 			yield return null;
 		}
@@ -95,21 +95,21 @@ public class RewindEffect : MonoBehaviour
 	void PreWarmLines ()
 	{
 		for(int i = 0; i < 20; i++) {
-			GameObject g = Instantiate(original) as GameObject;
+			GameObject line = Instantiate(original) as GameObject;
 			
-			g.transform.parent = this.transform;
-			g.transform.localPosition = new Vector3(60, Random.Range(-14f, 14f), 0);
+			line.transform.parent = this.transform;
+			line.transform.localPosition = new Vector3(60, Random.Range(-14f, 14f), 0);
 			
-			g.transform.GetChild(0).transform.localScale = new Vector3(Random.Range(60f, 80f), 0.8f, 1);
+			line.transform.GetChild(0).transform.localScale = new Vector3(Random.Range(60f, 80f), 0.8f, 1);
 			
-			AnimationState animState = g.animation["rewind_effect"];
+			AnimationState animState = line.animation["rewind_effect"];
 			
-			g.animation.Play();
+			line.animation.Play();
 			
 			// Staggers 20 lines across the clip, 0 to 0.76 normalized time, so the screen is
 			// already filled when the effect starts.
 			animState.normalizedTime = 0.04f * i;
-			g.animation.Sample();
+			line.animation.Sample();
 		}
 	}
 }
