@@ -89,8 +89,8 @@ public class ColorFade : MonoBehaviour
 		
 				// Ambient light follows the light intensity, ramping smoothly from 0 at intensity
 				// 0.12 to 1 at 0.32.
-				float p = Mathf.SmoothStep (0.0f, 1.0f, (intensity - 0.12f) / 0.2f);
-				RenderSettings.ambientLight = new Color (p, p, p, 1.0f);
+				float ambient = Mathf.SmoothStep (0.0f, 1.0f, (intensity - 0.12f) / 0.2f);
+				RenderSettings.ambientLight = new Color (ambient, ambient, ambient, 1.0f);
 	
 		}
 	
