@@ -13,7 +13,7 @@ public class MovementManager : MonoBehaviour
 	private int scoreCount;
 	private int ballCount;
 	private List<BaseMove> moveHistory = new List<BaseMove>();
-	private List<BallClass> Ball;
+	private List<BallClass> balls;
 	private List<int> ballIds;
 	private Robal RobalMain;
 	private SceneManager sceneManager;
@@ -42,21 +42,21 @@ public class MovementManager : MonoBehaviour
 		path = sceneManager.RobalPath;
 		moveHistory = new List<BaseMove>();
 		ballsParent = GameObject.FindWithTag("BallsParent").transform;
-		if ((Object)ballsParent == (Object)null && DebugType.Instantiate)
+		if (ballsParent == null && DebugType.Instantiate)
 		{
-			Debug.LogError((object)"[MovementManager] Can't find BallsParent!");
+			Debug.LogError("[MovementManager] Can't find BallsParent!");
 		}
-		Ball = new List<BallClass>();
+		balls = new List<BallClass>();
 		ballIds = new List<int>();
-		for (int index = 0; index < ((Component)ballsParent).transform.childCount; index++)
+		for (int index = 0; index < ballsParent.transform.childCount; index++)
 		{
-			GameObject gameObject = ((Component)((Component)ballsParent).transform.GetChild(index)).gameObject;
-			Ball.Add(gameObject.GetComponent<BallClass>());
+			GameObject ballObject = ballsParent.transform.GetChild(index).gameObject;
+			balls.Add(ballObject.GetComponent<BallClass>());
 			// Ball objects must be named with an underscore followed by an integer id; int.Parse
 			// throws otherwise.
-			int num = int.Parse(((Object)gameObject).name.Substring(((Object)gameObject).name.IndexOf('_') + 1));
-			ballIds.Add(num);
-			Ball[Ball.Count - 1].Initialize(ballOrigin, GetNodeIdFromId(num));
+			int ballId = int.Parse(ballObject.name.Substring(ballObject.name.IndexOf('_') + 1));
+			ballIds.Add(ballId);
+			balls[balls.Count - 1].Initialize(ballOrigin, GetNodeIdFromId(ballId));
 		}
 		ResetVariables();
 		LookForTakenPowerUps();
@@ -68,23 +68,23 @@ public class MovementManager : MonoBehaviour
 	/// </summary>
 	private int GetNodeIdFromId(int id)
 	{
-		int num = id / 30;
-		int num2 = id % 30;
-		return path.pathNodeId.IndexOf(num * 3 * 60 + num2 * 2);
+		int row = id / 30;
+		int column = id % 30;
+		return path.pathNodeId.IndexOf(row * 3 * 60 + column * 2);
 	}
 	public void LookForTakenPowerUps()
 	{
 		for (int index = 0; index < path.timerId.Count; index++)
 		{
-			int index2 = path.timerId[index];
-			if (GamePlayerPrefs.level[sceneManager.LevelId].timerTaken.Contains(index2))
+			int timerNodeId = path.timerId[index];
+			if (GamePlayerPrefs.level[sceneManager.LevelId].timerTaken.Contains(timerNodeId))
 			{
 				// Same grid index as CheckForBall, but built from path.size.x instead of
-				// RobalMain.nodeWidth; both must agree or IndexOf returns -1 and Ball[-1] throws.
-				int index3 = (int)(path.pathNode[index2].localPosition.y * path.size.x / 2f) + (int)path.pathNode[index2].localPosition.x;
-				int index4 = ballIds.IndexOf(index3);
-				((Component)Ball[index4]).gameObject.SetActive(false);
-				path.pathNode[index2].Hourglass = false;
+				// RobalMain.nodeWidth; both must agree or IndexOf returns -1 and balls[-1] throws.
+				int gridIndex = (int)(path.pathNode[timerNodeId].localPosition.y * path.size.x / 2f) + (int)path.pathNode[timerNodeId].localPosition.x;
+				int ballIndex = ballIds.IndexOf(gridIndex);
+				balls[ballIndex].gameObject.SetActive(false);
+				path.pathNode[timerNodeId].Hourglass = false;
 			}
 		}
 	}
@@ -98,15 +98,15 @@ public class MovementManager : MonoBehaviour
 	/// </summary>
 	public void BackUpMove(Direction direction, int pathNodeId, Direction portalDirection = Direction.None, int portalNodeId = -1)
 	{
-		float num = sceneManager.startLength - 1;
-		float num2 = num;
-		bool flag = false;
+		float minLength = sceneManager.startLength - 1;
+		float segmentCount = minLength;
+		bool countsCrossing = false;
 		// Stored length is never below startLength-1.
-		if ((float)RobalMain.RobalNode.Count > num)
+		if (RobalMain.RobalNode.Count > minLength)
 		{
-			num2 = RobalMain.RobalNode.Count;
+			segmentCount = RobalMain.RobalNode.Count;
 		}
-		if ((float)moveHistory.Count >= num && !path.pathNode[pathNodeId].Ice && path.pathNode[pathNodeId].IsCrossRoad)
+		if (moveHistory.Count >= minLength && !path.pathNode[pathNodeId].Ice && path.pathNode[pathNodeId].IsCrossRoad)
 		{
 			if (path.pathNode[pathNodeId].connectionCount == 4)
 			{
@@ -115,20 +115,20 @@ public class MovementManager : MonoBehaviour
 				// ResetVariables.
 				if (bigCrossCount == 3)
 				{
-					flag = path.pathNode[pathNodeId].IsCrossRoad;
+					countsCrossing = path.pathNode[pathNodeId].IsCrossRoad;
 					bigCrossCount = 0;
 				}
 			}
 			else
 			{
-				flag = path.pathNode[pathNodeId].IsCrossRoad;
+				countsCrossing = path.pathNode[pathNodeId].IsCrossRoad;
 			}
 		}
-		if (flag)
+		if (countsCrossing)
 		{
 			SetCrossCount(++crossCount);
 		}
-		BaseMove baseMove = new BaseMove(direction, pathNodeId, flag, (int)num2, portalDirection, portalNodeId);
+		BaseMove baseMove = new BaseMove(direction, pathNodeId, countsCrossing, (int)segmentCount, portalDirection, portalNodeId);
 		moveHistory.Add(baseMove);
 		// SaveParams writes to the last move, so it must run after the Add.
 		SaveParams();
@@ -142,34 +142,34 @@ public class MovementManager : MonoBehaviour
 	/// </summary>
 	public void ReplaceMove(Direction direction, int pathNodeId, Direction portalDirection = Direction.None, int portalNodeId = -1)
 	{
-		float num = sceneManager.startLength - 1;
-		float num2 = num;
-		bool flag = false;
-		if ((float)RobalMain.RobalNode.Count > num)
+		float minLength = sceneManager.startLength - 1;
+		float segmentCount = minLength;
+		bool countsCrossing = false;
+		if (RobalMain.RobalNode.Count > minLength)
 		{
-			num2 = RobalMain.RobalNode.Count;
+			segmentCount = RobalMain.RobalNode.Count;
 		}
-		if ((float)moveHistory.Count >= num && !path.pathNode[pathNodeId].Ice && path.pathNode[pathNodeId].IsCrossRoad)
+		if (moveHistory.Count >= minLength && !path.pathNode[pathNodeId].Ice && path.pathNode[pathNodeId].IsCrossRoad)
 		{
 			if (path.pathNode[pathNodeId].connectionCount == 4)
 			{
 				bigCrossCount++;
 				if (bigCrossCount == 3)
 				{
-					flag = path.pathNode[pathNodeId].IsCrossRoad;
+					countsCrossing = path.pathNode[pathNodeId].IsCrossRoad;
 					bigCrossCount = 0;
 				}
 			}
 			else
 			{
-				flag = path.pathNode[pathNodeId].IsCrossRoad;
+				countsCrossing = path.pathNode[pathNodeId].IsCrossRoad;
 			}
 		}
-		if (flag)
+		if (countsCrossing)
 		{
 			SetCrossCount(++crossCount);
 		}
-		BaseMove baseMove = new BaseMove(direction, pathNodeId, flag, (int)num2, portalDirection, portalNodeId);
+		BaseMove baseMove = new BaseMove(direction, pathNodeId, countsCrossing, (int)segmentCount, portalDirection, portalNodeId);
 		moveHistory.RemoveAt(moveHistory.Count - 1);
 		moveHistory.Add(baseMove);
 		SaveParams();
@@ -197,9 +197,9 @@ public class MovementManager : MonoBehaviour
 		// same takenTimerId list.
 		ResetVariables();
 		Initialize();
-		for (int i2 = 0; i2 < Ball.Count; i2++)
+		for (int i = 0; i < balls.Count; i++)
 		{
-			Ball[i2].Restart();
+			balls[i].Restart();
 		}
 	}
 	private void SetCrossCount(int count)
@@ -215,12 +215,12 @@ public class MovementManager : MonoBehaviour
 		}
 		else if (DebugType.Instantiate)
 		{
-			Debug.Log((object)"[MovementManager] Czas animacji jest ujemny!");
+			Debug.Log("[MovementManager] Czas animacji jest ujemny!");
 		}
 	}
-	public void MoveSetOffest(float pos_y)
+	public void MoveSetOffest(float offset)
 	{
-		moveHistory[moveHistory.Count - 1].SetOffset(pos_y);
+		moveHistory[moveHistory.Count - 1].SetOffset(offset);
 	}
 	public BaseMove GetMove(int id)
 	{
@@ -306,19 +306,19 @@ public class MovementManager : MonoBehaviour
 			{
 				shoeBonus.Enable(RobalMain.Head.NormalizedDelta);
 				GameUI.Instance.inventory.RemoveItem(InvSlotType.Shoes);
-				Ball[lastBallId].IsEnabled = true;
+				balls[lastBallId].IsEnabled = true;
 			}
 			else if (ballCount == path.ballCount - 1)
 			{
 				shoeBonus.SetVisible(false);
-				Ball[lastBallId].SetVisible(true);
-				Ball[lastBallId].Enable(RobalMain.Head.NormalizedDelta);
-				path.ballReq += path.pathNode[Ball[lastBallId].NodeId].ballValue;
-				Ball[id].Enable(RobalMain.Head.NormalizedDelta);
+				balls[lastBallId].SetVisible(true);
+				balls[lastBallId].Enable(RobalMain.Head.NormalizedDelta);
+				path.ballReq += path.pathNode[balls[lastBallId].NodeId].ballValue;
+				balls[id].Enable(RobalMain.Head.NormalizedDelta);
 			}
 			else
 			{
-				Ball[id].Enable(RobalMain.Head.NormalizedDelta);
+				balls[id].Enable(RobalMain.Head.NormalizedDelta);
 			}
 			scoreCount -= path.pathNode[nodeId].ballValue;
 			ballCount--;
@@ -352,7 +352,7 @@ public class MovementManager : MonoBehaviour
 		{
 			GameUI.Instance.inventory.RemoveItem(InvSlotType.Skates);
 		}
-		Ball[id].Enable(RobalMain.Head.NormalizedDelta);
+		balls[id].Enable(RobalMain.Head.NormalizedDelta);
 	}
 	private void PickHourglass(int nodeId)
 	{
@@ -370,17 +370,17 @@ public class MovementManager : MonoBehaviour
 	/// </summary>
 	public void BackInTime(int crossLimit, bool startNow)
 	{
-		int num = 0;
-		for (int num2 = moveHistory.Count - 1; num2 >= 0; num2--)
+		int crossingsFound = 0;
+		for (int moveId = moveHistory.Count - 1; moveId >= 0; moveId--)
 		{
-			if (moveHistory[num2].IsCrossRoad)
+			if (moveHistory[moveId].IsCrossRoad)
 			{
-				num++;
+				crossingsFound++;
 			}
-			if (num == crossLimit)
+			if (crossingsFound == crossLimit)
 			{
 				crossCount -= crossLimit;
-				RobalMain.PrepareReplay(num2);
+				RobalMain.PrepareReplay(moveId);
 				if (startNow)
 				{
 					RobalMain.StartReplay();
@@ -388,7 +388,7 @@ public class MovementManager : MonoBehaviour
 				return;
 			}
 		}
-		if (num < crossLimit)
+		if (crossingsFound < crossLimit)
 		{
 			crossCount = 0;
 			RobalMain.PrepareReplay(sceneManager.startLength);
@@ -407,32 +407,32 @@ public class MovementManager : MonoBehaviour
 		}
 		// Range(1, 4) yields 1 to 3; a repeat of the last clip is shifted to the next one,
 		// wrapping 3 back to 1.
-		int num = Random.Range(1, 4);
-		if (num == lastEatSound)
+		int soundNumber = Random.Range(1, 4);
+		if (soundNumber == lastEatSound)
 		{
-			if (num < 3)
+			if (soundNumber < 3)
 			{
-				num++;
+				soundNumber++;
 			}
 			else
 			{
-				num = 1;
+				soundNumber = 1;
 			}
 		}
-		SoundSystem.Instance.PlayAudioClip(SoundSystem.SoundPlayFlags.Sfx, $"2a-{num}");
-		lastEatSound = num;
+		SoundSystem.Instance.PlayAudioClip(SoundSystem.SoundPlayFlags.Sfx, $"2a-{soundNumber}");
+		lastEatSound = soundNumber;
 	}
 	public void CheckForBall(int nodeId)
 	{
-		// Grid index into ballIds; a position with no ball gives -1 and Ball[-1] throws.
-		int index = (int)(path.pathNode[nodeId].localPosition.y * RobalMain.nodeWidth / 2f) + (int)path.pathNode[nodeId].localPosition.x;
-		int index2 = ballIds.IndexOf(index);
-		if (!Ball[index2].CanEat)
+		// Grid index into ballIds; a position with no ball gives -1 and balls[-1] throws.
+		int gridIndex = (int)(path.pathNode[nodeId].localPosition.y * RobalMain.nodeWidth / 2f) + (int)path.pathNode[nodeId].localPosition.x;
+		int ballIndex = ballIds.IndexOf(gridIndex);
+		if (!balls[ballIndex].CanEat)
 		{
 			return;
 		}
 		scoreCount += path.pathNode[nodeId].ballValue;
-		GameUI.Instance.counterTextShow.ShowCounter(scoreCount, ((Component)Ball[index2]).transform.position);
+		GameUI.Instance.counterTextShow.ShowCounter(scoreCount, balls[ballIndex].transform.position);
 		ballCount++;
 		// Balls worth more than 2 also queue an extra node: every second one on Easy and Normal,
 		// each one on Hard.
@@ -468,15 +468,15 @@ public class MovementManager : MonoBehaviour
 			GameUI.Instance.inventory.AddItem(InvSlotType.Shoes);
 			GameUI.Instance.topBar.PlayBallZeroSound();
 			RobalMain.StartCoroutine("ShoeBounce");
-			Ball[index2].IsEnabled = false;
+			balls[ballIndex].IsEnabled = false;
 		}
 		else
 		{
 			PlayEatSound(path.pathNode[nodeId].ballValue > 1);
-			Ball[index2].Eat(RobalMain.Head.NormalizedDelta);
+			balls[ballIndex].Eat(RobalMain.Head.NormalizedDelta);
 		}
 		// Recorded so ReverseBall can restore this ball on undo.
-		moveHistory[moveHistory.Count - 1].SetBallId(index2);
+		moveHistory[moveHistory.Count - 1].SetBallId(ballIndex);
 		// With one ball left, the remaining ball is swapped for the shoe.
 		if (ballCount == path.ballCount - 1)
 		{
@@ -531,18 +531,18 @@ public class MovementManager : MonoBehaviour
 	private void ChangeBallToShoe()
 	{
 		SoundSystem.Instance.PlayAudioClip(SoundSystem.SoundPlayFlags.Sfx, "3f");
-		for (int i = 0; i < Ball.Count; i++)
+		for (int i = 0; i < balls.Count; i++)
 		{
-			if (Ball[i].CanEat && path.pathNode[Ball[i].NodeId].Ball)
+			if (balls[i].CanEat && path.pathNode[balls[i].NodeId].Ball)
 			{
-				((Component)shoeBonus).transform.position = ((Component)Ball[i]).transform.position;
-				shoeBonus.Initialize(ballOrigin, Ball[i].NodeId);
+				shoeBonus.transform.position = balls[i].transform.position;
+				shoeBonus.Initialize(ballOrigin, balls[i].NodeId);
 				shoeBonus.Enable(RobalMain.Head.NormalizedDelta);
-				Ball[i].SetVisible(false);
+				balls[i].SetVisible(false);
 				lastBallId = i;
 				// The hidden ball's value is taken off the requirement so the level stays
 				// completable; ReverseBall adds it back.
-				path.ballReq -= path.pathNode[Ball[i].NodeId].ballValue;
+				path.ballReq -= path.pathNode[balls[i].NodeId].ballValue;
 				break;
 			}
 		}
@@ -552,8 +552,8 @@ public class MovementManager : MonoBehaviour
 	/// </summary>
 	public void CheckForPowerUp(int nodeId)
 	{
-		int index = (int)(path.pathNode[nodeId].localPosition.y * RobalMain.nodeWidth / 2f) + (int)path.pathNode[nodeId].localPosition.x;
-		if (!Ball[ballIds.IndexOf(index)].CanEat)
+		int gridIndex = (int)(path.pathNode[nodeId].localPosition.y * RobalMain.nodeWidth / 2f) + (int)path.pathNode[nodeId].localPosition.x;
+		if (!balls[ballIds.IndexOf(gridIndex)].CanEat)
 		{
 			return;
 		}
@@ -564,7 +564,7 @@ public class MovementManager : MonoBehaviour
 			SoundSystem.Instance.PlayAudioClip(SoundSystem.SoundPlayFlags.Sfx, "2f");
 			if (DebugType.Robal)
 			{
-				Debug.Log((object)"[Robal] Take scissors!");
+				Debug.Log("[Robal] Take scissors!");
 			}
 		}
 		if (path.pathNode[nodeId].Hammer)
@@ -573,7 +573,7 @@ public class MovementManager : MonoBehaviour
 			SoundSystem.Instance.PlayAudioClip(SoundSystem.SoundPlayFlags.Sfx, "2e");
 			if (DebugType.Robal)
 			{
-				Debug.Log((object)"[Robal] Take hammer!");
+				Debug.Log("[Robal] Take hammer!");
 			}
 		}
 		if (path.pathNode[nodeId].Shoes)
@@ -583,7 +583,7 @@ public class MovementManager : MonoBehaviour
 			RobalMain.StartCoroutine("ShoeBounce");
 			if (DebugType.Robal)
 			{
-				Debug.Log((object)"[Robal] Take shoes!");
+				Debug.Log("[Robal] Take shoes!");
 			}
 		}
 		if (path.pathNode[nodeId].Hourglass)
@@ -594,7 +594,7 @@ public class MovementManager : MonoBehaviour
 			SoundSystem.Instance.PlayAudioClip(SoundSystem.SoundPlayFlags.Sfx, "2d");
 			if (DebugType.Robal)
 			{
-				Debug.Log((object)"[Robal] Take hourglass!");
+				Debug.Log("[Robal] Take hourglass!");
 			}
 		}
 		if (path.pathNode[nodeId].Kogut)
@@ -603,7 +603,7 @@ public class MovementManager : MonoBehaviour
 			SoundSystem.Instance.PlayAudioClip(SoundSystem.SoundPlayFlags.Sfx, "2g");
 			if (DebugType.Robal)
 			{
-				Debug.Log((object)"[Robal] Take kogut!");
+				Debug.Log("[Robal] Take kogut!");
 			}
 		}
 		if (path.pathNode[nodeId].Skates)
@@ -612,16 +612,16 @@ public class MovementManager : MonoBehaviour
 			SoundSystem.Instance.PlayAudioClip(SoundSystem.SoundPlayFlags.Sfx, "2h");
 			if (DebugType.Robal)
 			{
-				Debug.Log((object)"[Robal] Take skates!");
+				Debug.Log("[Robal] Take skates!");
 			}
 		}
-		Ball[ballIds.IndexOf(index)].Eat(RobalMain.Head.NormalizedDelta);
-		moveHistory[moveHistory.Count - 1].SetBallId(ballIds.IndexOf(index));
+		balls[ballIds.IndexOf(gridIndex)].Eat(RobalMain.Head.NormalizedDelta);
+		moveHistory[moveHistory.Count - 1].SetBallId(ballIds.IndexOf(gridIndex));
 	}
 	public void CheckForEatAnimation(int nodeId)
 	{
-		int index = (int)(path.pathNode[nodeId].localPosition.y * RobalMain.nodeWidth / 2f) + (int)path.pathNode[nodeId].localPosition.x;
-		if (Ball[ballIds.IndexOf(index)].CanEat)
+		int gridIndex = (int)(path.pathNode[nodeId].localPosition.y * RobalMain.nodeWidth / 2f) + (int)path.pathNode[nodeId].localPosition.x;
+		if (balls[ballIds.IndexOf(gridIndex)].CanEat)
 		{
 			RobalMain.Head.animationManager.Eat(false);
 		}
@@ -630,7 +630,7 @@ public class MovementManager : MonoBehaviour
 	{
 		if (DebugType.Robal)
 		{
-			Debug.Log((object)"[Robal] Hammer Use!");
+			Debug.Log("[Robal] Hammer Use!");
 		}
 		// During replay the wall flags are set back to true rather than cleared.
 		path.pathNode[nodeId].needHammer[(int)direction] = onReplay;
@@ -639,15 +639,15 @@ public class MovementManager : MonoBehaviour
 		// Only logs; a -1 id still goes on to index wallNode below.
 		if (wallNodeId == -1 && DebugType.Exception)
 		{
-			Debug.LogError((object)("[UseHammerHead] Invalid wallNodeId for node " + nodeId));
+			Debug.LogError("[UseHammerHead] Invalid wallNodeId for node " + nodeId);
 		}
 		sceneManager.DestroyWall(wallNodeId, onReplay);
 		GameUI.Instance.gameCamera.cameraShake.Shake();
 		if (!onReplay)
 		{
 			// Particles and sound only on a live hit, not in replay.
-			Transform transform = GameObject.Find($"Murki_{path.wallNode[wallNodeId].wallUpId}").transform;
-			crushParticle.SetPosition(transform.position - new Vector3(0f, 0f, 5f));
+			Transform wallTransform = GameObject.Find($"Murki_{path.wallNode[wallNodeId].wallUpId}").transform;
+			crushParticle.SetPosition(wallTransform.position - new Vector3(0f, 0f, 5f));
 			crushParticle.SetRotation(new Vector3(270f, 0f, 0f));
 			crushParticle.Emit(120);
 			SoundSystem.Instance.PlayAudioClip(SoundSystem.SoundPlayFlags.Sfx, "7a");
@@ -661,10 +661,10 @@ public class MovementManager : MonoBehaviour
 		int wallNodeId = path.pathNode[nodeId].wallNodeId;
 		if (wallNodeId == -1 && DebugType.Exception)
 		{
-			Debug.LogError((object)("[UseHammerHead] Invalid wallNodeId for node " + nodeId));
+			Debug.LogError("[UseHammerHead] Invalid wallNodeId for node " + nodeId);
 		}
-		Transform transform = GameObject.Find($"Murki_{path.wallNode[wallNodeId].wallUpId}").transform;
-		crushParticle.SetPosition(transform.position - new Vector3(0f, 0f, 5f));
+		Transform wallTransform = GameObject.Find($"Murki_{path.wallNode[wallNodeId].wallUpId}").transform;
+		crushParticle.SetPosition(wallTransform.position - new Vector3(0f, 0f, 5f));
 		crushParticle.SetRotation(new Vector3(270f, 0f, 0f));
 		crushParticle.Reverse();
 	}
