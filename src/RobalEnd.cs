@@ -784,12 +784,12 @@ public class RobalEnd : RobalBase
     /// SmoothStep eases the start and end: at half the duration speed is 0.5. The loop ends once
     /// time passes 1, with speed at 1.
     /// </summary>
-    private System.Collections.IEnumerator SmoothStart(float duraction)
+    private System.Collections.IEnumerator SmoothStart(float duration)
     {
         float time = 0.0f;
         while (time <= 1.0f)
         {
-            time += Time.deltaTime / duraction;
+            time += Time.deltaTime / duration;
             animationSpeed = Mathf.Lerp(0.0f, 1.0f, Mathf.SmoothStep(0.0f, 1.0f, time));
 
             moveAnimator.AnimationSpeed = animationSpeed;

@@ -118,18 +118,18 @@ public class RobalHead : RobalBase
 		// fraction of the clip reached. A ramp adds 0.25 per step, so ticks 0 to 4 give 0, 0.25,
 		// 0.5, 0.75 and 1. A tunnel adds 0.5, so ticks 0 to 2 give 0, 0.5 and 1. Later ticks go
 		// over 1 and are not sent.
-		float num = 1f;
+		float clipFraction = 1f;
 		if (verticalAnimation.name == "rampa")
 		{
-			num = (float)verticalTick * 0.25f;
+			clipFraction = verticalTick * 0.25f;
 		}
 		if (verticalAnimation.name == "tunel_up" || verticalAnimation.name == "tunel_down")
 		{
-			num = (float)verticalTick * 0.5f;
+			clipFraction = verticalTick * 0.5f;
 		}
-		if (num <= 1f)
+		if (clipFraction <= 1f)
 		{
-            RobalMain.moveManager.MoveSetAnimation(verticalAnimation.name, num);
+            RobalMain.moveManager.MoveSetAnimation(verticalAnimation.name, clipFraction);
         }
 		verticalTick++;
 	}
@@ -166,18 +166,18 @@ public class RobalHead : RobalBase
 		{
 			return;
 		}
-		float num = 1f;
+		float clipFraction = 1f;
 		if (verticalAnimation.name == "rampa")
 		{
-			num = (float)verticalTick * 0.25f;
+			clipFraction = verticalTick * 0.25f;
 		}
 		if (verticalAnimation.name == "tunel_up" || verticalAnimation.name == "tunel_down")
 		{
-			num = (float)verticalTick * 0.5f;
+			clipFraction = verticalTick * 0.5f;
 		}
-		if (num <= 1f)
+		if (clipFraction <= 1f)
 		{
-            RobalMain.moveManager.MoveSetAnimation(verticalAnimation.name, num);
+            RobalMain.moveManager.MoveSetAnimation(verticalAnimation.name, clipFraction);
         }
 		verticalTick++;
 	}
@@ -208,24 +208,24 @@ public class RobalHead : RobalBase
         // applied.
         transform.position = path.pathNode[RobalMain.CurrNodeId].Position + y_offset;
         // Direction.None and any unlisted value leave the identity rotation.
-        Quaternion quaternion = Quaternion.Euler(Vector3.zero);
+        Quaternion rotation = Quaternion.Euler(Vector3.zero);
 		if (direction == Direction.Left)
 		{
-			quaternion = leftRotation;
+			rotation = leftRotation;
 		}
 		if (direction == Direction.Right)
 		{
-			quaternion = rightRotation;
+			rotation = rightRotation;
 		}
 		if (direction == Direction.Up)
 		{
-			quaternion = upRotation;
+			rotation = upRotation;
 		}
 		if (direction == Direction.Down)
 		{
-			quaternion = downRotation;
+			rotation = downRotation;
 		}
-		transform.localRotation = quaternion;
+		transform.localRotation = rotation;
 		SetRotationOffset();
 	}
 
@@ -345,14 +345,14 @@ public class RobalHead : RobalBase
 	{
 		if (replayOn)
 		{
-			float num = 0f;
+			float startTime = 0f;
 			if (inverseAnimation)
 			{
 				// An inverted tunnel clip swaps to the opposite direction and resumes from the
 				// time left in the clip being replaced, e.g. length 2 at time 0.5 resumes at 1.5.
 				if (headUpDownAnimation.IsPlaying(name))
 				{
-					num = headUpDownAnimation[name].length - headUpDownAnimation[name].time;
+					startTime = headUpDownAnimation[name].length - headUpDownAnimation[name].time;
 				}
 				if (name == "tunel_up")
 				{
@@ -374,13 +374,13 @@ public class RobalHead : RobalBase
 				{
 					name = "tunel_down_reverse";
 				}
-				num = Delta;
+				startTime = Delta;
 			}
 			verticalAnimation = headUpDownAnimation[name];
 			headUpDownAnimation.Stop();
 			verticalAnimation.speed = 1f;
 			headUpDownAnimation.Play(name);
-			verticalAnimation.time = num;
+			verticalAnimation.time = startTime;
 			headUpDownAnimation.Sample();
 		}
 		else
@@ -479,14 +479,14 @@ public class RobalHead : RobalBase
 		}
 	}
 
-	private IEnumerator SmoothStart(float duraction)
+	private IEnumerator SmoothStart(float duration)
 	{
 		float time = 0f;
 		// time grows by deltaTime / duration, so with 0.5 it reaches 1 after about half a second.
 		// SmoothStep clamps, so the last frame sets a speed of exactly 1.
-		while ((double)time <= 1.0)
+		while (time <= 1f)
 		{
-			time += Time.deltaTime / duraction;
+			time += Time.deltaTime / duration;
             animationSpeed = Mathf.Lerp(0f, 1f, Mathf.SmoothStep(0f, 1f, time));
 			AnimationEvaluate.speed = animationSpeed;
 			animationManager.WalkStateSpeed = animationSpeed;
