@@ -218,7 +218,7 @@ public class MovementManager : MonoBehaviour
 			Debug.Log("[MovementManager] Czas animacji jest ujemny!");
 		}
 	}
-	public void MoveSetOffest(float offset)
+	public void MoveSetOffset(float offset)
 	{
 		moveHistory[moveHistory.Count - 1].SetOffset(offset);
 	}
@@ -656,7 +656,7 @@ public class MovementManager : MonoBehaviour
 	/// <summary>
 	/// Plays the wall crush particles in reverse when a hammer hit is undone.
 	/// </summary>
-	public void ReverseCruchParticle(int nodeId)
+	public void ReverseCrushParticle(int nodeId)
 	{
 		int wallNodeId = path.pathNode[nodeId].wallNodeId;
 		if (wallNodeId == -1 && DebugType.Exception)

@@ -178,15 +178,15 @@ public class Robal : MonoBehaviour {
 	}
 
 	private void InstantiateRobalNode(int id) {
-		var robal = sceneManager.nodeFactory.GetNode();
-		robal.transform.parent = this.transform;
-		RobalNode.Add(robal);
+		var node = sceneManager.nodeFactory.GetNode();
+		node.transform.parent = this.transform;
+		RobalNode.Add(node);
 	}
 
 	private void InstantiateRobalEnd() {
-		GameObject robal = Instantiate(Resources.Load("Prefabs/RobakEnd"), Vector3.zero, Quaternion.identity) as GameObject;
-		robal.transform.parent = this.transform;
-		robalEnd = robal.GetComponent<RobalEnd>();
+		GameObject endObject = Instantiate(Resources.Load("Prefabs/RobakEnd"), Vector3.zero, Quaternion.identity) as GameObject;
+		endObject.transform.parent = this.transform;
+		robalEnd = endObject.GetComponent<RobalEnd>();
 	}
 
 	public bool IsMovingStarted{
@@ -455,9 +455,9 @@ public class Robal : MonoBehaviour {
 	/// used to test a late turn from the node the head just left.
 	/// </summary>
 	public bool CheckPrevDirection(Direction direction, bool start = false) {
-		// Needs at least one stored move. The collision check still uses nextNodeId, not nextMove.
-		int backMove = moveManager.GetMove(moveManager.MoveCount - 1).NodeId;
-		int nextMove = NextPathNodeId(direction, 1, backMove);
+		// Needs at least one stored move. The collision check still uses nextNodeId, not nextMoveNodeId.
+		int lastMoveNodeId = moveManager.GetMove(moveManager.MoveCount - 1).NodeId;
+		int nextMoveNodeId = NextPathNodeId(direction, 1, lastMoveNodeId);
 		//Sprawdza czy nie nacisnelismy idioctycznie (przeciwny kierunek)
 		if (direction == Direction.Left && this.currDirection == Direction.Right) {
  			return PassDirection(false);
@@ -480,7 +480,7 @@ public class Robal : MonoBehaviour {
 			//skręt
 			if (this.currDirection != direction) {
 				//sprawdza czy chcemy skrecic na śliskiej płytce
-				if (this.path.pathNode[backMove].Ice) {
+				if (this.path.pathNode[lastMoveNodeId].Ice) {
 					//sprawdza czy mamy wtedy łyżki
 					if (!GameUI.Instance.inventory.CheckItem(InvSlotType.Skates)) {
 						return PassDirection(false);
@@ -493,7 +493,7 @@ public class Robal : MonoBehaviour {
 
 		if (direction != this.currDirection) {
 			//sprawdza czy możemy skręcić
-			if (this.path.pathNode[backMove].cantTurn) {
+			if (this.path.pathNode[lastMoveNodeId].cantTurn) {
 				return PassDirection(false);			
 			}
 		}
@@ -506,16 +506,16 @@ public class Robal : MonoBehaviour {
 
 		
 		//Sprawdza czy na sasiednim nodzie istnieje kierunek podany w zmiennej direction
-		if (this.path.pathNode[backMove].connectionId[(int)direction] > -1) {		
+		if (this.path.pathNode[lastMoveNodeId].connectionId[(int)direction] > -1) {		
 			if (this.currDirection == Direction.None) {
 				return PassDirection(true);
 			} 
 			
 			//Sprawdza, czy przypadkiem podany wektor nie byl wektorem odwrotnym do wektora obecnego kierunku
 			if (direction != InverseDirection(this.currDirection)) {
-				if (CheckWallCrush(direction, backMove)) {
+				if (CheckWallCrush(direction, lastMoveNodeId)) {
 					if (direction != this.currDirection) {
-						if(this.path.pathNode[backMove].Ice) {
+						if(this.path.pathNode[lastMoveNodeId].Ice) {
 							if (GameUI.Instance.inventory.CheckItem(InvSlotType.Skates)) {
 								sceneManager.IceTurn();
 							}
@@ -523,7 +523,7 @@ public class Robal : MonoBehaviour {
 					}
 					return PassDirection(true);
 				} else {
-					if (this.path.pathNode[backMove].connectionCount <= 2) {						
+					if (this.path.pathNode[lastMoveNodeId].connectionCount <= 2) {						
 						//Animacja i zatrzymanie sie robala 
  						this.StartCoroutine("Explode");
 						return PassDirection(false);
@@ -532,9 +532,9 @@ public class Robal : MonoBehaviour {
 			}
 		} else {
 			//Sprawdza czy mamy kieunek podany w zmiennej direction
-			if (nextMove > -1) {	
+			if (nextMoveNodeId > -1) {	
 				//Sprawdza czy na docelowym nodzie, mozna sie poruszyc w kierunku przeciwnym niz obecny
-				if (this.path.pathNode[nextMove].connection[(int)InverseDirection(direction)]) {
+				if (this.path.pathNode[nextMoveNodeId].connection[(int)InverseDirection(direction)]) {
 					//Jeżeli mamy zupe z kogutem, to wtedy możemy poruszac sie na jednokierunkowym chodniku
 					if (GameUI.Instance.inventory.CheckItem(InvSlotType.Kogut)) {
 						this.canPassOneWayRoad = true;
@@ -1079,9 +1079,9 @@ public class Robal : MonoBehaviour {
 			// start before the head gets back to that wall. The MoveCount check keeps
 			// GetMove(MoveCount - 6) from reading below index 0.
 			if (moveManager.MoveCount > 6 && Replay.Subtract >= 6) {
-				BaseMove cruchMove = moveManager.GetMove(moveManager.MoveCount - 6);
-				if (cruchMove.IsWallCrush) {
-					this.moveManager.ReverseCruchParticle(cruchMove.NodeId);
+				BaseMove crushMove = moveManager.GetMove(moveManager.MoveCount - 6);
+				if (crushMove.IsWallCrush) {
+					this.moveManager.ReverseCrushParticle(crushMove.NodeId);
 				}
 			}
 

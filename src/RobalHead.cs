@@ -85,7 +85,7 @@ public class RobalHead : RobalBase
 			ResetAnimationSpeed();
 		}
 		RefreshTransform(direction);
-        RobalMain.moveManager.MoveSetOffest(headUpDown.transform.localPosition.y);
+        RobalMain.moveManager.MoveSetOffset(headUpDown.transform.localPosition.y);
 		// In replay, lastDirection becomes the step being undone before the turn check, so the
 		// turn is judged against it and then played backwards.
 		if (replayOn)
@@ -141,7 +141,7 @@ public class RobalHead : RobalBase
 	public void LateStartMovement(Direction direction, Direction nextDirection = Direction.None, bool inverseAnimation = false)
 	{
 		RefreshTransform(direction);
-        RobalMain.moveManager.MoveSetOffest(headUpDown.transform.localPosition.y);
+        RobalMain.moveManager.MoveSetOffset(headUpDown.transform.localPosition.y);
 		if (replayOn)
 		{
 			lastDirection = nextDirection;
