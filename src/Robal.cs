@@ -269,7 +269,6 @@ public class Robal : MonoBehaviour {
 		this.nextNodeId = NextPathNodeId(direction);
 		moveManager.RemoveMove(moveManager.MoveCount - 1);
 
-		float delta = AnimationEvaluate.Delta;
 		RobalNode[0].StartMoving();
 		
 		//Aktualizacja moveManagera oraz backup'u poprzedniego ruchu w moveManagerze
