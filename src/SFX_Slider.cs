@@ -10,7 +10,7 @@ public class SFX_Slider : UI_Slider
 	/// Dragging moves the handle live, and the sample plays only once the press ends, so one drag
 	/// gives one sound.
 	/// </summary>
-	protected override void HandleButtonInput (InputPhase input, BroadcastCollider b)
+	protected override void HandleButtonInput (InputPhase input, BroadcastCollider broadcastCollider)
 	{
 		if (input == InputPhase.InputPhaseDrag) {
 			HandleVolumeDrag (Camera.main.ScreenToWorldPoint (Input.mousePosition));

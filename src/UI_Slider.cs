@@ -11,20 +11,20 @@ public class UI_Slider : MonoBehaviour
 	public BroadcastCollider handleCollider;
 	public Transform handle;
 	
-	float d;
+	float limitSpanX;
 	public bool wasMoved = false;
 	
-	float myy;
+	float handleY;
 
-	float mval;
+	float movedValue;
 	
-	float val
+	float handleValue
 	{
 		get
 		{
-		// Handle position as a fraction of the x span, using d, the x distance between the limits.
+		// Handle position as a fraction of the x span, using limitSpanX, the x distance between the limits.
 		// Example: span 4, handle 1 past left gives 0.25.
-		return (handle.position.x-leftLimit.position.x) * (1/d);
+		return (handle.position.x-leftLimit.position.x) * (1/limitSpanX);
 		}
 	}
 	
@@ -63,21 +63,21 @@ public class UI_Slider : MonoBehaviour
 	{
 		handleCollider.DragInput += HandleVolumeDrag;
 		handleCollider.Input += HandleButtonInput;
-		// d is recomputed in Init and SetValue because the limits may have moved since Start.
-		d = rightLimit.position.x - leftLimit.position.x;
+		// limitSpanX is recomputed in Init and SetValue because the limits may have moved since Start.
+		limitSpanX = rightLimit.position.x - leftLimit.position.x;
 	}
 	
 	public void Init(float value)
 	{
-		d = rightLimit.position.x - leftLimit.position.x;
+		limitSpanX = rightLimit.position.x - leftLimit.position.x;
 		
-		float xx = (value*d) + leftLimit.position.x;
+		float handleX = (value*limitSpanX) + leftLimit.position.x;
 		
 		// Y follows the line between the limits: the fraction runs from the lower end, inverted
 		// when the left end is higher.
-		myy = lowerLimit.position.y + (isLeftUp ? 1-value : value) *  (upperLimit.position.y-lowerLimit.position.y);
+		handleY = lowerLimit.position.y + (isLeftUp ? 1-value : value) *  (upperLimit.position.y-lowerLimit.position.y);
 		
-		handle.position = new Vector3(xx, myy, handleCollider.transform.position.z - 2);
+		handle.position = new Vector3(handleX, handleY, handleCollider.transform.position.z - 2);
 		
 		wasMoved = false;
 		
@@ -85,7 +85,7 @@ public class UI_Slider : MonoBehaviour
 		analogVal = value;
 	}
 	
-	protected virtual void HandleButtonInput( InputPhase input, BroadcastCollider b )
+	protected virtual void HandleButtonInput( InputPhase input, BroadcastCollider broadcastCollider )
 	{
 		if( input == InputPhase.InputPhaseDrag )
 		{
@@ -101,19 +101,19 @@ public class UI_Slider : MonoBehaviour
 		{
 			if (v.x > leftLimit.position.x)
 			{
-				// Uses the handle's previous position for val, so the y is recomputed after the
+				// Uses the handle's previous position for handleValue, so the y is recomputed after the
 				// move to match the new x.
-				myy = lowerLimit.position.y + (isLeftUp ? 1-val : val) * (upperLimit.position.y-lowerLimit.position.y);				
+				handleY = lowerLimit.position.y + (isLeftUp ? 1-handleValue : handleValue) * (upperLimit.position.y-lowerLimit.position.y);				
 				
-				pos = new Vector3(v.x, myy, handleCollider.transform.position.z - 2);
+				pos = new Vector3(v.x, handleY, handleCollider.transform.position.z - 2);
 				
 				this.handle.position = pos;
 				
-				myy = lowerLimit.position.y  + (isLeftUp ? 1-val : val) * (upperLimit.position.y-lowerLimit.position.y);
+				handleY = lowerLimit.position.y  + (isLeftUp ? 1-handleValue : handleValue) * (upperLimit.position.y-lowerLimit.position.y);
 				
-				pos = new Vector3(v.x, myy, handleCollider.transform.position.z - 2);
+				pos = new Vector3(v.x, handleY, handleCollider.transform.position.z - 2);
 				
-				mval = val;
+				movedValue = handleValue;
 			}
 		}
 		
@@ -122,13 +122,13 @@ public class UI_Slider : MonoBehaviour
 		{
 			pos = new Vector3(rightLimit.position.x, rightLimit.position.y, handleCollider.transform.position.z - 2);
 		
-			mval = 1;
+			movedValue = 1;
 		}
 		else if (v.x < leftLimit.position.x)
 		{
 			pos = new Vector3(leftLimit.position.x, leftLimit.position.y, handleCollider.transform.position.z - 2);
 				
-			mval = 0;
+			movedValue = 0;
 		}
 		
 				
@@ -137,22 +137,22 @@ public class UI_Slider : MonoBehaviour
 		// Forces local y to zero, overriding the sloped y computed above.
 		this.handle.localPosition = new Vector3(this.handle.localPosition.x, 0, this.handle.localPosition.z);
 				
-		// mval keeps its last value when the pointer lies exactly on a limit.
+		// movedValue keeps its last value when the pointer lies exactly on a limit.
 		if ( Moved != null )
-			Moved( mval );
+			Moved( movedValue );
 		
 		wasMoved = true;
 	}
 	
 	public void SetValue(float value)
 	{
-		d = rightLimit.position.x - leftLimit.position.x;
+		limitSpanX = rightLimit.position.x - leftLimit.position.x;
 		
-		float xx = (value*d) + leftLimit.position.x;
+		float handleX = (value*limitSpanX) + leftLimit.position.x;
 		
-		myy = lowerLimit.position.y + (isLeftUp ? 1-value : value) *  (upperLimit.position.y-lowerLimit.position.y);
+		handleY = lowerLimit.position.y + (isLeftUp ? 1-value : value) *  (upperLimit.position.y-lowerLimit.position.y);
 		
-		handle.position = new Vector3(xx, myy, handleCollider.transform.position.z - 2);
+		handle.position = new Vector3(handleX, handleY, handleCollider.transform.position.z - 2);
 		
 		if ( Moved != null )
 			Moved( value );
