@@ -61,9 +61,9 @@ public class InventorySlotWithTime : InventorySlot {
 		
 		// Caps the time at what the remaining items allow. Example: maxTime 30, count drops to 2:
 		// cap is 1*10 + 30 + 1 = 41.
-		int x = (count - 1)*10 + maxTime + 1;
-		if(time > x) {
-			time = x;
+		int timeCap = (count - 1)*10 + maxTime + 1;
+		if(time > timeCap) {
+			time = timeCap;
 		}
 		SetTimeCounterText(time);
 	}

@@ -27,7 +27,7 @@ public class ItemUsePop : MonoBehaviour {
 		backCollider.Input += HandleInput;
 	}
 	
-	private void HandleInput(InputPhase inputPhase, BroadcastCollider b)
+	private void HandleInput(InputPhase inputPhase, BroadcastCollider broadcastCollider)
 	{
 		if(inputPhase == InputPhase.InputBegan){
 			Hide();
@@ -163,21 +163,21 @@ public class ItemUsePop : MonoBehaviour {
 	private int selectedId;
 	private void MoveLeft()
 	{
-		int x = selectedId;
+		int nextId = selectedId;
 		
 		// Wraps around and stops after a full lap if no other item is enabled.
 		while(true){
 			
-			x--;
-			if(x < 0){
-				x = item.Count - 1;
+			nextId--;
+			if(nextId < 0){
+				nextId = item.Count - 1;
 			}
 			
-			if(item[x].IsEnabled){
-				ChangeFocusedItem(x);
+			if(item[nextId].IsEnabled){
+				ChangeFocusedItem(nextId);
 				break;
 			}
-			if(x == selectedId){
+			if(nextId == selectedId){
 				break;
 			}
 		}
@@ -185,18 +185,18 @@ public class ItemUsePop : MonoBehaviour {
 	
 	private void MoveRight()
 	{
-		int x = selectedId;
+		int nextId = selectedId;
 		while(true){
 			
-			x++;
-			if(x == item.Count){
-				x = 0;
+			nextId++;
+			if(nextId == item.Count){
+				nextId = 0;
 			}
-			if(item[x].IsEnabled){
-				ChangeFocusedItem(x);
+			if(item[nextId].IsEnabled){
+				ChangeFocusedItem(nextId);
 				break;
 			}
-			if(x == selectedId){
+			if(nextId == selectedId){
 				break;
 			}
 		}

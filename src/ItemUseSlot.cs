@@ -85,7 +85,7 @@ public class ItemUseSlot : MonoBehaviour
 		isFocused = state;
 	}
 	
-	private void UseClick(ButtonClass b)
+	private void UseClick(ButtonClass button)
 	{
 		Use();
 	}

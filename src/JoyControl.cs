@@ -186,7 +186,7 @@ public class JoyControl :  BaseControl {
     {
         float x, y;
         float cos;
-        Vector3 tmp;
+        Vector3 axes;
         // The offset is start minus knob, so a knob dragged below the start points up and gives
         // Down. A cos above 0.5 (within 60 degrees of up) gives Down, below -0.5 gives Up, and
         // anything between picks Left or Right by the sign of x.
@@ -216,12 +216,12 @@ public class JoyControl :  BaseControl {
                 // Under 0.1 on both axes counts as centred.
                 if (Mathf.Abs(x) < 0.1f && Mathf.Abs(y) < 0.1f)
                     return Direction.None;
-                // tmp is not normalized, so here the 0.5 limits apply to the raw y value: y 0.6
+                // axes is not normalized, so here the 0.5 limits apply to the raw y value: y 0.6
                 // gives Down, and x only matters while y is within plus or minus 0.5.
-                tmp = Vector3.one;
-                tmp.x = x;
-                tmp.y = y;
-                cos = Vector3.Dot(tmp, Vector3.up);
+                axes = Vector3.one;
+                axes.x = x;
+                axes.y = y;
+                cos = Vector3.Dot(axes, Vector3.up);
             }
 
             if (cos > 0.5f)

@@ -454,7 +454,7 @@ public class ResultPop : MonoBehaviour
         }
 
 		float timeNow = Time.realtimeSinceStartup;
-		float time = timeNow;
+		float lastTime = timeNow;
 		currScoreTemp = 0;
 		while( currScoreTemp < currScore )
 		{
@@ -462,8 +462,8 @@ public class ResultPop : MonoBehaviour
 			
 			// Counts up at 250 points per second of real time, so it runs even while game time is
 			// stopped.
-			currScoreTemp += (timeNow - time) * 250;
-			time = timeNow;
+			currScoreTemp += (timeNow - lastTime) * 250;
+			lastTime = timeNow;
 
 			// Clamp to the target so the exact-equality exit below is reached.
 			if(currScoreTemp > currScore)
@@ -488,7 +488,7 @@ public class ResultPop : MonoBehaviour
 	IEnumerator BonusScoreCount()
 	{
 		float timeNow = Time.realtimeSinceStartup;
-		float time = timeNow;
+		float lastTime = timeNow;
 		int shoeBonus = 0;
 		
 		// The 250 for all three shoes is left out of the count and added when the shoes are shown.
@@ -500,8 +500,8 @@ public class ResultPop : MonoBehaviour
 		{
 			timeNow = Time.realtimeSinceStartup;
 			
-			bonusScoreTemp += (timeNow - time) * 250;
-			time = timeNow;
+			bonusScoreTemp += (timeNow - lastTime) * 250;
+			lastTime = timeNow;
 
 			if(bonusScoreTemp > (bonusScore - shoeBonus))
 				bonusScoreTemp = bonusScore - shoeBonus;

@@ -60,8 +60,8 @@ public class TopGUIBarBase : MonoBehaviour {
 		else if (topBarState == TopBarState.GoUp)
 		{			
 			// Reversing mid-hide starts the show at the mirrored point so the bar does not jump.
-			float time = animationPlayer.Length - animationPlayer.CurrentTime;
-			animationPlayer.Play("topBarShow",time);
+			float startTime = animationPlayer.Length - animationPlayer.CurrentTime;
+			animationPlayer.Play("topBarShow",startTime);
 			topBarState = TopBarState.GoDown;
 			
 			pauseButton.SetEnabled(false);
