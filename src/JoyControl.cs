@@ -170,7 +170,7 @@ public class JoyControl :  BaseControl {
 	/// </summary>
 	private void ClampPosition(ref Vector3 position) {
         float newPosX, newPosY;
-        float angle = Vector2.Angle((Vector2)(startPosition - position), new Vector2(0.0f, -1.0f));
+        float angle = Vector2.Angle(startPosition - position, new Vector2(0.0f, -1.0f));
         // Vector2.Angle returns degrees; Sin and Cos need radians.
         angle *= (Mathf.PI / 180);
         newPosX = Mathf.Sin(angle) * radius;

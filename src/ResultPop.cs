@@ -296,14 +296,14 @@ public class ResultPop : MonoBehaviour
         {
 			// Beyond perfectTime the score drops by 250 per perfectTime: with perfectTime 60 and a
 			// time of 90, 750 - 375 = 375.
-			this.currScore = 750 - Mathf.CeilToInt(250 * ((float)currTime / (float)perfectTime));
+			this.currScore = 750 - Mathf.CeilToInt(250 * ((float)currTime / perfectTime));
 			this.currScore = Mathf.Clamp(this.currScore, 0, 500);
         }
 
 		
 		// Pickups beyond ballReq scale linearly to 250: with ballReq 10, total 30 and 20
 		// collected, bonus is 125.
-		bonusScore = Mathf.CeilToInt( ( ((float)currScore - SceneManager.Instance.RobalPath.ballReq) / ((float)SceneManager.Instance.RobalPath.totalScoreCount - SceneManager.Instance.RobalPath.ballReq) ) * 250 );
+		bonusScore = Mathf.CeilToInt( ( ((float)currScore - SceneManager.Instance.RobalPath.ballReq) / (SceneManager.Instance.RobalPath.totalScoreCount - SceneManager.Instance.RobalPath.ballReq) ) * 250 );
 		
 		bonusScore = Mathf.Clamp( bonusScore, 0, 250 );
 		
