@@ -343,8 +343,7 @@ public class GameUIBase : MonoBehaviour
 	
 	protected Tutorial InstantiateTutorial()
 	{
-		Object tObj = Instantiate(Resources.Load("Prefabs/Tutorials/Tutorial") as GameObject);
-		GameObject tutorialObj = tObj as GameObject;
+		GameObject tutorialObj = Instantiate(Resources.Load("Prefabs/Tutorials/Tutorial") as GameObject) as GameObject;
 		
 		if(tutorialObj != null){
 			return tutorialObj.GetComponent<Tutorial>();
