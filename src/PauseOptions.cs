@@ -25,7 +25,7 @@ public class PauseOptions : MonoBehaviour {
     float initMusicVolume;
     int buttonFocusIdx;
 
-    int bottonIdx;
+    int bottomIdx;
     public void ButtonClicked(ButtonClass buttonClicked) {
         switch (button.IndexOf(buttonClicked)) {
             case (int)Buttons.Save:
@@ -67,18 +67,18 @@ public class PauseOptions : MonoBehaviour {
         if (id == (int)Buttons.Save || id == (int)Buttons.Skip) {
             buttonFocusIdx = 3;
             if (id == (int)Buttons.Save) {
-                if (bottonIdx != (int)Buttons.Save) {
-                    button[bottonIdx].FocusOff();
+                if (bottomIdx != (int)Buttons.Save) {
+                    button[bottomIdx].FocusOff();
                 }
-                bottonIdx = (int)Buttons.Save;
-                button[bottonIdx].FocusOn();
+                bottomIdx = (int)Buttons.Save;
+                button[bottomIdx].FocusOn();
             }
             if (id == (int)Buttons.Skip) {
-                if (bottonIdx != (int)Buttons.Skip) {
-                    button[bottonIdx].FocusOff();
+                if (bottomIdx != (int)Buttons.Skip) {
+                    button[bottomIdx].FocusOff();
                 }
-                bottonIdx = (int)Buttons.Skip;
-                button[bottonIdx].FocusOn();
+                bottomIdx = (int)Buttons.Skip;
+                button[bottomIdx].FocusOn();
             }
 
         }
@@ -236,7 +236,7 @@ public class PauseOptions : MonoBehaviour {
             controlSelect.FocusOffButtons();
         }
         if (buttonFocusIdx == 3) {
-            BottonButtonsOff();
+            BottomButtonsOff();
         }
     }
     void CheckFocusOn() {
@@ -250,7 +250,7 @@ public class PauseOptions : MonoBehaviour {
             controlSelect.FocusOnButton(0);
         }
         if (buttonFocusIdx == 3) {
-            BottonButtonOn();
+            BottomButtonOn();
         }
 
     }
@@ -259,7 +259,7 @@ public class PauseOptions : MonoBehaviour {
             controlSelect.Left();
         }
         if (buttonFocusIdx == 3) {
-            BottonChange();
+            BottomChange();
         }
     }
     public void MenuRight() {
@@ -267,36 +267,36 @@ public class PauseOptions : MonoBehaviour {
             controlSelect.Right();
         }
         if (buttonFocusIdx == 3) {
-            BottonChange();
+            BottomChange();
         }
     }
 
-    void BottonButtonsOff() {
+    void BottomButtonsOff() {
         button[0].FocusOffState();
         button[1].FocusOffState();
     }
 
-    void BottonButtonOn() {
-        bottonIdx = (int)Buttons.Save;
-        button[bottonIdx].FocusOn();
+    void BottomButtonOn() {
+        bottomIdx = (int)Buttons.Save;
+        button[bottomIdx].FocusOn();
     }
 
-    public void BottonChange() {
-        button[bottonIdx].FocusOff();
-        if (bottonIdx == (int)Buttons.Save) {
-            bottonIdx = (int)Buttons.Skip;
+    public void BottomChange() {
+        button[bottomIdx].FocusOff();
+        if (bottomIdx == (int)Buttons.Save) {
+            bottomIdx = (int)Buttons.Skip;
         }
         else {
-            bottonIdx = (int)Buttons.Save;
+            bottomIdx = (int)Buttons.Save;
         }
-        button[bottonIdx].FocusOn();
+        button[bottomIdx].FocusOn();
     }
     public void MenuSelect() {
         if (buttonFocusIdx == 2) {
             controlSelect.Click();
         }
         if (buttonFocusIdx == 3) {
-            button[bottonIdx].Click();
+            button[bottomIdx].Click();
         }
 
     }
