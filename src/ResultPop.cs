@@ -296,14 +296,14 @@ public class ResultPop : MonoBehaviour
         {
 			// Beyond perfectTime the score drops by 250 per perfectTime: with perfectTime 60 and a
 			// time of 90, 750 - 375 = 375.
-			this.currScore = 750 - Mathf.CeilToInt(250 * ((float)currTime / (float)perfectTime));
+			this.currScore = 750 - Mathf.CeilToInt(250 * ((float)currTime / perfectTime));
 			this.currScore = Mathf.Clamp(this.currScore, 0, 500);
         }
 
 		
 		// Pickups beyond ballReq scale linearly to 250: with ballReq 10, total 30 and 20
 		// collected, bonus is 125.
-		bonusScore = Mathf.CeilToInt( ( ((float)currScore - SceneManager.Instance.RobalPath.ballReq) / ((float)SceneManager.Instance.RobalPath.totalScoreCount - SceneManager.Instance.RobalPath.ballReq) ) * 250 );
+		bonusScore = Mathf.CeilToInt( ( ((float)currScore - SceneManager.Instance.RobalPath.ballReq) / (SceneManager.Instance.RobalPath.totalScoreCount - SceneManager.Instance.RobalPath.ballReq) ) * 250 );
 		
 		bonusScore = Mathf.Clamp( bonusScore, 0, 250 );
 		
@@ -454,7 +454,7 @@ public class ResultPop : MonoBehaviour
         }
 
 		float timeNow = Time.realtimeSinceStartup;
-		float time = timeNow;
+		float lastTime = timeNow;
 		currScoreTemp = 0;
 		while( currScoreTemp < currScore )
 		{
@@ -462,8 +462,8 @@ public class ResultPop : MonoBehaviour
 			
 			// Counts up at 250 points per second of real time, so it runs even while game time is
 			// stopped.
-			currScoreTemp += (timeNow - time) * 250;
-			time = timeNow;
+			currScoreTemp += (timeNow - lastTime) * 250;
+			lastTime = timeNow;
 
 			// Clamp to the target so the exact-equality exit below is reached.
 			if(currScoreTemp > currScore)
@@ -488,7 +488,7 @@ public class ResultPop : MonoBehaviour
 	IEnumerator BonusScoreCount()
 	{
 		float timeNow = Time.realtimeSinceStartup;
-		float time = timeNow;
+		float lastTime = timeNow;
 		int shoeBonus = 0;
 		
 		// The 250 for all three shoes is left out of the count and added when the shoes are shown.
@@ -500,8 +500,8 @@ public class ResultPop : MonoBehaviour
 		{
 			timeNow = Time.realtimeSinceStartup;
 			
-			bonusScoreTemp += (timeNow - time) * 250;
-			time = timeNow;
+			bonusScoreTemp += (timeNow - lastTime) * 250;
+			lastTime = timeNow;
 
 			if(bonusScoreTemp > (bonusScore - shoeBonus))
 				bonusScoreTemp = bonusScore - shoeBonus;
