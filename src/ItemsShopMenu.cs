@@ -61,19 +61,19 @@ public class ItemsShopMenu : MenuScreen
 		// Button order in buttonsList matches the Buttons enum: Skip, Left, Right, BuyMore.
 		switch( buttonsList.IndexOf( buttonClicked))
 		{
-		case 0:
+		case (int)Buttons.Skip:
 			ChangeButtonIdx( 0);
 			Back();
 			break;
-		case 1:
+		case (int)Buttons.Left:
 			ScrollLeft();
 			ChangeButtonIdx( 1);
 			break;
-		case 2:
+		case (int)Buttons.Right:
 			ScrollRight();
 			ChangeButtonIdx( 2);
 			break;
-		case 3:
+		case (int)Buttons.BuyMore:
 			BuyMore();
 			break;
 		default:
@@ -101,7 +101,7 @@ public class ItemsShopMenu : MenuScreen
 			{
 				buttonsList[0].FocusOff();
 				selectorIdx = pageId+1;
-				OnImtesFocusOn();
+				OnItemsFocusOn();
 			}
 			buttonFocusIdx = 0;
 			screenSlider.itemSlot[selectorIdx].FocusOff();
@@ -117,7 +117,7 @@ public class ItemsShopMenu : MenuScreen
 			{
 				buttonsList[0].FocusOff();
 				selectorIdx = pageId+1;
-				OnImtesFocusOn();
+				OnItemsFocusOn();
 			}
 			buttonFocusIdx = 0;
 			screenSlider.itemSlot[selectorIdx].FocusOff();
@@ -331,7 +331,7 @@ public class ItemsShopMenu : MenuScreen
 		{
 			buttonsList[0].FocusOff();
 			buttonFocusIdx = 0;
-			OnImtesFocusOn();
+			OnItemsFocusOn();
 		}
 		if( selectorIdx != id)
 		{
@@ -355,7 +355,7 @@ public class ItemsShopMenu : MenuScreen
 
 	IEnumerator WaitForShow( int id)
 	{
-		(screenSlider.itemSlot[id].animation as Animation).Play();
+		screenSlider.itemSlot[id].animation.Play();
 		SoundSystem.Instance.PlayAudioClip(SoundSystem.SoundPlayFlags.Sfx, "menu_click");
 
 		menu.DisableInput();
@@ -433,7 +433,7 @@ public class ItemsShopMenu : MenuScreen
 		selector.gameObject.SetActive( false);
 	}
 
-	void OnImtesFocusOn()
+	void OnItemsFocusOn()
 	{
 		selector.gameObject.SetActive( true);
 	}
@@ -514,7 +514,7 @@ public class ItemsShopMenu : MenuScreen
 		if( buttonFocusIdx == 0)
 		{
 			screenSlider.itemSlot[selectorIdx].FocusOn();
-			OnImtesFocusOn();
+			OnItemsFocusOn();
 		}
 		if( buttonFocusIdx == 1)
 		{
