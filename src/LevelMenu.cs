@@ -293,7 +293,7 @@ public class LevelMenu : MenuScreen {
 		UpdateSelection(2);
 	}
 	
-	private void UpdateSelection(int p)
+	private void UpdateSelection(int direction)
 	{
 		if(!menu.keyManager.JoyPadEnabled)
 			return;
@@ -301,17 +301,17 @@ public class LevelMenu : MenuScreen {
 		if(isSkipFocused)
 			buttonsList[0].FocusOff();
 		
-		if(p == 0)  //down
+		if(direction == 0)  //down
 		{
 			if(selectedId + 8 <= 31)
 				selectedId += 8;
 		}
-		if(p == 1)  //up
+		if(direction == 1)  //up
 		{
 			if(selectedId - 8 >= 0)
 				selectedId -= 8;
 		}
-		if(p == 2)  //during selecting
+		if(direction == 2)  //during selecting
 		{
 			selectedId = pageId * 8;	
 		}		
@@ -426,14 +426,14 @@ public class LevelMenu : MenuScreen {
 
 	private LevelSlot CreateSlot(LevelSlot slotOrigin, int index)
 	{
-		GameObject tmp =  GameObject.Instantiate(slotOrigin.gameObject) as GameObject;
-		tmp.transform.parent = slotOrigin.gameObject.transform.parent;
-		float yOffset = (float)index%4;
-		float xOffset = Mathf.FloorToInt((float)index/4);
-		tmp.transform.localPosition = new Vector3(-12f + yOffset*8f, 4f - xOffset*8f,0);
-		tmp.transform.localRotation = Quaternion.identity;
-		tmp.name = "LEVEL_"+index;
-		LevelSlot levelSlot = tmp.GetComponent<LevelSlot>();
+		GameObject slotObject =  GameObject.Instantiate(slotOrigin.gameObject) as GameObject;
+		slotObject.transform.parent = slotOrigin.gameObject.transform.parent;
+		float column = (float)index%4;
+		float row = Mathf.FloorToInt((float)index/4);
+		slotObject.transform.localPosition = new Vector3(-12f + column*8f, 4f - row*8f,0);
+		slotObject.transform.localRotation = Quaternion.identity;
+		slotObject.name = "LEVEL_"+index;
+		LevelSlot levelSlot = slotObject.GetComponent<LevelSlot>();
 		levelSlot.Initialize(index, menu.chapterId);
 		
 		return levelSlot;
