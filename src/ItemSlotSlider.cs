@@ -140,8 +140,8 @@ public class ItemSlotSlider : MonoBehaviour
 		}
 		if( dragging)
 		{
-			float direction = position.x;
-			delta = direction-startTouch;
+			float touchX = position.x;
+			delta = touchX-startTouch;
 			inertia = Mathf.Lerp( inertia, delta-lastDelta, Time.deltaTime*100);
 			
 			// Ring buffer of the last 4 frame speeds; slideCountMax becomes 4 once it wraps, so
@@ -168,12 +168,11 @@ public class ItemSlotSlider : MonoBehaviour
 	{
 		if( dragging)
 		{
-			float slider = 0;
 			// Easing toward the finger instead of snapping smooths the drag; the clamp keeps the
 			// slider inside the page range.
-			slider = Mathf.Lerp(sliderTransform.localPosition.x, startPosition+delta, Time.deltaTime*12);
-			slider = Mathf.Clamp( slider, sliderMin, sliderMax);
-			sliderTransform.localPosition = new Vector3( slider, 0, 0);
+			float sliderX = Mathf.Lerp(sliderTransform.localPosition.x, startPosition+delta, Time.deltaTime*12);
+			sliderX = Mathf.Clamp( sliderX, sliderMin, sliderMax);
+			sliderTransform.localPosition = new Vector3( sliderX, 0, 0);
 
 			if( sliderTransform.localPosition.x < leftMargin)
 			{
