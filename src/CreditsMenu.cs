@@ -112,9 +112,9 @@ public class CreditsMenu : MenuScreen
 		}
 	}
 	
-	void ResetCredits(bool onBotton = true)
+	void ResetCredits(bool onBottom = true)
 	{
-		if(onBotton)
+		if(onBottom)
 			creditsPlane.transform.localPosition = startPosition;
 		else
 			creditsPlane.transform.localPosition = endPosition- new Vector3(0f, 0.1f, 0f);

@@ -148,15 +148,15 @@ public class GoogleServicesPopUP : MonoBehaviour {
 
 	void PlaySlideAnimation(float speed, float time)
 	{
-		float _time = time;
+		float startTime = time;
 		// Reversing in the middle of the slide continues from the current frame rather than
 		// jumping.
 		if(animation.isPlaying)
-			_time = animState.normalizedTime;
+			startTime = animState.normalizedTime;
 		animation.Stop ();
 		animation.Play();
 		animState.speed = speed;
-		animState.normalizedTime = _time;
+		animState.normalizedTime = startTime;
 		animation.Sample();
 	}
 	// Update is called once per frame
