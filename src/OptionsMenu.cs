@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Focus rows: 0 music slider, 1 effects slider, 2 language select, 3 control select, 4 Save/Skip
-/// pair. bottonIdx picks Save or Skip inside row 4.
+/// pair. bottomIdx picks Save or Skip inside row 4.
 /// </summary>
 public class OptionsMenu : MenuScreen {
     public enum Buttons {
@@ -25,7 +25,7 @@ public class OptionsMenu : MenuScreen {
     private int musicValue;
     private float initMusicVolume;
 
-    private int bottonIdx;
+    private int bottomIdx;
     public override void OnEnter(Menu menu, Fade fade, bool fading) {
         base.OnEnter(menu, fade, fading);
 
@@ -61,18 +61,18 @@ public class OptionsMenu : MenuScreen {
         if (id == (int)Buttons.Save || id == (int)Buttons.Skip) {
             buttonFocusIdx = 4;
             if (id == (int)Buttons.Save) {
-                if (bottonIdx != (int)Buttons.Save) {
-                    buttonsList[bottonIdx].FocusOff();
+                if (bottomIdx != (int)Buttons.Save) {
+                    buttonsList[bottomIdx].FocusOff();
                 }
-                bottonIdx = (int)Buttons.Save;
-                buttonsList[bottonIdx].FocusOn();
+                bottomIdx = (int)Buttons.Save;
+                buttonsList[bottomIdx].FocusOn();
             }
             if (id == (int)Buttons.Skip) {
-                if (bottonIdx != (int)Buttons.Skip) {
-                    buttonsList[bottonIdx].FocusOff();
+                if (bottomIdx != (int)Buttons.Skip) {
+                    buttonsList[bottomIdx].FocusOff();
                 }
-                bottonIdx = (int)Buttons.Skip;
-                buttonsList[bottonIdx].FocusOn();
+                bottomIdx = (int)Buttons.Skip;
+                buttonsList[bottomIdx].FocusOn();
             }
 
         }
@@ -283,7 +283,7 @@ public class OptionsMenu : MenuScreen {
             controlSelect.FocusOffButtons();
         }
         if (buttonFocusIdx == 4) {
-            BottonButtonsOff();
+            BottomButtonsOff();
 
         }
     }
@@ -314,7 +314,7 @@ public class OptionsMenu : MenuScreen {
             }
         }
         if (buttonFocusIdx == 4) {
-            BottonButtonOn();
+            BottomButtonOn();
         }
 
     }
@@ -328,7 +328,7 @@ public class OptionsMenu : MenuScreen {
             controlSelect.Left();
         }
         if (buttonFocusIdx == 4) {
-            BottonChange();
+            BottomChange();
         }
 
     }
@@ -341,31 +341,31 @@ public class OptionsMenu : MenuScreen {
             controlSelect.Right();
         }
         if (buttonFocusIdx == 4) {
-            BottonChange();
+            BottomChange();
         }
 
     }
 
-    void BottonButtonsOff() {
+    void BottomButtonsOff() {
         buttonsList[0].FocusOffState();
         buttonsList[1].FocusOffState();
     }
 
-    void BottonButtonOn() {
+    void BottomButtonOn() {
         // Entering the bottom row always highlights Save first.
-        bottonIdx = (int)Buttons.Save;
-        buttonsList[bottonIdx].FocusOn();
+        bottomIdx = (int)Buttons.Save;
+        buttonsList[bottomIdx].FocusOn();
     }
 
-    public void BottonChange() {
-        buttonsList[bottonIdx].FocusOff();
-        if (bottonIdx == (int)Buttons.Save) {
-            bottonIdx = (int)Buttons.Skip;
+    public void BottomChange() {
+        buttonsList[bottomIdx].FocusOff();
+        if (bottomIdx == (int)Buttons.Save) {
+            bottomIdx = (int)Buttons.Skip;
         }
         else {
-            bottonIdx = (int)Buttons.Save;
+            bottomIdx = (int)Buttons.Save;
         }
-        buttonsList[bottonIdx].FocusOn();
+        buttonsList[bottomIdx].FocusOn();
     }
     protected override void MenuSelect() {
         if (buttonFocusIdx == 2) {
@@ -375,7 +375,7 @@ public class OptionsMenu : MenuScreen {
             controlSelect.Click();
         }
         if (buttonFocusIdx == 4) {
-            buttonsList[bottonIdx].Click();
+            buttonsList[bottomIdx].Click();
         }
     }
     protected override void MenuBack() {
