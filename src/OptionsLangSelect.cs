@@ -61,7 +61,7 @@ public class OptionsLangSelect : MonoBehaviour
 	/// Steps the language id by one in changeDir, wrapping at both ends of Localization's language
 	/// list.
 	/// </summary>
-	void ChangeLanguage( int i )
+	void ChangeLanguage( int id )
 	{
 		int curLang = optionsMenu.languageId;
 		
