@@ -428,7 +428,7 @@ public class LevelMenu : MenuScreen {
 	{
 		GameObject slotObject =  GameObject.Instantiate(slotOrigin.gameObject) as GameObject;
 		slotObject.transform.parent = slotOrigin.gameObject.transform.parent;
-		float column = (float)index%4;
+		float column = index%4;
 		float row = Mathf.FloorToInt((float)index/4);
 		slotObject.transform.localPosition = new Vector3(-12f + column*8f, 4f - row*8f,0);
 		slotObject.transform.localRotation = Quaternion.identity;
