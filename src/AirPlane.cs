@@ -137,7 +137,7 @@ public class AirPlane : MonoBehaviour {
 		enginePlayer.audioSource.pitch = 0.5f + engine_speed / max_speed - Mathf.Abs(turn)/200 ;
 		
 		// Degrees to radians; angle 0 pushes along +y, 90 along +x.
-		float cRad = 0.017453292f * angle;
+		float cRad = Mathf.Deg2Rad * angle;
 		rigidbody.AddForce(new Vector3(Mathf.Sin(cRad)*engine_speed*30
 									  ,Mathf.Cos(cRad)*engine_speed*30
 									  ,0)*Time.deltaTime*60 ); 
@@ -250,7 +250,7 @@ public class AirPlane : MonoBehaviour {
 		float power = p.addpower ;
 		// Converts the bounce direction into this class's heading convention, matching the sin/cos
 		// use in Update.
-		float destAngle = Mathf.Atan2(-p.delta.y,p.delta.x)*180/3.1415927f+270 ;
+		float destAngle = Mathf.Atan2(-p.delta.y,p.delta.x)*180/Mathf.PI+270 ;
 		float cureAngle = angle ;
 		
 		while( power > 0.1f )

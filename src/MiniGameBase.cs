@@ -156,7 +156,7 @@ public class MiniGameBase : MonoBehaviour {
 			pivot.localEulerAngles = new Vector3(0f,0f, angle);
             
 			Vector2 offset = groundMaterial.mainTextureOffset ;
-			float cRad = 0.017453292f * player.angle;
+			float cRad = Mathf.Deg2Rad * player.angle;
             // The ground scrolls by the player's movement since the last frame, scaled by 0.02 and
             // texture scale.
             Vector2 delta = ((new Vector2(player.transform.position.x, player.transform.position.y) - player.lastPosition)*0.02f);
@@ -166,7 +166,7 @@ public class MiniGameBase : MonoBehaviour {
             groundMaterial.mainTextureOffset = offset;
             
             offset = shadowMaterial.mainTextureOffset ;
-			cRad = 0.017453292f * player.angle;
+			cRad = Mathf.Deg2Rad * player.angle;
             delta = ((new Vector2(player.transform.position.x, player.transform.position.y) - player.lastPosition)*0.02f);
             offset.x += delta.x * shadSca.x;
             offset.y += delta.y * shadSca.y;
