@@ -56,7 +56,7 @@ public class MiniGameBase : MonoBehaviour {
 	
 	void AddBloom()
 	{
-		MonoBehaviour bloom = (MonoBehaviour )(object)cameraShaker.gameObject.AddComponent("Bloom");
+		MonoBehaviour bloom = (MonoBehaviour )cameraShaker.gameObject.AddComponent("Bloom");
 		bloom.SendMessage("SetIntensity",1.5f);
 		bloom.SendMessage("SetThreshhold",0.77f);
 		bloom.SendMessage("SetBlurIterations",4);
@@ -88,7 +88,7 @@ public class MiniGameBase : MonoBehaviour {
 		Destroy( cdStoper);
 		Destroy( tStoper);
 		// Counts down from 4 s paused; TimeEvents unpauses it once play begins.
-		cdStoper = ( MiniStoper )(object) gameObject.AddComponent("MiniStoper") ;
+		cdStoper = ( MiniStoper ) gameObject.AddComponent("MiniStoper") ;
 		cdStoper.Play(0,4,MiniStoper.CountDir.CountDown);
 		cdStoper.Pause(true);
 		MiniSceneManager.Instance.goCounter.gameObject.SetActive( true );
@@ -210,7 +210,7 @@ public class MiniGameBase : MonoBehaviour {
 			}
 		}
 		else if(tStoper == null){
-			tStoper = ( MiniStoper )(object) gameObject.AddComponent("MiniStoper") ;
+			tStoper = ( MiniStoper ) gameObject.AddComponent("MiniStoper") ;
 			tStoper.Play(0,0,MiniStoper.CountDir.CountUp);
 		}
 		else{
