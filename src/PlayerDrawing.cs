@@ -29,7 +29,7 @@ public class PlayerDrawing : PlayerBase
     /// One flag per outline vector, marking whether it has been painted; the extra slot from
     /// GameInit is never indexed.
     /// </summary>
-    bool[] vectorsb = new bool[0]; 
+    bool[] paintedVectors = new bool[0]; 
     int lastline = 0;
     int painted = 0;
     int painted_bad = 0;
@@ -51,8 +51,8 @@ public class PlayerDrawing : PlayerBase
 
         lastline = 0;
         lines = new Line[0];
-        vectorsb = new bool[0];
-        Array.Resize(ref vectorsb, VectorsSpace.vectors.Length + 1);
+        paintedVectors = new bool[0];
+        Array.Resize(ref paintedVectors, VectorsSpace.vectors.Length + 1);
         // Miniature strokes from the previous round are destroyed so that a restart begins with an
         // empty canvas.
         for (int i = 0; i < canvas.Length; i++)
@@ -121,9 +121,9 @@ public class PlayerDrawing : PlayerBase
             // outline was sampled.
             if (Vector2.Distance(v, GetVector2(transform.position)) < VectorsSpace.precision * 1.1f)
             {
-                if (!vectorsb[i])
+                if (!paintedVectors[i])
                 {
-                    vectorsb[i] = true;
+                    paintedVectors[i] = true;
                     // Each vector is counted once only, so flying over it again does not raise the
                     // percentage.
                     painted++;
@@ -244,8 +244,7 @@ public class PlayerDrawing : PlayerBase
             }
         }
         lastline = enableDrawing ? lines.Length - 1 : lines.Length;
-        int ppp = PaintedProc();
-        procent.Text = ppp.ToString();
+        procent.Text = PaintedProc().ToString();
         if (PaintedProc() > FIN_PROC)
         {
             MiniGameDraw.instance.Winscene();
@@ -256,6 +255,6 @@ public class PlayerDrawing : PlayerBase
     int PaintedProc()
     {
         // Example: 50 painted out of 200 vectors with painted_bad at 0 gives (int)(0.25*100) = 25.
-        return (int)(((float)painted / ((float)VectorsSpace.vectors.Length + (float)painted_bad)) * 100f);
+        return (int)(((float)painted / (VectorsSpace.vectors.Length + painted_bad)) * 100f);
     }
 }
