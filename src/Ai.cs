@@ -15,7 +15,7 @@ public class Ai : AirPlane {
 
     protected bool avoiding;
 
-    private Ray[] r = new Ray[0];
+    private Ray[] rays = new Ray[0];
     protected override void Start() {
         base.Start();
 
@@ -188,8 +188,8 @@ public class Ai : AirPlane {
     void OnDrawGizmos() {
         Gizmos.color = Color.black;
         // Draws the stored rays except the last one.
-        for (int i = 0; i < r.Length - 1; i++) {
-            Gizmos.DrawRay(r[i]);
+        for (int i = 0; i < rays.Length - 1; i++) {
+            Gizmos.DrawRay(rays[i]);
         }
     }
 }

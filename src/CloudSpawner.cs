@@ -66,10 +66,10 @@ public class CloudSpawner : MonoBehaviour {
 		{
 			if(Vector3.Distance(clouds[i].transform.position,transform.position) > 50)
 			{
-				GameObject rout = clouds[i].gameObject ;
+				GameObject farCloud = clouds[i].gameObject ;
 				clouds.RemoveAt(i);
 				i-- ;
-				Destroy(rout) ;
+				Destroy(farCloud) ;
 			}
 		}
 		

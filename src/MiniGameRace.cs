@@ -75,7 +75,7 @@ public class MiniGameRace : MiniGameBase {
 	/// </summary>
 	void SortPlanes(ref AirPlane[] planes)
 	{
-		bool sorted = false ;
+		bool swapped = false ;
 		for(int i=1 ; i<planes.Length;i++)
 		{
 			float distance1 = 0 ;
@@ -92,11 +92,11 @@ public class MiniGameRace : MiniGameBase {
 				AirPlane tmp = planes[i];
 				planes[i] = planes[i-1];
 				planes[i-1] = tmp ;
-				sorted = true;
+				swapped = true;
 			}
 		}
 		
-		if( sorted == true ) {
+		if( swapped == true ) {
 			SortPlanes( ref planes );
 		}
 	}

@@ -69,13 +69,13 @@ public class MiniSceneManager : GameUIBase
 	{
 		// Gives the SoundSystem every SoundPlayer in the scene, resizing its array to exactly that
 		// count.
-		SoundPlayer[] v = Object.FindObjectsOfType<SoundPlayer>();
+		SoundPlayer[] soundPlayers = Object.FindObjectsOfType<SoundPlayer>();
 		SoundSystem ss = gameObject.GetComponent<SoundSystem>();
-		System.Array.Resize<SoundPlayer>(ref ss.dynamicSounds, v.Length);
+		System.Array.Resize<SoundPlayer>(ref ss.dynamicSounds, soundPlayers.Length);
 		
-		for (int i = 0; i < v.Length; i++)
+		for (int i = 0; i < soundPlayers.Length; i++)
 		{
-			ss.dynamicSounds[i] = v[i];
+			ss.dynamicSounds[i] = soundPlayers[i];
 		}
 		
 		// Assign camera data
