@@ -56,7 +56,7 @@ public class MiniGameBase : MonoBehaviour {
 	
 	void AddBloom()
 	{
-		MonoBehaviour bloom = (MonoBehaviour )(object)cameraShaker.gameObject.AddComponent("Bloom");
+		MonoBehaviour bloom = (MonoBehaviour )cameraShaker.gameObject.AddComponent("Bloom");
 		bloom.SendMessage("SetIntensity",1.5f);
 		bloom.SendMessage("SetThreshhold",0.77f);
 		bloom.SendMessage("SetBlurIterations",4);
@@ -88,7 +88,7 @@ public class MiniGameBase : MonoBehaviour {
 		Destroy( cdStoper);
 		Destroy( tStoper);
 		// Counts down from 4 s paused; TimeEvents unpauses it once play begins.
-		cdStoper = ( MiniStoper )(object) gameObject.AddComponent("MiniStoper") ;
+		cdStoper = ( MiniStoper ) gameObject.AddComponent("MiniStoper") ;
 		cdStoper.Play(0,4,MiniStoper.CountDir.CountDown);
 		cdStoper.Pause(true);
 		MiniSceneManager.Instance.goCounter.gameObject.SetActive( true );
@@ -156,7 +156,7 @@ public class MiniGameBase : MonoBehaviour {
 			pivot.localEulerAngles = new Vector3(0f,0f, angle);
             
 			Vector2 offset = groundMaterial.mainTextureOffset ;
-			float cRad = 0.017453292f * player.angle;
+			float cRad = Mathf.Deg2Rad * player.angle;
             // The ground scrolls by the player's movement since the last frame, scaled by 0.02 and
             // texture scale.
             Vector2 delta = ((new Vector2(player.transform.position.x, player.transform.position.y) - player.lastPosition)*0.02f);
@@ -166,7 +166,7 @@ public class MiniGameBase : MonoBehaviour {
             groundMaterial.mainTextureOffset = offset;
             
             offset = shadowMaterial.mainTextureOffset ;
-			cRad = 0.017453292f * player.angle;
+			cRad = Mathf.Deg2Rad * player.angle;
             delta = ((new Vector2(player.transform.position.x, player.transform.position.y) - player.lastPosition)*0.02f);
             offset.x += delta.x * shadSca.x;
             offset.y += delta.y * shadSca.y;
@@ -210,7 +210,7 @@ public class MiniGameBase : MonoBehaviour {
 			}
 		}
 		else if(tStoper == null){
-			tStoper = ( MiniStoper )(object) gameObject.AddComponent("MiniStoper") ;
+			tStoper = ( MiniStoper ) gameObject.AddComponent("MiniStoper") ;
 			tStoper.Play(0,0,MiniStoper.CountDir.CountUp);
 		}
 		else{
