@@ -69,8 +69,8 @@ public class GameManager : MonoBehaviour
 				{
 					if (DebugType.Instantiate)
 						Debug.Log("[GameManager] Create instance");
-					GameObject obj = new GameObject("GameManager");
-					instance = obj.AddComponent<GameManager>();
+					GameObject managerObject = new GameObject("GameManager");
+					instance = managerObject.AddComponent<GameManager>();
 					// Only a freshly created instance is initialized here; one found in the scene
 					// relies on OnSceneEnter to initialize itself.
 					instance.Initialize();	

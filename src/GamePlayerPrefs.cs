@@ -33,10 +33,10 @@ public static class GamePlayerPrefs
         {
             level[i].isUnlocked = true;
         }
-        int u = 3;
+        int costStep = 3;
         for(int i=3; i<95; i+=4 ){
-            level[i].unlockCost = u*3;
-            u = u + 3;
+            level[i].unlockCost = costStep*3;
+            costStep = costStep + 3;
 
         }
 
@@ -78,10 +78,10 @@ public static class GamePlayerPrefs
             {
                 level[i].isUnlocked = true;
             }
-            int u = 3;
+            int costStep = 3;
             for(int i=3; i<95; i+=4 ){ 
-                level[i].unlockCost = u*3;
-                u = u + 3;
+                level[i].unlockCost = costStep*3;
+                costStep = costStep + 3;
 
             }
             CommitLevelData();
@@ -460,10 +460,10 @@ public static class GamePlayerPrefs
     public static void UnlockChapter(int id)
     {
         gameOptions.chapterUnlocked[id] = true;
-        int i = id * 32;
-        for (int b = 0; b < 4; b++)
+        int firstLevel = id * 32;
+        for (int offset = 0; offset < 4; offset++)
         {
-            level[i + b].isUnlocked = true; 
+            level[firstLevel + offset].isUnlocked = true; 
         }
         CommitLevelData();
         CommitGameData();

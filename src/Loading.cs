@@ -50,21 +50,21 @@ public class Loading : MonoBehaviour
 
     void UpdateLoadingSprite()
     {
-        string germany = Localization.current.suffix.Substring(1, Localization.current.suffix.Length - 1);
+        string languageCode = Localization.current.suffix.Substring(1, Localization.current.suffix.Length - 1);
         loadingSprite.renderer.sharedMaterial.mainTexture = null;
         Resources.UnloadUnusedAssets();
-        Texture newMat = Resources.Load("Languages/Loading/" + germany, typeof(Texture)) as Texture;
-        if (newMat == null)
+        Texture loadingTexture = Resources.Load("Languages/Loading/" + languageCode, typeof(Texture)) as Texture;
+        if (loadingTexture == null)
         {
-            if (DebugType.Exception) Debug.LogWarning("Lang texture not found! " + germany);
+            if (DebugType.Exception) Debug.LogWarning("Lang texture not found! " + languageCode);
             return;
         }
-        loadingSprite.GetComponent<MeshRenderer>().sharedMaterial.mainTexture = newMat; 
+        loadingSprite.GetComponent<MeshRenderer>().sharedMaterial.mainTexture = loadingTexture; 
         
-        SpriteAsset spriteAsset = Resources.Load("Languages/Loading/" + germany, typeof(SpriteAsset)) as SpriteAsset;
+        SpriteAsset spriteAsset = Resources.Load("Languages/Loading/" + languageCode, typeof(SpriteAsset)) as SpriteAsset;
         if (spriteAsset == null)
         {
-            if (DebugType.Exception) Debug.LogWarning("Lang spriteAsset not found! " + germany);
+            if (DebugType.Exception) Debug.LogWarning("Lang spriteAsset not found! " + languageCode);
             return;
         }
         loadingSprite.spriteAsset = spriteAsset;

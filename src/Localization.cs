@@ -37,10 +37,10 @@ public class Localization {
 			if (GamePlayerPrefs.LanguageForced)
 			{
 				// Get system language
-				int lan = GetSystemLanguage();
-				if (lan != GamePlayerPrefs.LanguageID)
+				int systemLanguage = GetSystemLanguage();
+				if (systemLanguage != GamePlayerPrefs.LanguageID)
 				{
-					GamePlayerPrefs.LanguageID = lan;
+					GamePlayerPrefs.LanguageID = systemLanguage;
 				}
 				GamePlayerPrefs.LanguageForced = false;
 				GamePlayerPrefs.CommitGameData();
